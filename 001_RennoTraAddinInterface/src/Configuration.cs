@@ -33,9 +33,9 @@ namespace RennoTra.AddinInterface
 			// values. Each entry in mAddins, keyed by addin Name, uses the same two-table
 			// ArrayList layout.
 			mRoot = new ArrayList(2);
-			mRoot.Add(new Hashtable());
-			mRoot.Add(new Hashtable());
-			mAddins = new Hashtable();
+			mRoot.Add(new Hashtable(StringComparer.OrdinalIgnoreCase));
+			mRoot.Add(new Hashtable(StringComparer.OrdinalIgnoreCase));
+			mAddins = new Hashtable(StringComparer.OrdinalIgnoreCase);
 		}
 		
 		/// <summary>
@@ -96,7 +96,7 @@ namespace RennoTra.AddinInterface
 			{
 				// The key is created even when ValueName is empty. Such a call leaves an empty key
 				// and marks the config modified.
-				aMainRoot.Add(KeyName, new Hashtable());
+				aMainRoot.Add(KeyName, new Hashtable(StringComparer.OrdinalIgnoreCase));
 				mConfigChanged = true;
 			}
 			if (ValueName == null) return;
@@ -141,8 +141,8 @@ namespace RennoTra.AddinInterface
 			// already have them.
 			if (aRoot.Count == 0)
 			{
-				aRoot.Add(new Hashtable());
-				aRoot.Add(new Hashtable());
+				aRoot.Add(new Hashtable(StringComparer.OrdinalIgnoreCase));
+				aRoot.Add(new Hashtable(StringComparer.OrdinalIgnoreCase));
 			}
 			if (ValueName == null) return;
 			if (ValueName.Length == 0) return;	
@@ -191,14 +191,14 @@ namespace RennoTra.AddinInterface
 			ArrayList aRoot = (ArrayList)mAddins[addin.Name];
 			if (aRoot.Count == 0)
 			{
-				aRoot.Add(new Hashtable());
-				aRoot.Add(new Hashtable());
+				aRoot.Add(new Hashtable(StringComparer.OrdinalIgnoreCase));
+				aRoot.Add(new Hashtable(StringComparer.OrdinalIgnoreCase));
 			}
 			// Index 1 holds the addin's keyed tables, index 0 its plain values.
 			Hashtable aMainRoot = (Hashtable)aRoot[1];
 			if (!aMainRoot.ContainsKey(KeyName))
 			{
-				aMainRoot.Add(KeyName, new Hashtable());
+				aMainRoot.Add(KeyName, new Hashtable(StringComparer.OrdinalIgnoreCase));
 				mConfigChanged = true;
 			}
 			if (ValueName == null) return;
@@ -624,7 +624,7 @@ namespace RennoTra.AddinInterface
 			for (int i = 0; i < aAddinKeys.Length; i++)
 			{
 				Microsoft.Win32.RegistryKey aKey = aMainKey.OpenSubKey(aAddinKeys[i]);
-				aValue = new Hashtable();
+				aValue = new Hashtable(StringComparer.OrdinalIgnoreCase);
 				// Every subkey, "Addins" included, is also loaded as an application key.
 				aMainRoot.Add(aAddinKeys[i], aValue);
 
@@ -650,8 +650,8 @@ namespace RennoTra.AddinInterface
 					Microsoft.Win32.RegistryKey aAddinKey = aSubRoot.OpenSubKey(aAddins[iAddins]);
 
 					ArrayList aAddin = new ArrayList();
-					aAddin.Add(new Hashtable());
-					aAddin.Add(new Hashtable());
+					aAddin.Add(new Hashtable(StringComparer.OrdinalIgnoreCase));
+					aAddin.Add(new Hashtable(StringComparer.OrdinalIgnoreCase));
 					mAddins.Add(aAddins[iAddins], aAddin);
 
 					aValue = (Hashtable)aAddin[0];
@@ -670,7 +670,7 @@ namespace RennoTra.AddinInterface
 					{
 						Microsoft.Win32.RegistryKey aKey = aAddinKey.OpenSubKey(aAddinKeys[iMain]);
 						// HKCU/Software/<company>/<product>/Addins/addinname/<key>/
-						aValue = new Hashtable();
+						aValue = new Hashtable(StringComparer.OrdinalIgnoreCase);
 						aMainRoot.Add(aAddinKeys[iMain], aValue);
       				
 						aEntries = aKey.GetValueNames();
