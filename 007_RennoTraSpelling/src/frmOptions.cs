@@ -590,6 +590,9 @@ namespace RennoTra.Spelling
                 lblTranlsFont.Enabled = true;
                 txtTranlsFont.Enabled = true;
                 btnTranslsFont.Enabled = true;
+                lblTranscriptionsFont.Enabled = true;
+                txtTranscriptionsFont.Enabled = true;
+                btnTranscriptionsFont.Enabled = true;
             }
             // load Cards font
             try

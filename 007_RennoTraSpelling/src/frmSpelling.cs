@@ -169,7 +169,7 @@ namespace RennoTra.Spelling
                 splt.Visible = false;
             }
             // Insert as 1-st after Cards Info.
-            int Index = m_Addin.Controls.Add(new AddinControl(AddinControlPlace.CommandBar, AddinControlStyle.CheckedButton, StatLogChk));
+            int Index = m_Addin.Controls.Add(new AddinControl(AddinControlPlace.MenuView, AddinControlStyle.Checkbox, StatLogChk));
             m_Inst.InsertControl(1, m_Addin.Controls[Index]);
         }
 
@@ -738,10 +738,10 @@ namespace RennoTra.Spelling
                 lblWord.Font = cFont;
                 txtAnswer.Font = tFont;
                 // Calculete points
-                if (m_Stat[m_Inst.ActiveVocabulary.NativeLanguage, m_CardTest] != null)
+                if (m_Stat[m_Inst.ActiveLanguage, m_CardTest] != null)
                 {
-                    points = m_Stat[m_Inst.ActiveVocabulary.NativeLanguage, m_CardTest].Sum("Testing", "Bonus") -
-                        m_Stat[m_Inst.ActiveVocabulary.NativeLanguage, m_CardTest].Sum("Testing", "Penalty");
+                    points = m_Stat[m_Inst.ActiveLanguage, m_CardTest].Sum("Testing", "Bonus") -
+                        m_Stat[m_Inst.ActiveLanguage, m_CardTest].Sum("Testing", "Penalty");
                 }
             }
             lblFScores.Text = points.ToString();
@@ -974,7 +974,7 @@ namespace RennoTra.Spelling
                 if (m_CardTest.IsDirect == false)
                 {
                     // Card on card side and card for check
-                    int CardIndex = m_Cards.GetCard(txtAnswer.Text, true, true);
+                    int CardIndex = m_Cards.GetCard(txtAnswer.Text, false, true);
                     if (CardIndex >= 0)
                     {
                         invCard = m_Cards[CardIndex];
@@ -1090,13 +1090,13 @@ namespace RennoTra.Spelling
             stLog.AddTextLog("Memorized", FontStyle.Underline);
             stLog.AddTextLog("\n", null);
             m_StItemChild.ChildStatItems.Add(new StatItem("Memorized"));
-            // GetTestVariants replaces m_CardTest, so the stats and removals above must come
-            // before it.
-            GetTestVariants();
-
             // Create Message
             Cards crds = new Cards(false);
             crds.Add(m_CardTest);
+            // GetTestVariants replaces m_CardTest, so the stats, removals and message above must
+            // come before it.
+            GetTestVariants();
+
             // Message
             AddinMessage mes = new AddinMessage("UpdateCardsInfo", crds);
             m_Inst.RaiseMessage(mes);
@@ -1382,8 +1382,8 @@ namespace RennoTra.Spelling
             rtxtAnswers.SelectedText = "\n\t\t";
             rtxtAnswers.SelectedText = "Cards Processed: " + stLog.ProcessedVariants.ToString();
             rtxtAnswers.SelectedText = "\n\t\t";
-            // Skipped is CurrentVariant minus ProcessedVariants.
-            rtxtAnswers.SelectedText = "Cards Skipped: " + Convert.ToString(stLog.CurrentVariant - stLog.ProcessedVariants);
+            // Skipped is CurrentVariant (which starts at 1) minus 1 minus ProcessedVariants.
+            rtxtAnswers.SelectedText = "Cards Skipped: " + Convert.ToString(stLog.CurrentVariant - 1 - stLog.ProcessedVariants);
             rtxtAnswers.SelectedText = "\n\t\t";
             rtxtAnswers.SelectedText = "Right Answers: " + stLog.RightAnswers.ToString();
             rtxtAnswers.SelectedText = "\n\t\t";
@@ -1877,12 +1877,6 @@ namespace RennoTra.Spelling
         {
             // Let rectangle to mark current input field character
             int index = txtAnswer.SelectionStart;
-            // With no tip labels there is nothing to mark. btnShowAnswer_Click builds them on
-            // demand.
-            if (m_Letters.Length == 0)
-            {
-                return;
-            }
             // Labels are reset to the input box's own style, so only the marks below stand out.
             FontStyle oldStyle = txtAnswer.Font.Style;
             for (int i = 0; i < m_Letters.Length; i++)
@@ -1910,18 +1904,23 @@ namespace RennoTra.Spelling
                     m_Letters[i].Font = new Font(m_Letters[i].Font, oldStyle);
                 }
             }
-            // The caret can sit past the last label when more is typed than the word has. It is
-            // clamped to the last label, which exists because of the check above.
-            if (index >= m_Letters.Length)
-                index = m_Letters.Length - 1;
-            // Bold or underlined
-            if (m_Letters[index].Font.Style == FontStyle.Bold)
+            // With no tip labels there is nothing to mark, but the letters count below is still
+            // checked. btnShowAnswer_Click builds the labels on demand.
+            if (m_Letters.Length > 0)
             {
-                m_Letters[index].Font = new Font(m_Letters[index].Font, FontStyle.Underline);
-            }
-            else
-            {
-                m_Letters[index].Font = new Font(m_Letters[index].Font, FontStyle.Bold);
+                // The caret can sit past the last label when more is typed than the word has. It is
+                // clamped to the last label.
+                if (index >= m_Letters.Length)
+                    index = m_Letters.Length - 1;
+                // Bold or underlined
+                if (m_Letters[index].Font.Style == FontStyle.Bold)
+                {
+                    m_Letters[index].Font = new Font(m_Letters[index].Font, FontStyle.Underline);
+                }
+                else
+                {
+                    m_Letters[index].Font = new Font(m_Letters[index].Font, FontStyle.Bold);
+                }
             }
 
             // To check is-letters-count variant exists

@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Collections;
 using RennoTra.AddinInterface;
-using RennoTra.Vocabulary;
+using RennoTra.VocabularyData;
 
 namespace RennoTra.Variants
 {
@@ -32,19 +32,19 @@ namespace RennoTra.Variants
 
          /*** Add Main Form to Add-In Manager's controls ***/
          RennoTra.AddinInterface.AddinControl aCtl;
-         aCtl = new AddinControl(AddinControlPlace.MenuNone,
-                                 AddinControlStyle.None, frmMain);
+         aCtl = new AddinControl(AddinControlPlace.MainContainer,
+                                 AddinControlStyle.Form, frmMain);
          AddinManager.MainInstance.AddControl(aCtl);
          // Every control is also recorded in Controls so that Detach can remove exactly what this
          // add-in registered.
          this.Controls.Add(aCtl);
 
-         /***** Add menu item "&Variants" to MenuTools_Addins *********/
+         /***** Add menu item "&Variants" to MenuAddins **************/
          Image  aSmlIcon = (Image)
             frmMain.PreProcessMessage(new AddinMessage("GET_SMALL_ICON")).ObjectRef;
          meMenu = new AddinControl(
-            AddinControlPlace.MenuTools_Addins,
-            AddinControlStyle.TPDCheck, "&" + this.Name, 
+            AddinControlPlace.MenuAddins,
+            AddinControlStyle.Button, "&" + this.Name, 
             aSmlIcon, new EventHandler(MainForm_Click));
          meMenu.ShortCut = (int)Shortcut.Ctrl4;
          AddinManager.MainInstance.AddControl(meMenu);
@@ -53,8 +53,8 @@ namespace RennoTra.Variants
          /***** Add Add-In to Toolbar Add-Ins Menu ***********/
          Image  aMidIcon = (Image)
             frmMain.PreProcessMessage(new AddinMessage("GET_MIDL_ICON")).ObjectRef;
-         meToolbar = new AddinControl(AddinControlPlace.MenuToolbar_Addins,
-            AddinControlStyle.TPDCheck, this.Name, 
+         meToolbar = new AddinControl(AddinControlPlace.ToolbarAddins,
+            AddinControlStyle.Button, this.Name, 
             aMidIcon, new EventHandler(MainForm_Click));
          meToolbar.ShortCut = (int)Shortcut.Ctrl4;
          AddinManager.MainInstance.AddControl(meToolbar);
@@ -64,8 +64,8 @@ namespace RennoTra.Variants
          Image  aTrayIcon = (Image)
             frmMain.PreProcessMessage(new AddinMessage("GET_SMALL_ICON")).ObjectRef;
          aCtl = new AddinControl(
-            AddinControlPlace.TrayNotifyIcon, 
-            AddinControlStyle.MenuItemsDefault, "&" + this.Name, 
+            AddinControlPlace.MenuTray, 
+            AddinControlStyle.Button, "&" + this.Name, 
             aTrayIcon, new EventHandler(TrayMenu_Click));
          // Inserted at index 0 rather than appended, so this entry comes first among the controls
          // the manager holds.
@@ -211,7 +211,7 @@ namespace RennoTra.Variants
          else
          {
             // Clicking while the form is already visible never hides it; it only re-asserts the
-            // checked state the TPDCheck style may have toggled.
+            // checked state.
             meMenu.Checked = true;
             AddinManager.MainInstance.SetControlState(meMenu);
             meToolbar.Checked = true;

@@ -633,6 +633,9 @@ namespace RennoTra.Variants
 				lblTranlsFont.Enabled = true;
 				txtTranlsFont.Enabled = true;
 				btnTranslsFont.Enabled = true;
+				lblTranscriptionsFont.Enabled = true;
+				txtTranscriptionsFont.Enabled = true;
+				btnTranscriptionsFont.Enabled = true;
             }
             try
             {

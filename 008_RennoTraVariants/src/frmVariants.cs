@@ -127,7 +127,7 @@ namespace RennoTra.Variants
 
 			// Add returns the index of the new control, which is used to fetch it back for
 			// insertion at position 1 of the host.
-			m_Inst.InsertControl(1, this.m_Addin.Controls[this.m_Addin.Controls.Add(new AddinControl(AddinControlPlace.PluginViewsMenu, AddinControlStyle.CheckBox, this.StatLogChk))]);
+			m_Inst.InsertControl(1, this.m_Addin.Controls[this.m_Addin.Controls.Add(new AddinControl(AddinControlPlace.MenuView, AddinControlStyle.Checkbox, this.StatLogChk))]);
 		}
 
 		private void StatLogChk_Click(object sender, EventArgs e)
@@ -602,8 +602,8 @@ namespace RennoTra.Variants
 				lblWord.Font = tFont;
 				ansFont = cFont;
 
-				if(m_Stat[m_Inst.ActiveVocabulary.NativeLanguage, m_PTest[rm]] != null)
-					fscores = m_Stat[m_Inst.ActiveVocabulary.NativeLanguage, m_PTest[rm]].Sum("Testing", "Bonus")- m_Stat[m_Inst.ActiveVocabulary.NativeLanguage, m_PTest[rm]].Sum("Testing", "Penalty");
+				if(m_Stat[m_Inst.ActiveLanguage, m_PTest[rm]] != null)
+					fscores = m_Stat[m_Inst.ActiveLanguage, m_PTest[rm]].Sum("Testing", "Bonus")- m_Stat[m_Inst.ActiveLanguage, m_PTest[rm]].Sum("Testing", "Penalty");
 			}
 			
 			lblFScores.Text = fscores.ToString();
@@ -644,7 +644,7 @@ namespace RennoTra.Variants
 					{
 						if(lineTransls.Length > 0)
 						{
-							lineTransls += ", " + t.Text;
+							lineTransls += "; " + t.Text;
 						}
 						else
 						{
@@ -2218,7 +2218,7 @@ namespace RennoTra.Variants
 				srcRichText.SelectedText = "\n\t\t";
 				srcRichText.SelectedText = "Cards Processed: " + stLog.ProcessedVariants.ToString();
 				srcRichText.SelectedText = "\n\t\t";
-				srcRichText.SelectedText = "Cards Skipped: " + Convert.ToString(stLog.CurrentVariant - stLog.ProcessedVariants);
+				srcRichText.SelectedText = "Cards Skipped: " + Convert.ToString(stLog.CurrentVariant - 1 - stLog.ProcessedVariants);
 				srcRichText.SelectedText = "\n\t\t";
 				srcRichText.SelectedText = "Right Answers: " + stLog.RightAnswers.ToString();
 				srcRichText.SelectedText = "\n\t\t";
