@@ -242,11 +242,11 @@ namespace RennoTra.Controls.Text
             {
                 return new Font(this.FontName, this.FontSize, this.Style);
             }
-            // A 10-point font passes 20 to FontSize, so _FontSize holds 40.
+            // A 10-point font sets FontSize 10, so _FontSize holds 20.
             set
             {
                 this.Style = value.Style;
-                this.FontSize = value.SizeInPoints * 2;
+                this.FontSize = value.SizeInPoints;
                 this.FontName = value.FontFamily.Name;
             }
         }
@@ -350,7 +350,7 @@ namespace RennoTra.Controls.Text
                     rtf.Append(@"\f" + fontID.ToString());
 
 
-                    rtf.Append("\\fs" + w.FontSize);
+                    rtf.Append("\\fs" + (int)Math.Round(w.FontSize * 2));
 
                     rtf.Append(@"\cf" + colorID.ToString());
 
@@ -380,7 +380,7 @@ namespace RennoTra.Controls.Text
                     // be doubled.
                     str = str.Replace(@"\", @"\\").Replace("}", @"\}").Replace("{", @"\{");
                     // \par for new line
-                    str = str.Replace("\n", @"\par");
+                    str = str.Replace("\n", @"\par ");
                     // insert the text
                     rtf.Append(str);
 
@@ -423,7 +423,7 @@ namespace RennoTra.Controls.Text
                     rtf.Append("{");
                     rtf.Append(@"\f" + fontID.ToString());
 
-                    rtf.Append(@"\fs" + w.FontSize);
+                    rtf.Append(@"\fs" + (int)Math.Round(w.FontSize * 2));
 
                     rtf.Append(@"\cf" + colorID.ToString());
 
@@ -452,7 +452,7 @@ namespace RennoTra.Controls.Text
                     // again.
                     str = str.Replace(@"\", @"\\").Replace("}", @"\}").Replace("{", @"\{");
                     // \par for new line
-                    str = str.Replace("\n", @"\par");
+                    str = str.Replace("\n", @"\par ");
                     // insert the text
                     rtf.Append(str);
 
