@@ -1,0 +1,131 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+using RennoTra.AddinInterface;
+using RennoTra.Controls;
+using RennoTra.VocabularyData;
+using Xunit;
+
+// The host loads this assembly as an addin too: its Attach throws.
+[assembly: RennoTraAddin(typeof(RennoTra.Tests.FailingAddin))]
+
+namespace RennoTra.Tests
+{
+	public class FailingAddin : IAddin
+	{
+		public string Name { get { return "Failing Test Addin"; } }
+		public string Description { get { return ""; } }
+		public AddinControls Controls { get { return null; } }
+		public void Attach() { throw new InvalidOperationException("Attach fails"); }
+		public void Detach() {}
+		public void ProcessMessage(AddinMessage aMessage) {}
+		public bool IsAttached { get { return false; } }
+	}
+
+	public class HostTests
+	{
+		static CommandBarItem MainMenu(string text)
+		{
+			foreach (Control c in TestHost.Host.Controls)
+				if (c is ReBar)
+					foreach (CommandBarItem item in ((CommandBar)((ReBar)c).Bands[0]).Items)
+						if (item.Text == text)
+							return item;
+			return null;
+		}
+
+		static string WriteVocabulary()
+		{
+			string file = Path.Combine(TestData.NewFolder(), "two.xml");
+			File.WriteAllText(file, "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n" +
+				"<Vocabulary Version=\"1.3\" Name=\"Two Languages\" Author=\"\" Company=\"\" Email=\"\" Homepage=\"\" Description=\"\">\n" +
+				"<FontTranscription Name=\"PhoneticTM\" Size=\"8\" Style=\"0\" />\n" +
+				"<NativeLanguage Name=\"English\" Keyboard=\"\" FontName=\"Microsoft Sans Serif\" FontSize=\"8\" FontStyle=\"0\" RightToLeft=\"False\" />\n" +
+				"<Language Name=\"French\" Keyboard=\"\" FontName=\"Microsoft Sans Serif\" FontSize=\"8\" FontStyle=\"0\" RightToLeft=\"False\">\n" +
+				"<Card Word=\"chat\" IsDirect=\"True\"><Translation Text=\"cat\" /></Card>\n" +
+				"<Card Word=\"chien\" IsDirect=\"True\"><Translation Text=\"dog\" /></Card>\n" +
+				"</Language>\n" +
+				"<Language Name=\"Italian\" Keyboard=\"\" FontName=\"Microsoft Sans Serif\" FontSize=\"8\" FontStyle=\"0\" RightToLeft=\"False\">\n" +
+				"<Card Word=\"gatto\" IsDirect=\"True\"><Translation Text=\"cat\" /></Card>\n" +
+				"</Language>\n" +
+				"</Vocabulary>\n");
+			return file;
+		}
+
+		[Fact]
+		public void StartLoadsAndAttachesTheAddinsOfItsFolder()
+		{
+			frmMain host = TestHost.Host;
+			Assert.Same(host, AddinManager.MainInstance);
+			// the failing addin was loaded from this folder and did not stop the others
+			Assert.NotNull(AddinManager.Addins[typeof(FailingAddin)]);
+			Assert.False(AddinManager.Addins[typeof(FailingAddin)].IsAttached);
+			foreach (IAddin addin in AddinManager.Addins)
+				if (!(addin is FailingAddin))
+					Assert.True(addin.IsAttached, addin.Name);
+			Assert.Equal(new string[]{"&File", "&Edit", "&View", "&Addins", "&Tools"},
+				new string[]{MainMenu("&File").Text, MainMenu("&Edit").Text, MainMenu("&View").Text, MainMenu("&Addins").Text, MainMenu("&Tools").Text});
+			Assert.Equal(4, host.StatusBar.Panels.Count);
+			Assert.True(host.StatusBar.ShowPanels);
+		}
+
+		[Fact]
+		public void OpenedVocabularyIsActiveAndSaveAsWritesAFileThatOpensAgain()
+		{
+			string file = WriteVocabulary();
+			TestHost.Open(file);
+			frmMain host = TestHost.Host;
+			Assert.Equal(file, host.ActiveVocabulary.FileName);
+			Assert.Equal("French", host.ActiveLanguage.Name);
+			Assert.Contains("Two Languages", host.Text);
+			Assert.Equal("French", host.StatusBar.Panels[1].Text.Split('-')[0]);
+
+			string copy = Path.Combine(TestData.NewFolder(), "copy.xml");
+			Assert.True(host.SaveVocabularyAs(copy));
+			Assert.Equal(copy, host.ActiveVocabulary.FileName);
+			TestHost.Open(copy);
+			Assert.Equal(copy, host.ActiveVocabulary.FileName);
+			Assert.Equal(2, host.ActiveVocabulary.Languages.Count);
+			Assert.Equal("chat", host.ActiveLanguage.Cards[0].Word);
+			Assert.Equal("chien", host.ActiveLanguage.Cards[1].Word);
+			Assert.Equal("gatto", host.ActiveVocabulary.Languages[1].Cards[0].Word);
+		}
+
+		[Fact]
+		public void InsertPastTheEndLandsAtTheEndAndRemoveLeavesTheAddinsControls()
+		{
+			frmMain host = TestHost.Host;
+			CommandBarItemCollection items = MainMenu("&Addins").Items;
+			int count = items.Count;
+			AddinControls controls = new AddinControls();
+			controls.Add(new AddinControl(AddinControlPlace.MenuAddins, AddinControlStyle.Button, "Test &Entry", new EventHandler(delegate { })));
+			controls.Add(new AddinControl(AddinControlPlace.MenuAddins, AddinControlStyle.Separator, (EventHandler)null));
+			host.InsertControl(count + 5, controls[0]);
+			host.AddControl(controls[1]);
+			Assert.Equal(count + 2, items.Count);
+			Assert.Equal("Test &Entry", items[count].Text);
+			Assert.Equal(CommandBarItemStyle.Separator, items[count + 1].Style);
+
+			// as every Detach does: remove while enumerating the addin's own collection
+			foreach (AddinControl control in controls)
+				host.RemoveControl(control);
+			Assert.Equal(2, controls.Count);
+			Assert.Equal(count, items.Count);
+		}
+
+		[Fact]
+		public void HostAnswersTheQueriesWithTheTypesTheAddinsCast()
+		{
+			frmMain host = TestHost.Host;
+			AddinMessage tray = new AddinMessage("GET_TRAYMENU_ITEMSCOUNT");
+			host.RaiseMessage(tray);
+			Assert.True((int)tray.ObjectRef >= 3);
+			AddinMessage direction = new AddinMessage("GET_DIRECTION_MENU");
+			host.RaiseMessage(direction);
+			Assert.Equal(3, ((CommandBarItem[])direction.ObjectRef).Length);
+			AddinMessage state = new AddinMessage("GET_MAIN_WINDOWSTATE");
+			host.RaiseMessage(state);
+			Assert.Equal(host.WindowState, (FormWindowState)state.ObjectRef);
+		}
+	}
+}
