@@ -1173,8 +1173,8 @@ namespace RennoTra.Spelling
             {
                 return;
             }
-            // With tips off no labels are created. m_Letters stays empty and txtAnswer_KeyUp then
-            // returns at once.
+            // With tips off no labels are created. m_Letters stays empty and m_LettersCount null,
+            // so txtAnswer_KeyUp then marks nothing.
             if (m_Config.GetSettingValue(m_Addin, "ShowTips", "Yes") == "No")
             {
                 return;

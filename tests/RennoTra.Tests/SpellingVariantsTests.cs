@@ -1,0 +1,321 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+using RennoTra.AddinInterface;
+using RennoTra.Controls;
+using RennoTra.VocabularyData;
+using Xunit;
+
+namespace RennoTra.Tests
+{
+	public class SpellingVariantsTests
+	{
+		/// <summary>Records the cards of every UpdateCardsInfo the host passes on.</summary>
+		class CardsInfoListener : IAddin
+		{
+			public Cards Last;
+			public string Name { get { return "Cards Info Listener"; } }
+			public string Description { get { return ""; } }
+			public AddinControls Controls { get { return null; } }
+			public void Attach() {}
+			public void Detach() {}
+			public void ProcessMessage(AddinMessage aMessage)
+			{
+				if (aMessage.ID == "UpdateCardsInfo")
+					Last = (Cards)aMessage.ObjectRef;
+			}
+			public bool IsAttached { get { return true; } }
+		}
+
+		/// <summary>A vocabulary of one language with the direct cards "word=translation;translation" and
+		/// their reverse cards, sorted as the program saves them.</summary>
+		static string WriteVocabulary(string language, params string[] cards)
+		{
+			string xml = "";
+			System.Collections.Specialized.NameValueCollection reverse = new System.Collections.Specialized.NameValueCollection();
+			Array.Sort(cards);
+			foreach (string card in cards)
+			{
+				string[] parts = card.Split('=');
+				xml += "<Card Word=\"" + parts[0] + "\" IsDirect=\"True\">";
+				foreach (string t in parts[1].Split(';'))
+				{
+					xml += "<Translation Text=\"" + t + "\" />";
+					reverse.Add(t, parts[0]);
+				}
+				xml += "</Card>\n";
+			}
+			string[] words = reverse.AllKeys;
+			Array.Sort(words);
+			foreach (string word in words)
+			{
+				xml += "<Card Word=\"" + word + "\" IsDirect=\"False\">";
+				foreach (string t in reverse.GetValues(word))
+					xml += "<Translation Text=\"" + t + "\" />";
+				xml += "</Card>\n";
+			}
+			string file = Path.Combine(TestData.NewFolder(), language + ".xml");
+			File.WriteAllText(file, "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n" +
+				"<Vocabulary Version=\"1.3\" Name=\"" + language + "\" Author=\"\" Company=\"\" Email=\"\" Homepage=\"\" Description=\"\">\n" +
+				"<FontTranscription Name=\"PhoneticTM\" Size=\"8\" Style=\"0\" />\n" +
+				"<NativeLanguage Name=\"English\" Keyboard=\"\" FontName=\"Microsoft Sans Serif\" FontSize=\"8\" FontStyle=\"0\" RightToLeft=\"False\" />\n" +
+				"<Language Name=\"" + language + "\" Keyboard=\"\" FontName=\"Microsoft Sans Serif\" FontSize=\"8\" FontStyle=\"0\" RightToLeft=\"False\">\n" +
+				xml + "</Language>\n</Vocabulary>\n");
+			return file;
+		}
+
+		static IAddin Addin(string name)
+		{
+			foreach (IAddin addin in AddinManager.Addins)
+				if (addin.Name == name)
+					return addin;
+			return null;
+		}
+
+		/// <summary>Sets the addin's settings (pairs of key and value), then Addins > name, as a user picks it.</summary>
+		static Form Exercise(string name, string direction, params string[] settings)
+		{
+			frmMain host = TestHost.Host;
+			for (int i=0; i<settings.Length; i+=2)
+				host.Config.SetSettingValue(Addin(name), settings[i], settings[i+1]);
+			host.SetParameter("DIRECTION", direction);
+			ToolStripMenuItem addins = null;
+			foreach (Control c in host.Controls)
+				if (c is ReBar)
+					foreach (ToolStripItem entry in ((ToolStrip)((ReBar)c).Bands[0].Controls[0]).Items)
+						if (entry.Text == "&Addins")
+							addins = (ToolStripMenuItem)entry;
+			foreach (ToolStripItem entry in addins.DropDownItems)
+				if (entry.Text == "&" + name)
+					entry.PerformClick();
+			Form form = (Form)host.Controls["frm" + name];
+			Assert.True(form.Visible);
+			Assert.Equal(name, host.StatusBar.Panels[0].Text);
+			// a new practice with these settings
+			Click(form, "btnPractice");
+			return form;
+		}
+
+		static Control Find(Control form, string name)
+		{
+			return form.Controls.Find(name, true)[0];
+		}
+
+		static void Click(Control form, string button)
+		{
+			((Button)Find(form, button)).PerformClick();
+		}
+
+		static int Sum(Card card, string name)
+		{
+			StatItems stat = TestHost.Host.LogStatistics[TestHost.Host.ActiveLanguage, card];
+			return stat == null ? 0 : stat.Sum("Testing", name);
+		}
+
+		/// <summary>The card Spelling asks for: the one whose translations the word label shows.</summary>
+		static Card Asked(Form spelling)
+		{
+			string shown = Find(spelling, "lblWord").Text;
+			foreach (Card card in TestHost.Host.ActiveLanguage.Portion)
+			{
+				string text = "";
+				foreach (Translation t in card.Translations)
+					text += (text.Length > 0 ? ", " : "") + t.Text;
+				if (text == shown)
+					return card;
+			}
+			throw new InvalidOperationException("no card shows as " + shown);
+		}
+
+		/// <summary>The card Variants asks for: the word label shows its word.</summary>
+		static Card Asked(Form variants, bool isDirect)
+		{
+			Cards cards = TestHost.Host.ActiveLanguage.Cards;
+			return cards[cards.GetCard(Find(variants, "lblWord").Text, isDirect, true)];
+		}
+
+		static string Translations(Card card)
+		{
+			string text = "";
+			foreach (Translation t in card.Translations)
+				text += (text.Length > 0 ? "; " : "") + t.Text;
+			return text;
+		}
+
+		static void Answer(Form spelling, string text)
+		{
+			Find(spelling, "txtAnswer").Text = text;
+			Click(spelling, "btnCheck");
+		}
+
+		[Fact]
+		public void SpellingScoresBonusAndPenaltyAndWithDoublePenaltyTheTypedCard()
+		{
+			TestHost.Open(WriteVocabulary("Portuguese", "casa=house", "gato=cat", "livro=book"));
+			Form spelling = Exercise("Spelling", "Inverse", "DoublePenalty", "Yes", "Bonus", "10", "Penalty", "4");
+			Card asked = Asked(spelling);
+			Assert.False(asked.IsDirect);
+			Card typed = null;
+			foreach (Card card in TestHost.Host.ActiveLanguage.Cards)
+				if (!card.IsDirect && card.Word != asked.Word)
+					typed = card;
+			int askedPenalty = Sum(asked, "Penalty"), typedPenalty = Sum(typed, "Penalty"), askedBonus = Sum(asked, "Bonus");
+
+			Answer(spelling, typed.Word);
+			Assert.Equal(askedPenalty + 4, Sum(asked, "Penalty"));
+			Assert.Equal(typedPenalty + 4, Sum(typed, "Penalty"));
+			Assert.Equal(asked.Word, Asked(spelling).Word);
+
+			Answer(spelling, asked.Word.ToUpper());
+			Assert.Equal(askedBonus + 10, Sum(asked, "Bonus"));
+			Assert.Equal(askedPenalty + 4, Sum(asked, "Penalty"));
+		}
+
+		[Fact]
+		public void VariantsScoresByCardsAndByTranslations()
+		{
+			TestHost.Open(WriteVocabulary("Swedish", "hus=house", "katt=cat", "bok=book", "hund=dog"));
+			string[][] modes = new string[][]{
+				new string[]{"AllTranslations", "BonusByCards", "PenaltyByCards"},
+				new string[]{"OneOfTranslations", "BonusByTransls", "PenaltyByTransls"}};
+			foreach (string[] mode in modes)
+			{
+				Form variants = Exercise("Variants", "Direct", "TestingMode", mode[0], mode[1], "7", mode[2], "3", "VariantsCount", "4");
+				Card asked = Asked(variants, true);
+				int penalty = Sum(asked, "Penalty"), bonus = Sum(asked, "Bonus");
+				// a wrong choice: another card's translation
+				foreach (Control row in Find(variants, "pnlVariants").Controls)
+					if (row is ButtonBase && row.Text != Translations(asked))
+					{
+						if (row is RadioButton) ((RadioButton)row).Checked = true;
+						else ((CheckBox)row).Checked = true;
+						break;
+					}
+				Click(variants, "btnCheck");
+				Assert.Equal(penalty + 3, Sum(asked, "Penalty"));
+				Assert.Equal(asked.Word, Asked(variants, true).Word);
+
+				foreach (Control row in Find(variants, "pnlVariants").Controls)
+					if (row is ButtonBase && row.Visible)
+					{
+						if (row is RadioButton) ((RadioButton)row).Checked = (row.Text == Translations(asked));
+						else ((CheckBox)row).Checked = (row.Text == Translations(asked));
+					}
+				Click(variants, "btnCheck");
+				Assert.Equal(bonus + 7, Sum(asked, "Bonus"));
+				Assert.Equal(penalty + 3, Sum(asked, "Penalty"));
+			}
+		}
+
+		[Fact]
+		public void SpellingMemorizedReportsTheMemorizedCard()
+		{
+			CardsInfoListener listener = new CardsInfoListener();
+			AddinManager.Addins.Add(listener);
+			try
+			{
+				TestHost.Open(WriteVocabulary("Danish", "hus=house", "kat=cat", "bog=book"));
+				Form spelling = Exercise("Spelling", "Direct");
+				Card asked = Asked(spelling);
+				Click(spelling, "btnMemorize");
+				Assert.Equal(1, listener.Last.Count);
+				Assert.Equal(asked.Word, listener.Last[0].Word);
+				Assert.True(TestHost.Host.ActiveLanguage.Portion.GetCard(asked) < 0);
+			}
+			finally
+			{
+				AddinManager.Addins.Remove(listener);
+			}
+		}
+
+		[Fact]
+		public void PointsOfAReverseCardShowItsScore()
+		{
+			TestHost.Open(WriteVocabulary("Dutch", "huis=house", "kat=cat"));
+			Form spelling = Exercise("Spelling", "Inverse");
+			Card penalized = Asked(spelling);
+			Answer(spelling, "wrong");
+			Form variants = Exercise("Variants", "Inverse", "TestingMode", "AllTranslations");
+			bool seen = false;
+			for (int i=0; i<40; i++)
+			{
+				Click(variants, "btnPractice");
+				Card asked = Asked(variants, false);
+				seen |= (asked.Word == penalized.Word);
+				Assert.Equal((Sum(asked, "Bonus") - Sum(asked, "Penalty")).ToString(), Find(variants, "lblFScores").Text);
+			}
+			Assert.True(seen);
+			spelling = Exercise("Spelling", "Inverse");
+			seen = false;
+			for (int i=0; i<40; i++)
+			{
+				Click(spelling, "btnPractice");
+				Card asked = Asked(spelling);
+				seen |= (asked.Word == penalized.Word);
+				Assert.Equal((Sum(asked, "Bonus") - Sum(asked, "Penalty")).ToString(), Find(spelling, "lblFScores").Text);
+			}
+			Assert.True(seen);
+		}
+
+		[Fact]
+		public void PracticeSummaryCountsNoSkippedCardsWhenAllWereAnswered()
+		{
+			TestHost.Open(WriteVocabulary("Polish", "dom=house", "kot=cat", "pies=dog"));
+			Form spelling = Exercise("Spelling", "Direct", "TestingCards", "2");
+			Answer(spelling, Asked(spelling).Word);
+			Answer(spelling, Asked(spelling).Word);
+			Assert.Contains("Cards Skipped: 0", Find(spelling, "rtxtAnswers").Text);
+
+			Form variants = Exercise("Variants", "Direct", "TestingCards", "2", "TestingMode", "AllTranslations");
+			for (int i=0; i<2; i++)
+			{
+				string right = Translations(Asked(variants, true));
+				foreach (Control row in Find(variants, "pnlVariants").Controls)
+					if (row is RadioButton)
+						((RadioButton)row).Checked = (row.Text == right);
+				Click(variants, "btnCheck");
+			}
+			string summary = null;
+			foreach (Control c in Find(variants, "pnlVariants").Controls)
+				if (c is RichTextBox)
+					summary = c.Text;
+			Assert.Contains("Cards Skipped: 0", summary);
+		}
+
+		[Fact]
+		public void VariantsShowsTheRightAnswerOnceAmongCardsWithTheSameTranslations()
+		{
+			TestHost.Open(WriteVocabulary("Czech", "velky=big;large", "obrovsky=big;large"));
+			Form variants = Exercise("Variants", "Direct", "TestingMode", "AllTranslations", "VariantsCount", "2");
+			for (int i=0; i<10; i++)
+			{
+				Click(variants, "btnPractice");
+				int rows = 0;
+				foreach (Control row in Find(variants, "pnlVariants").Controls)
+					if (row is RadioButton)
+					{
+						rows++;
+						Assert.Equal("big; large", row.Text);
+					}
+				Assert.Equal(1, rows);
+			}
+		}
+
+		[Fact]
+		public void LettersCountFollowsTheTypedLengthWithoutLetterTips()
+		{
+			TestHost.Open(WriteVocabulary("Finnish", "talo=house", "kissa=cat"));
+			Form spelling = Exercise("Spelling", "Direct", "ShowTips", "Yes", "ShowLettersCount", "Yes",
+				"ShowFirstLetter", "No", "ShowLettersPercent", "No");
+			Card asked = Asked(spelling);
+			TextBox answer = (TextBox)Find(spelling, "txtAnswer");
+			Label count = (Label)Find(spelling, "pnlTips").Controls[0];
+			Assert.Equal(asked.Word.Length.ToString(), count.Text);
+			answer.Text = "x";
+			// the key goes up in the answer box
+			typeof(Control).GetMethod("OnKeyUp", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+				.Invoke(answer, new object[]{new KeyEventArgs(Keys.X)});
+			Assert.Equal(System.Drawing.Color.Red, count.ForeColor);
+		}
+	}
+}
