@@ -98,12 +98,12 @@ namespace RennoTra
 			InitializeComponent();
 			InitializeCommandBar();
 
+			string direction = m_Config.GetSettingValue("Direction", "Both");
 			SetParameter("DIRECTION", "Both");
-			SetParameter("DIRECTION", m_Config.GetSettingValue("Direction", "Both"));
+			SetParameter("DIRECTION", direction);
 			m_Voc = new Vocabulary();
 			UpdateLanguagesMenu();
 			UpdateVocabularyInfo();
-			LoadControlState(this);
 
 			LoadAddins();
 
@@ -640,6 +640,13 @@ namespace RennoTra
 			frm.Show();
 			frm.Hide();
 			addin.ProcessMessage(new AddinMessage(addin, "SHOW_AS_EMBEDED_FORM", frm));
+		}
+
+		protected override void OnLoad(EventArgs e)
+		{
+			base.OnLoad(e);
+			// after the form has scaled itself, or the kept size would be scaled once more
+			LoadControlState(this);
 		}
 
 		protected override void OnClosing(CancelEventArgs e)
