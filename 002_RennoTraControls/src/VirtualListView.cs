@@ -115,9 +115,15 @@ namespace RennoTra.Controls
 			_syncing = true;
 			try
 			{
+				int count = 0;
 				if (_listManager != null)
+				{
+					// Refresh would move the position back to the first row.
+					int position = _listManager.Position;
 					_listManager.Refresh();
-				int count = _listManager == null ? 0 : _listManager.Count;
+					count = _listManager.Count;
+					_listManager.Position = Math.Min(position, count - 1);
+				}
 				this.SelectedIndices.Clear();
 				if (this.VirtualListSize != count)
 					this.VirtualListSize = count;
@@ -185,6 +191,23 @@ namespace RennoTra.Controls
 			{
 				_syncing = false;
 			}
+		}
+
+		protected override void OnHandleCreated(EventArgs e)
+		{
+			base.OnHandleCreated(e);
+			// A row selected before the view had a window is shown once the window is up: the
+			// base view takes no selection before.
+			if (_listManager != null)
+				BeginInvoke(new MethodInvoker(ResetUI));
+		}
+
+		protected override void OnVisibleChanged(EventArgs e)
+		{
+			base.OnVisibleChanged(e);
+			// Same for a row chosen while the view was hidden.
+			if (this.Visible && this.IsHandleCreated && _listManager != null && this.SelectedIndices.Count == 0)
+				BeginInvoke(new MethodInvoker(ResetUI));
 		}
 
 		protected override void OnSelectedIndexChanged(EventArgs e)
