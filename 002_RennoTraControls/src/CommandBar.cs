@@ -124,6 +124,10 @@ namespace RennoTra.Controls
 			if (_strip == null)
 				return;
 			Size pref = _strip.GetPreferredSize(Size.Empty);
+			// Mono's strip keeps its default height whatever its items need.
+			foreach (ToolStripItem entry in _strip.Items)
+				if (entry.Available)
+					pref.Height = Math.Max(pref.Height, entry.GetPreferredSize(Size.Empty).Height + entry.Margin.Vertical + _strip.Padding.Vertical);
 			if (this.Dock == DockStyle.None && !(this.Parent is ReBar))
 				this.Size = pref;
 			else
@@ -213,8 +217,8 @@ namespace RennoTra.Controls
 				Entry.DisplayStyle = Item.Image != null ? ToolStripItemDisplayStyle.Image : ToolStripItemDisplayStyle.Text;
 				if (Entry is ToolStripButton)
 					((ToolStripButton)Entry).Checked = Item.Checked;
-				if (Item.Image != null && (Item.Image.Width > _strip.ImageScalingSize.Width || Item.Image.Height > _strip.ImageScalingSize.Height))
-					_strip.ImageScalingSize = Item.Image.Size;
+				// Images keep their own size, the toolbar's 16 or 24 pixels.
+				Entry.ImageScaling = ToolStripItemImageScaling.None;
 			}
 		}
 
