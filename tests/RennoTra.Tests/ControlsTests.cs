@@ -22,9 +22,9 @@ namespace RennoTra.Tests
 			object from = null;
 			CommandBarItem edit = new CommandBarItem(null, "&Edit Card", delegate(object s, EventArgs e) { clicks++; from = s; }, Keys.Control | Keys.Enter);
 			CommandBarItem card = new CommandBarItem("&Card");
-			card.Items.Add(edit);
 			CommandBar menuBar = new CommandBar(CommandBarStyle.Menu);
 			menuBar.Items.Add(card);
+			card.Items.Add(edit);
 			CommandBar toolBar = new CommandBar(CommandBarStyle.ToolBar);
 			toolBar.Items.Add(edit);
 			CommandContextMenu menu = new CommandContextMenu();
