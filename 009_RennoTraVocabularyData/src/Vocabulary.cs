@@ -267,6 +267,13 @@ namespace RennoTra.VocabularyData
 			{
 				filename = filename.Replace(".index.txt", string.Empty);
 				filename = filename.Replace(".portion", string.Empty);
+				// Every card is read into its placeholder and the open file is released, so the
+				// vocabulary can be written over its own file and stays usable afterwards.
+				foreach (Language la in voc.mLangs)
+				{
+					for (int i = 0; i < la.Cards.Count; i++) { la.Cards[i] = la.Cards[i]; }
+				}
+				voc.Dispose();
 				ww = new XmlTextWriter(filename, System.Text.Encoding.UTF8);
 				ww.Formatting = Formatting.Indented;
 				ww.WriteStartDocument();

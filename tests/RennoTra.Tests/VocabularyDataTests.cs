@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using RennoTra.VocabularyData;
 using Xunit;
@@ -6,11 +7,11 @@ namespace RennoTra.Tests
 {
 	public class VocabularyDataTests
 	{
-		static void AssertExample(Vocabulary voc)
+		static void AssertExample(Vocabulary voc, int count = 4)
 		{
 			Assert.Equal("Example", voc.Name);
 			Language german = voc.Languages["German"];
-			Assert.Equal(4, german.Cards.Count);
+			Assert.Equal(count, german.Cards.Count);
 			Card haus = german.Cards[german.Cards.GetCard("Haus", true, true)];
 			Assert.Equal("house", haus.Equivalent);
 			Assert.Equal("house", haus.Translations[0].Text);
@@ -35,5 +36,53 @@ namespace RennoTra.Tests
 			AssertExample(again);
 			again.Dispose();
 		}
+
+		static Card NewCard(bool isDirect, string word, string translation)
+		{
+			Card card = new Card(isDirect, word);
+			card.Translations.Add(new Translation(translation));
+			return card;
+		}
+
+		static Vocabulary Generate(string word, string translation, int count)
+		{
+			Vocabulary voc = new Vocabulary();
+			Language language = new Language("Language");
+			voc.Languages.Add(language);
+			for (int i = 0; i < count; i++)
+				language.Cards.Add(NewCard(true, word + i, translation + i));
+			return voc;
+		}
+
+		[Fact]
+		public void SaveXmlToItsOwnFileKeepsEveryCard()
+		{
+			string file = TestData.Copy("example.xml");
+			Vocabulary voc = Vocabulary.LoadXml(file);
+			voc.Languages["German"].Cards.Add(NewCard(true, "Katze", "cat"));
+			Assert.True(Vocabulary.SaveXml(voc));
+			AssertExample(voc, 6);
+			Assert.True(Vocabulary.SaveXml(voc));
+			voc.Dispose();
+
+			Vocabulary again = Vocabulary.LoadXml(file);
+			AssertExample(again, 6);
+			Cards cards = again.Languages["German"].Cards;
+			Assert.Equal("cat", cards[cards.GetCard("Katze", true, true)].Translations[0].Text);
+			again.Dispose();
+		}
+
+		[Fact]
+		public void ScoreIsBonusLessPenalty()
+		{
+			Statistics stat = new Statistics();
+			Language german = new Language("German");
+			Card haus = new Card(true, "Haus");
+			Assert.Equal(int.MinValue, stat.Score(german, haus));
+			stat.Add(german, haus).Add(new StatItem("Testing", true, "Bonus", 5));
+			stat.Add(german, haus).Add(new StatItem("Testing", true, "Penalty", 2));
+			Assert.Equal(3, stat.Score(german, haus));
+		}
+
 	}
 }
