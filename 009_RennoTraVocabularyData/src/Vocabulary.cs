@@ -764,8 +764,12 @@ namespace RennoTra.VocabularyData
 						}
 						else
 						{
-							readed = System.Text.Encoding.UTF8.GetString(array);
-							sr.Position -= array.Length - System.Text.Encoding.UTF8.GetByteCount(readed);
+							// A multi-byte character cut at the chunk end is left for the next chunk.
+							int back = 0;
+							while (back < 3 && (array[array.Length - 1 - back] & 0xC0) == 0x80) { ++back; }
+							if (array[array.Length - 1 - back] >= 0xC0) { ++back; }
+							readed = System.Text.Encoding.UTF8.GetString(array, 0, array.Length - back);
+							sr.Position -= back;
 						}
 
 						if (firstIndex < 0)

@@ -84,5 +84,19 @@ namespace RennoTra.Tests
 			Assert.Equal(3, stat.Score(german, haus));
 		}
 
+		[Fact]
+		public void CyrillicVocabularyReopensWithEveryCard()
+		{
+			string file = Path.Combine(TestData.NewFolder(), "russian.xml");
+			Assert.True(Vocabulary.SaveXml(Generate("слово", "перевод", 300), file));
+
+			Vocabulary voc = Vocabulary.LoadXml(file);
+			Cards cards = voc.Languages["Language"].Cards;
+			Assert.Equal(600, cards.Count);
+			foreach (Card card in cards)
+				Assert.StartsWith(card.IsDirect ? "слово" : "перевод", card.Word);
+			voc.Dispose();
+		}
+
 	}
 }
