@@ -85,6 +85,32 @@ namespace RennoTra.Tests
 		}
 
 		[Fact]
+		public void CreatePortionLeavesOutLearnedCardsAndTheirMirrors()
+		{
+			Vocabulary voc = Vocabulary.LoadXml(TestData.Copy("example.xml"));
+			Language german = voc.Languages["German"];
+			Statistics stat = new Statistics();
+			stat.Add(german, true, "gehen").Add(new StatItem("Testing", true, "Bonus", 18));
+
+			Cards portion = german.CreatePortion(stat, 10, 18);
+			Assert.Equal(2, portion.Count);
+			Assert.Equal("Haus", portion[0].Word);
+			Assert.Equal("house", portion[1].Word);
+			voc.Dispose();
+		}
+
+		[Fact]
+		public void RestorePortionTopsAnEmptyPortionUpToTheCount()
+		{
+			Vocabulary voc = Vocabulary.LoadXml(TestData.Copy("example.xml"));
+			Language german = voc.Languages["German"];
+			german.RestorePortion(new Statistics(), 2, 18);
+			Assert.Equal(2, german.Portion.GetCards(true).Count);
+			Assert.Equal(4, german.Portion.Count);
+			voc.Dispose();
+		}
+
+		[Fact]
 		public void CyrillicVocabularyReopensWithEveryCard()
 		{
 			string file = Path.Combine(TestData.NewFolder(), "russian.xml");

@@ -653,10 +653,8 @@ namespace RennoTra {
                 // The seed is only the millisecond part of the current time, in the range 0 to
                 // 999. Two calls in the same millisecond get the same random sequence.
                 Random rand = new Random (DateTime.Now.Millisecond);
-                // The upper bound is one past the index GetCard returns for an empty lookup key
-                // with both flags false. Only indexes from 0 up to that position are ever drawn
-                // from, so cards after it are never picked.
-                int max = Cards.GetCard (String.Empty, false, false) + 1;
+                // Direct cards come first, so only indexes below their number are drawn from.
+                int max = Cards.GetCards (true).Count;
 
                 int top = 0, start, rtop;
                 bool loop;
@@ -731,10 +729,8 @@ namespace RennoTra {
                     return portion;
 
                 Random rand = new Random (DateTime.Now.Millisecond);
-                // The bound comes from looking up an empty card built with false. It is worked out
-                // differently from CreatePortion, so the two methods may draw from different
-                // ranges.
-                int max = Cards.GetCard (new Card(false)) + 1;
+                // The same bound as in CreatePortion: the number of direct cards.
+                int max = Cards.GetCards (true).Count;
 
                 int start, rtop;
                 bool loop;
