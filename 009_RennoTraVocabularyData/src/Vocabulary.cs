@@ -936,8 +936,8 @@ namespace RennoTra.VocabularyData
 				for (int j = 0; j < xNCL.Count; j++)
 				{
 					int index = -1;
-					if (xNCL[j].Attributes["Direction"].Value == "Direct") { index = lLocal.Cards.GetCard(xNCL[j].Attributes["Word"].Value, true); }
-					else { index = lLocal.Cards.GetCard(xNCL[j].Attributes["Word"].Value, false); }
+					if (xNCL[j].Attributes["Direction"].Value == "Direct") { index = lLocal.Cards.GetCard(xNCL[j].Attributes["Word"].Value, true, true); }
+					else { index = lLocal.Cards.GetCard(xNCL[j].Attributes["Word"].Value, false, true); }
 					if (index >= 0) { prtLocal.Add(lLocal.Cards[index]); }
 				}
 

@@ -121,7 +121,7 @@ namespace RennoTra.VocabularyData
 		{
             // The index from Cards.GetCard may point at a nearest match, so the word is checked
             // again and null is returned unless it matches exactly.
-            int index = cards.GetCard(m_Text, IsDirect);
+            int index = cards.GetCard(m_Text, IsDirect, true);
             if(index < 0)
                 return null;
             else if(cards[index].Word != m_Text)

@@ -124,5 +124,20 @@ namespace RennoTra.Tests
 			voc.Dispose();
 		}
 
+		[Fact]
+		public void ReverseEntryOfOldPortionSurvivesConversion()
+		{
+			string file = Path.Combine(TestData.NewFolder(), "old.xml");
+			File.WriteAllText(file, "<Vocabulary Name='Old' Author='' Company='' Email='' Homepage='' Description=''>" +
+				"<Language Name='German' Keyboard='' RightToLeft='False'><Card Word='Hund' Transcription=''>" +
+				"<Translation Text='dog' Article='' GrammaticalTerm='' /></Card>" +
+				"<Portion Direction='Reverse' Word='dog' /></Language></Vocabulary>");
+
+			Cards portion = Vocabulary.LoadXml(file, "1.2").Languages["German"].Portion;
+			Card card = (Card)Assert.Single(portion);
+			Assert.False(card.IsDirect);
+			Assert.Equal("dog", card.Word);
+		}
+
 	}
 }
