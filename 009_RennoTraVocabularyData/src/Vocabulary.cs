@@ -335,7 +335,7 @@ namespace RennoTra.VocabularyData
 					count += la.Cards.Count;
 				}
 
-				int k = (int)Math.Floor((double)count / 100);
+				int k = Math.Max(1, count / 100);
 
 				foreach (Language la in voc.mLangs)
 				{

@@ -139,5 +139,22 @@ namespace RennoTra.Tests
 			Assert.Equal("dog", card.Word);
 		}
 
+		[Fact]
+		public void SavingProgressRisesForFewCards()
+		{
+			List<int> values = new List<int>();
+			ProgressEventHandler handler = delegate(ProgressEventArgs e) { if (e.Title == "Saving file") values.Add(e.Value); };
+			Vocabulary.ProgressChanged += handler;
+			try
+			{
+				Assert.True(Vocabulary.SaveXml(Generate("word", "translation", 5), Path.Combine(TestData.NewFolder(), "ten.xml")));
+			}
+			finally
+			{
+				Vocabulary.ProgressChanged -= handler;
+			}
+			Assert.Equal(new int[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9 }, values);
+		}
+
 	}
 }
