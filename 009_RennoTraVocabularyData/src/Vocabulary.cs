@@ -468,20 +468,20 @@ namespace RennoTra.VocabularyData
 							{
 								case "Article":
 									if (!reader.MoveToAttribute("Name")) { break; }
-									line = "A\t" + reader.Value + "\t";
-									if (reader.MoveToAttribute("Description")) { line += reader.Value; }
+									line = "A\t" + EscapeIndexValue(reader.Value) + "\t";
+									if (reader.MoveToAttribute("Description")) { line += EscapeIndexValue(reader.Value); }
 									writer.WriteLine(line);
 									break;
 								case "GrammaticalTerm":
 									if (!reader.MoveToAttribute("Name")) { break; }
-									line = "GT\t" + reader.Value + "\t";
-									if (reader.MoveToAttribute("Description")) { line += reader.Value; }
+									line = "GT\t" + EscapeIndexValue(reader.Value) + "\t";
+									if (reader.MoveToAttribute("Description")) { line += EscapeIndexValue(reader.Value); }
 									writer.WriteLine(line);
 									break;
 								case "GrammaticalForm":
 									if (!reader.MoveToAttribute("Name")) { break; }
-									line = "GF\t" + reader.Value + "\t";
-									if (reader.MoveToAttribute("Description")) { line += reader.Value; }
+									line = "GF\t" + EscapeIndexValue(reader.Value) + "\t";
+									if (reader.MoveToAttribute("Description")) { line += EscapeIndexValue(reader.Value); }
 									writer.WriteLine(line);
 									break;
 								case "Vocabulary":
@@ -503,55 +503,55 @@ namespace RennoTra.VocabularyData
 										throw new InvalidFileVersionException("1.2");
 									}
 									line += "\t";
-									if (reader.MoveToAttribute("Name")) { line += reader.Value; }
+									if (reader.MoveToAttribute("Name")) { line += EscapeIndexValue(reader.Value); }
 									line += "\t";
-									if (reader.MoveToAttribute("Author")) { line += reader.Value; }
+									if (reader.MoveToAttribute("Author")) { line += EscapeIndexValue(reader.Value); }
 									line += "\t";
-									if (reader.MoveToAttribute("Company")) { line += reader.Value; }
+									if (reader.MoveToAttribute("Company")) { line += EscapeIndexValue(reader.Value); }
 									line += "\t";
-									if (reader.MoveToAttribute("Email")) { line += reader.Value; }
+									if (reader.MoveToAttribute("Email")) { line += EscapeIndexValue(reader.Value); }
 									line += "\t";
-									if (reader.MoveToAttribute("Homepage")) { line += reader.Value; }
+									if (reader.MoveToAttribute("Homepage")) { line += EscapeIndexValue(reader.Value); }
 									line += "\t";
-									if (reader.MoveToAttribute("Description")) { line += reader.Value; }
+									if (reader.MoveToAttribute("Description")) { line += EscapeIndexValue(reader.Value); }
 									writer.WriteLine(line);
 									break;
 								case "FontTranscription":
 									line = "FT\t";
-									if (reader.MoveToAttribute("Name")) { line += reader.Value; }
+									if (reader.MoveToAttribute("Name")) { line += EscapeIndexValue(reader.Value); }
 									line += "\t";
-									if (reader.MoveToAttribute("Size")) { line += reader.Value; }
+									if (reader.MoveToAttribute("Size")) { line += EscapeIndexValue(reader.Value); }
 									line += "\t";
-									if (reader.MoveToAttribute("Style")) { line += reader.Value; }
+									if (reader.MoveToAttribute("Style")) { line += EscapeIndexValue(reader.Value); }
 									writer.WriteLine(line);
 									break;
 								case "NativeLanguage":
 									line = "NL\t";
-									if (reader.MoveToAttribute("Name")) { line += reader.Value; }
+									if (reader.MoveToAttribute("Name")) { line += EscapeIndexValue(reader.Value); }
 									line += "\t";
-									if (reader.MoveToAttribute("Keyboard")) { line += reader.Value; }
+									if (reader.MoveToAttribute("Keyboard")) { line += EscapeIndexValue(reader.Value); }
 									line += "\t";
-									if (reader.MoveToAttribute("FontName")) { line += reader.Value; }
+									if (reader.MoveToAttribute("FontName")) { line += EscapeIndexValue(reader.Value); }
 									line += "\t";
-									if (reader.MoveToAttribute("FontSize")) { line += reader.Value; }
+									if (reader.MoveToAttribute("FontSize")) { line += EscapeIndexValue(reader.Value); }
 									line += "\t";
-									if (reader.MoveToAttribute("FontStyle")) { line += reader.Value; }
+									if (reader.MoveToAttribute("FontStyle")) { line += EscapeIndexValue(reader.Value); }
 									line += "\t";
-									if (reader.MoveToAttribute("RightToLeft")) { line += reader.Value; }
+									if (reader.MoveToAttribute("RightToLeft")) { line += EscapeIndexValue(reader.Value); }
 									writer.WriteLine(line);
 									break;
 								case "Language":
 									if (!reader.MoveToAttribute("Name")) { break; }
-									line = "L\t" + reader.Value + "\t";
-									if (reader.MoveToAttribute("Keyboard")) { line += reader.Value; }
+									line = "L\t" + EscapeIndexValue(reader.Value) + "\t";
+									if (reader.MoveToAttribute("Keyboard")) { line += EscapeIndexValue(reader.Value); }
 									line += "\t";
-									if (reader.MoveToAttribute("FontName")) { line += reader.Value; }
+									if (reader.MoveToAttribute("FontName")) { line += EscapeIndexValue(reader.Value); }
 									line += "\t";
-									if (reader.MoveToAttribute("FontSize")) { line += reader.Value; }
+									if (reader.MoveToAttribute("FontSize")) { line += EscapeIndexValue(reader.Value); }
 									line += "\t";
-									if (reader.MoveToAttribute("FontStyle")) { line += reader.Value; }
+									if (reader.MoveToAttribute("FontStyle")) { line += EscapeIndexValue(reader.Value); }
 									line += "\t";
-									if (reader.MoveToAttribute("RightToLeft")) { line += reader.Value; }
+									if (reader.MoveToAttribute("RightToLeft")) { line += EscapeIndexValue(reader.Value); }
 									writer.WriteLine(line);
 									break;
 							}
@@ -641,6 +641,7 @@ namespace RennoTra.VocabularyData
 				while ((line = index.ReadLine()) != null)
 				{
 					string[] elements = line.Split('\t');
+					for (int i = 0; i < elements.Length; i++) { elements[i] = UnescapeIndexValue(elements[i]); }
 
 					switch (string.IsInterned(elements[0]))
 					{
@@ -811,6 +812,18 @@ namespace RennoTra.VocabularyData
 				}
 			}
 			return true;
+		}
+
+		// Index lines are TAB separated: a backslash, TAB or line break inside a value is written
+		// as \\, \t, \r or \n.
+		private static string EscapeIndexValue(string value)
+		{
+			return value.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\r", "\\r").Replace("\n", "\\n");
+		}
+
+		private static string UnescapeIndexValue(string value)
+		{
+			return System.Text.RegularExpressions.Regex.Replace(value, @"\\(.)", delegate(System.Text.RegularExpressions.Match m) { return m.Groups[1].Value.Replace("t", "\t").Replace("r", "\r").Replace("n", "\n"); });
 		}
 
 		public static string GetIndexFileName(string file)

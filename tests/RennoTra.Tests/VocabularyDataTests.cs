@@ -140,6 +140,24 @@ namespace RennoTra.Tests
 		}
 
 		[Fact]
+		public void TwoLineDescriptionAndTabInNameSurviveTheIndex()
+		{
+			string file = TestData.Copy("example.xml");
+			Vocabulary voc = Vocabulary.LoadXml(file);
+			voc.Name = "Tab\tName";
+			voc.Description = "line1\r\nline2\\n";
+			string copy = Path.Combine(Path.GetDirectoryName(file), "copy.xml");
+			Assert.True(Vocabulary.SaveXml(voc, copy));
+			voc.Dispose();
+
+			Vocabulary again = Vocabulary.LoadXml(copy);
+			Assert.Equal("Tab\tName", again.Name);
+			Assert.Equal("Someone", again.Author);
+			Assert.Equal("line1\r\nline2\\n", again.Description);
+			again.Dispose();
+		}
+
+		[Fact]
 		public void SavingProgressRisesForFewCards()
 		{
 			List<int> values = new List<int>();
