@@ -740,6 +740,8 @@ namespace RennoTra.VocabularyData
 			// Old mirrors are removed first and rebuilt after the merge, so back-links the card no
 			// longer has disappear.
 			SynchronizeOnRemove(crd);
+			// Removing mirrors of a reverse card shifts it down, so its position is found again.
+			index = GetCard(card);
 			if (crd.GetHashCode() == card.GetHashCode()) 
 			{
 				// A clone of the stored card is merged by Translations.Synchronize. Otherwise new

@@ -174,5 +174,19 @@ namespace RennoTra.Tests
 			Assert.Equal(new int[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9 }, values);
 		}
 
+		[Fact]
+		public void AddingAnExistingWordInInverseModeLeavesOneCard()
+		{
+			Vocabulary voc = Vocabulary.LoadXml(TestData.Copy("example.xml"));
+			Cards cards = voc.Languages["German"].Cards;
+			cards.Add(NewCard(false, "go", "laufen"));
+
+			Cards reverse = cards.GetCards(false);
+			Assert.Equal(2, reverse.Count);
+			Assert.Equal("go", reverse[0].Word);
+			Assert.Equal(2, reverse[0].Translations.Count);
+			Assert.Equal("house", reverse[1].Word);
+			voc.Dispose();
+		}
 	}
 }
