@@ -267,6 +267,13 @@ namespace RennoTra.VocabularyData
 			{
 				filename = filename.Replace(".index.txt", string.Empty);
 				filename = filename.Replace(".portion", string.Empty);
+				// Every card is read into its placeholder and the open file is released, so the
+				// vocabulary can be written over its own file and stays usable afterwards.
+				foreach (Language la in voc.mLangs)
+				{
+					for (int i = 0; i < la.Cards.Count; i++) { la.Cards[i] = la.Cards[i]; }
+				}
+				voc.Dispose();
 				ww = new XmlTextWriter(filename, System.Text.Encoding.UTF8);
 				ww.Formatting = Formatting.Indented;
 				ww.WriteStartDocument();
@@ -328,7 +335,7 @@ namespace RennoTra.VocabularyData
 					count += la.Cards.Count;
 				}
 
-				int k = (int)Math.Floor((double)count / 100);
+				int k = Math.Max(1, count / 100);
 
 				foreach (Language la in voc.mLangs)
 				{
@@ -461,20 +468,20 @@ namespace RennoTra.VocabularyData
 							{
 								case "Article":
 									if (!reader.MoveToAttribute("Name")) { break; }
-									line = "A\t" + reader.Value + "\t";
-									if (reader.MoveToAttribute("Description")) { line += reader.Value; }
+									line = "A\t" + EscapeIndexValue(reader.Value) + "\t";
+									if (reader.MoveToAttribute("Description")) { line += EscapeIndexValue(reader.Value); }
 									writer.WriteLine(line);
 									break;
 								case "GrammaticalTerm":
 									if (!reader.MoveToAttribute("Name")) { break; }
-									line = "GT\t" + reader.Value + "\t";
-									if (reader.MoveToAttribute("Description")) { line += reader.Value; }
+									line = "GT\t" + EscapeIndexValue(reader.Value) + "\t";
+									if (reader.MoveToAttribute("Description")) { line += EscapeIndexValue(reader.Value); }
 									writer.WriteLine(line);
 									break;
 								case "GrammaticalForm":
 									if (!reader.MoveToAttribute("Name")) { break; }
-									line = "GF\t" + reader.Value + "\t";
-									if (reader.MoveToAttribute("Description")) { line += reader.Value; }
+									line = "GF\t" + EscapeIndexValue(reader.Value) + "\t";
+									if (reader.MoveToAttribute("Description")) { line += EscapeIndexValue(reader.Value); }
 									writer.WriteLine(line);
 									break;
 								case "Vocabulary":
@@ -496,55 +503,55 @@ namespace RennoTra.VocabularyData
 										throw new InvalidFileVersionException("1.2");
 									}
 									line += "\t";
-									if (reader.MoveToAttribute("Name")) { line += reader.Value; }
+									if (reader.MoveToAttribute("Name")) { line += EscapeIndexValue(reader.Value); }
 									line += "\t";
-									if (reader.MoveToAttribute("Author")) { line += reader.Value; }
+									if (reader.MoveToAttribute("Author")) { line += EscapeIndexValue(reader.Value); }
 									line += "\t";
-									if (reader.MoveToAttribute("Company")) { line += reader.Value; }
+									if (reader.MoveToAttribute("Company")) { line += EscapeIndexValue(reader.Value); }
 									line += "\t";
-									if (reader.MoveToAttribute("Email")) { line += reader.Value; }
+									if (reader.MoveToAttribute("Email")) { line += EscapeIndexValue(reader.Value); }
 									line += "\t";
-									if (reader.MoveToAttribute("Homepage")) { line += reader.Value; }
+									if (reader.MoveToAttribute("Homepage")) { line += EscapeIndexValue(reader.Value); }
 									line += "\t";
-									if (reader.MoveToAttribute("Description")) { line += reader.Value; }
+									if (reader.MoveToAttribute("Description")) { line += EscapeIndexValue(reader.Value); }
 									writer.WriteLine(line);
 									break;
 								case "FontTranscription":
 									line = "FT\t";
-									if (reader.MoveToAttribute("Name")) { line += reader.Value; }
+									if (reader.MoveToAttribute("Name")) { line += EscapeIndexValue(reader.Value); }
 									line += "\t";
-									if (reader.MoveToAttribute("Size")) { line += reader.Value; }
+									if (reader.MoveToAttribute("Size")) { line += EscapeIndexValue(reader.Value); }
 									line += "\t";
-									if (reader.MoveToAttribute("Style")) { line += reader.Value; }
+									if (reader.MoveToAttribute("Style")) { line += EscapeIndexValue(reader.Value); }
 									writer.WriteLine(line);
 									break;
 								case "NativeLanguage":
 									line = "NL\t";
-									if (reader.MoveToAttribute("Name")) { line += reader.Value; }
+									if (reader.MoveToAttribute("Name")) { line += EscapeIndexValue(reader.Value); }
 									line += "\t";
-									if (reader.MoveToAttribute("Keyboard")) { line += reader.Value; }
+									if (reader.MoveToAttribute("Keyboard")) { line += EscapeIndexValue(reader.Value); }
 									line += "\t";
-									if (reader.MoveToAttribute("FontName")) { line += reader.Value; }
+									if (reader.MoveToAttribute("FontName")) { line += EscapeIndexValue(reader.Value); }
 									line += "\t";
-									if (reader.MoveToAttribute("FontSize")) { line += reader.Value; }
+									if (reader.MoveToAttribute("FontSize")) { line += EscapeIndexValue(reader.Value); }
 									line += "\t";
-									if (reader.MoveToAttribute("FontStyle")) { line += reader.Value; }
+									if (reader.MoveToAttribute("FontStyle")) { line += EscapeIndexValue(reader.Value); }
 									line += "\t";
-									if (reader.MoveToAttribute("RightToLeft")) { line += reader.Value; }
+									if (reader.MoveToAttribute("RightToLeft")) { line += EscapeIndexValue(reader.Value); }
 									writer.WriteLine(line);
 									break;
 								case "Language":
 									if (!reader.MoveToAttribute("Name")) { break; }
-									line = "L\t" + reader.Value + "\t";
-									if (reader.MoveToAttribute("Keyboard")) { line += reader.Value; }
+									line = "L\t" + EscapeIndexValue(reader.Value) + "\t";
+									if (reader.MoveToAttribute("Keyboard")) { line += EscapeIndexValue(reader.Value); }
 									line += "\t";
-									if (reader.MoveToAttribute("FontName")) { line += reader.Value; }
+									if (reader.MoveToAttribute("FontName")) { line += EscapeIndexValue(reader.Value); }
 									line += "\t";
-									if (reader.MoveToAttribute("FontSize")) { line += reader.Value; }
+									if (reader.MoveToAttribute("FontSize")) { line += EscapeIndexValue(reader.Value); }
 									line += "\t";
-									if (reader.MoveToAttribute("FontStyle")) { line += reader.Value; }
+									if (reader.MoveToAttribute("FontStyle")) { line += EscapeIndexValue(reader.Value); }
 									line += "\t";
-									if (reader.MoveToAttribute("RightToLeft")) { line += reader.Value; }
+									if (reader.MoveToAttribute("RightToLeft")) { line += EscapeIndexValue(reader.Value); }
 									writer.WriteLine(line);
 									break;
 							}
@@ -634,6 +641,7 @@ namespace RennoTra.VocabularyData
 				while ((line = index.ReadLine()) != null)
 				{
 					string[] elements = line.Split('\t');
+					for (int i = 0; i < elements.Length; i++) { elements[i] = UnescapeIndexValue(elements[i]); }
 
 					switch (string.IsInterned(elements[0]))
 					{
@@ -757,8 +765,12 @@ namespace RennoTra.VocabularyData
 						}
 						else
 						{
-							readed = System.Text.Encoding.UTF8.GetString(array);
-							sr.Position -= array.Length - System.Text.Encoding.UTF8.GetByteCount(readed);
+							// A multi-byte character cut at the chunk end is left for the next chunk.
+							int back = 0;
+							while (back < 3 && (array[array.Length - 1 - back] & 0xC0) == 0x80) { ++back; }
+							if (array[array.Length - 1 - back] >= 0xC0) { ++back; }
+							readed = System.Text.Encoding.UTF8.GetString(array, 0, array.Length - back);
+							sr.Position -= back;
 						}
 
 						if (firstIndex < 0)
@@ -800,6 +812,18 @@ namespace RennoTra.VocabularyData
 				}
 			}
 			return true;
+		}
+
+		// Index lines are TAB separated: a backslash, TAB or line break inside a value is written
+		// as \\, \t, \r or \n.
+		private static string EscapeIndexValue(string value)
+		{
+			return value.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\r", "\\r").Replace("\n", "\\n");
+		}
+
+		private static string UnescapeIndexValue(string value)
+		{
+			return System.Text.RegularExpressions.Regex.Replace(value, @"\\(.)", delegate(System.Text.RegularExpressions.Match m) { return m.Groups[1].Value.Replace("t", "\t").Replace("r", "\r").Replace("n", "\n"); });
 		}
 
 		public static string GetIndexFileName(string file)
@@ -925,8 +949,8 @@ namespace RennoTra.VocabularyData
 				for (int j = 0; j < xNCL.Count; j++)
 				{
 					int index = -1;
-					if (xNCL[j].Attributes["Direction"].Value == "Direct") { index = lLocal.Cards.GetCard(xNCL[j].Attributes["Word"].Value, true); }
-					else { index = lLocal.Cards.GetCard(xNCL[j].Attributes["Word"].Value, false); }
+					if (xNCL[j].Attributes["Direction"].Value == "Direct") { index = lLocal.Cards.GetCard(xNCL[j].Attributes["Word"].Value, true, true); }
+					else { index = lLocal.Cards.GetCard(xNCL[j].Attributes["Word"].Value, false, true); }
 					if (index >= 0) { prtLocal.Add(lLocal.Cards[index]); }
 				}
 
