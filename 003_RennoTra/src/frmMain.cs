@@ -75,6 +75,10 @@ namespace RennoTra
 		/// Form shown as a single window -> its addin
 		/// </summary>
 		private Hashtable		m_Singles	= new Hashtable();
+		/// <summary>
+		/// The addins whose Attach went through, in the order they were attached
+		/// </summary>
+		private ArrayList		m_Attached	= new ArrayList();
 
 		#endregion //Data
 
@@ -109,8 +113,8 @@ namespace RennoTra
 
 			// The vocabulary editor is the view at start.
 			BroadcastMessage(new AddinMessage("HideMainForm"));
-			foreach (IAddin addin in AddinManager.Addins)
-				if (addin.IsAttached && addin.GetType().Namespace == "RennoTra.VocabularyEditor")
+			foreach (IAddin addin in m_Attached)
+				if (addin.GetType().Namespace == "RennoTra.VocabularyEditor")
 					addin.ProcessMessage(new AddinMessage("ShowMainForm"));
 		}
 
@@ -149,6 +153,7 @@ namespace RennoTra
 				try
 				{
 					addin.Attach();
+					m_Attached.Add(addin);
 				}
 				catch (Exception e)
 				{
@@ -660,15 +665,15 @@ namespace RennoTra
 				return;
 			}
 			SaveControlState(this);
-			for (int i=AddinManager.Addins.Count-1; i>=0; i--)
+			for (int i=m_Attached.Count-1; i>=0; i--)
 			{
 				try
 				{
-					AddinManager.Addins[i].Detach();
+					((IAddin)m_Attached[i]).Detach();
 				}
 				catch (Exception e1)
 				{
-					Console.Error.WriteLine("Can't detach addin " + AddinManager.Addins[i].GetType().FullName + ": " + e1.Message);
+					Console.Error.WriteLine("Can't detach addin " + m_Attached[i].GetType().FullName + ": " + e1.Message);
 				}
 			}
 			m_Config.SaveSettings(ConfigPlace.Registry);
@@ -680,11 +685,12 @@ namespace RennoTra
 		#region Messages
 
 		/// <summary>
-		/// Passes a message to every attached addin.
+		/// Passes a message to every attached addin; one whose Attach threw is left out, its
+		/// half-made state would throw again here.
 		/// </summary>
 		private void BroadcastMessage(AddinMessage message)
 		{
-			foreach (IAddin addin in AddinManager.Addins)
+			foreach (IAddin addin in m_Attached)
 				if (addin.IsAttached)
 					addin.ProcessMessage(message);
 		}

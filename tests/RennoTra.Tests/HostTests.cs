@@ -1,12 +1,14 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using RennoTra.AddinInterface;
 using RennoTra.Controls;
 using RennoTra.VocabularyData;
 using Xunit;
 
-// The host loads this assembly as an addin too: its Attach throws.
+// The host loads this assembly as an addin too: its Attach throws half-way, as a Connect does
+// whose form can't be made (the flag is already set).
 [assembly: RennoTraAddin(typeof(RennoTra.Tests.FailingAddin))]
 
 namespace RennoTra.Tests
@@ -16,10 +18,12 @@ namespace RennoTra.Tests
 		public string Name { get { return "Failing Test Addin"; } }
 		public string Description { get { return ""; } }
 		public AddinControls Controls { get { return null; } }
-		public void Attach() { throw new InvalidOperationException("Attach fails"); }
+		public static int Messages;
+		bool attached;
+		public void Attach() { attached = true; throw new InvalidOperationException("Attach fails"); }
 		public void Detach() {}
-		public void ProcessMessage(AddinMessage aMessage) {}
-		public bool IsAttached { get { return false; } }
+		public void ProcessMessage(AddinMessage aMessage) { Messages++; }
+		public bool IsAttached { get { return attached; } }
 	}
 
 	public class HostTests
@@ -57,12 +61,18 @@ namespace RennoTra.Tests
 		{
 			frmMain host = TestHost.Host;
 			Assert.Same(host, AddinManager.MainInstance);
-			// the failing addin was loaded from this folder and did not stop the others
+			// the failing addin was loaded from this folder, did not stop the others and gets no messages
 			Assert.NotNull(AddinManager.Addins[typeof(FailingAddin)]);
-			Assert.False(AddinManager.Addins[typeof(FailingAddin)].IsAttached);
 			foreach (IAddin addin in AddinManager.Addins)
-				if (!(addin is FailingAddin))
-					Assert.True(addin.IsAttached, addin.Name);
+				Assert.True(addin.IsAttached, addin.Name);
+			host.RaiseMessage(new AddinMessage("LOG_CLEAR"));
+			Assert.Equal(0, FailingAddin.Messages);
+			// every addin's entry is in the Addins menu
+			foreach (IAddin addin in AddinManager.Addins)
+				if (addin.Controls != null)
+					foreach (AddinControl control in addin.Controls)
+						if (control.Place == AddinControlPlace.MenuAddins)
+							Assert.Contains(MainMenu("&Addins").Items.Cast<CommandBarItem>(), item => item == control.RefControl || item.Text == control.Text);
 			Assert.Equal(new string[]{"&File", "&Edit", "&View", "&Addins", "&Tools"},
 				new string[]{MainMenu("&File").Text, MainMenu("&Edit").Text, MainMenu("&View").Text, MainMenu("&Addins").Text, MainMenu("&Tools").Text});
 			Assert.Equal(4, host.StatusBar.Panels.Count);
