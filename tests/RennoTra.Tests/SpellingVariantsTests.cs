@@ -10,23 +10,6 @@ namespace RennoTra.Tests
 {
 	public class SpellingVariantsTests
 	{
-		/// <summary>Records the cards of every UpdateCardsInfo the host passes on.</summary>
-		class CardsInfoListener : IAddin
-		{
-			public Cards Last;
-			public string Name { get { return "Cards Info Listener"; } }
-			public string Description { get { return ""; } }
-			public AddinControls Controls { get { return null; } }
-			public void Attach() {}
-			public void Detach() {}
-			public void ProcessMessage(AddinMessage aMessage)
-			{
-				if (aMessage.ID == "UpdateCardsInfo")
-					Last = (Cards)aMessage.ObjectRef;
-			}
-			public bool IsAttached { get { return true; } }
-		}
-
 		/// <summary>A vocabulary of one language with the direct cards "word=translation;translation" and
 		/// their reverse cards, sorted as the program saves them.</summary>
 		static string WriteVocabulary(string language, params string[] cards)
@@ -208,24 +191,19 @@ namespace RennoTra.Tests
 		}
 
 		[Fact]
-		public void SpellingMemorizedReportsTheMemorizedCard()
+		public void SpellingMemorizedWithNoCardLeftToAsk()
 		{
-			CardsInfoListener listener = new CardsInfoListener();
-			AddinManager.Addins.Add(listener);
-			try
-			{
-				TestHost.Open(WriteVocabulary("Danish", "hus=house", "kat=cat", "bog=book"));
-				Form spelling = Exercise("Spelling", "Direct");
-				Card asked = Asked(spelling);
-				Click(spelling, "btnMemorize");
-				Assert.Equal(1, listener.Last.Count);
-				Assert.Equal(asked.Word, listener.Last[0].Word);
-				Assert.True(TestHost.Host.ActiveLanguage.Portion.GetCard(asked) < 0);
-			}
-			finally
-			{
-				AddinManager.Addins.Remove(listener);
-			}
+			string file = WriteVocabulary("Danish", "hus=house", "kat=cat");
+			// "hus" gets no reverse card: once "cat" is memorized, no reverse card is left to ask
+			File.WriteAllText(file, File.ReadAllText(file).Replace("<Card Word=\"house\" IsDirect=\"False\"><Translation Text=\"hus\" /></Card>\n", ""));
+			TestHost.Open(file);
+			Form spelling = Exercise("Spelling", "Inverse");
+			Card asked = Asked(spelling);
+			Assert.Equal("cat", asked.Word);
+			Click(spelling, "btnMemorize");
+			Assert.Equal(int.Parse(TestHost.Host.Config.GetSettingValue("PassingPoints", "18")), Sum(asked, "Bonus"));
+			Assert.True(TestHost.Host.ActiveLanguage.Portion.GetCard(asked) < 0);
+			Assert.Contains("There are no Cards for testing.", Find(spelling, "rtxtAnswers").Text);
 		}
 
 		[Fact]
