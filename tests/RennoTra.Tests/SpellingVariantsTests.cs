@@ -55,6 +55,18 @@ namespace RennoTra.Tests
 			return null;
 		}
 
+		static ToolStripMenuItem MenuEntry(string menu, string entry)
+		{
+			foreach (Control c in TestHost.Host.Controls)
+				if (c is ReBar)
+					foreach (ToolStripItem top in ((ToolStrip)((ReBar)c).Bands[0].Controls[0]).Items)
+						if (top.Text == menu)
+							foreach (ToolStripItem item in ((ToolStripMenuItem)top).DropDownItems)
+								if (item.Text == entry)
+									return (ToolStripMenuItem)item;
+			return null;
+		}
+
 		/// <summary>Sets the addin's settings (pairs of key and value), then Addins > name, as a user picks it.</summary>
 		static Form Exercise(string name, string direction, params string[] settings)
 		{
@@ -62,15 +74,7 @@ namespace RennoTra.Tests
 			for (int i=0; i<settings.Length; i+=2)
 				host.Config.SetSettingValue(Addin(name), settings[i], settings[i+1]);
 			host.SetParameter("DIRECTION", direction);
-			ToolStripMenuItem addins = null;
-			foreach (Control c in host.Controls)
-				if (c is ReBar)
-					foreach (ToolStripItem entry in ((ToolStrip)((ReBar)c).Bands[0].Controls[0]).Items)
-						if (entry.Text == "&Addins")
-							addins = (ToolStripMenuItem)entry;
-			foreach (ToolStripItem entry in addins.DropDownItems)
-				if (entry.Text == "&" + name)
-					entry.PerformClick();
+			MenuEntry("&Addins", "&" + name).PerformClick();
 			Form form = (Form)host.Controls["frm" + name];
 			Assert.True(form.Visible);
 			Assert.Equal(name, host.StatusBar.Panels[0].Text);
@@ -294,6 +298,53 @@ namespace RennoTra.Tests
 			typeof(Control).GetMethod("OnKeyUp", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
 				.Invoke(answer, new object[]{new KeyEventArgs(Keys.X)});
 			Assert.Equal(System.Drawing.Color.Red, count.ForeColor);
+		}
+
+		/// <summary>The addin's options page, placed in a dialog as Tools > Options places it.</summary>
+		static Form OptionsPage(Form dialog, string name)
+		{
+			Button apply = new Button();
+			Panel panel = new Panel();
+			dialog.Controls.Add(apply);
+			dialog.Controls.Add(panel);
+			AddinMessage msg = new AddinMessage("CreateOptionForm", apply);
+			Addin(name).ProcessMessage(msg);
+			Form page = (Form)msg.ObjectRef;
+			page.TopLevel = false;
+			page.FormBorderStyle = FormBorderStyle.None;
+			page.Dock = DockStyle.Fill;
+			panel.Controls.Add(page);
+			dialog.Show();
+			page.Show();
+			return page;
+		}
+
+		[Fact]
+		public void OptionPagesTakeEffectAtTheNextPractice()
+		{
+			TestHost.Open(WriteVocabulary("Norwegian", "hus=house", "katt=cat"));
+			foreach (string name in new string[]{"Spelling", "Variants"})
+			{
+				TestHost.Host.Config.SetSettingValue(Addin(name), "UseVocabularyFonts", "No");
+				using (Form dialog = new Form())
+				{
+					Form page = OptionsPage(dialog, name);
+					// own fonts: every font can be chosen
+					Assert.True(Find(page, "btnCardsFont").Enabled);
+					Assert.True(Find(page, "btnTranslsFont").Enabled);
+					Assert.True(Find(page, "btnTranscriptionsFont").Enabled);
+					if (name == "Spelling")
+						((NumericUpDown)Find(page, "numBonus")).Value = 7;
+					// OK: the page saves as its dialog closes
+					dialog.DialogResult = DialogResult.OK;
+					dialog.Close();
+				}
+			}
+			Form spelling = Exercise("Spelling", "Direct");
+			Card asked = Asked(spelling);
+			int bonus = Sum(asked, "Bonus");
+			Answer(spelling, asked.Word);
+			Assert.Equal(bonus + 7, Sum(asked, "Bonus"));
 		}
 	}
 }
