@@ -500,14 +500,17 @@ namespace RennoTra
 		/// </summary>
 		private void SetVocabulary(Vocabulary voc)
 		{
-			if (m_Voc != voc)
-				m_Voc.Dispose();
+			Vocabulary old = m_Voc;
 			m_Voc = voc;
 			m_Lang = (voc.Languages.Count > 0 ? voc.Languages[0] : null);
 			Vocabulary.LoadPortion(voc, this.FilePlace);
 			UpdateLanguagesMenu();
 			UpdateVocabularyInfo();
 			BroadcastMessage(new AddinMessage("LANGUAGE_CHANGED"));
+			// only now: until the addins have moved to the new one, their lists still read the
+			// old one's cards from its file
+			if (old != voc)
+				old.Dispose();
 		}
 
 		/// <summary>
@@ -678,6 +681,8 @@ namespace RennoTra
 			}
 			m_Config.SaveSettings(ConfigPlace.Registry);
 			m_Voc.Dispose();
+			// a tray icon left to the finalizer talks to a display that is gone by then
+			notifyIcon.Dispose();
 		}
 
 		#endregion //Event Handlers
