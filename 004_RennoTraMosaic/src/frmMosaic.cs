@@ -167,7 +167,7 @@ namespace RennoTra.Mosaic
 			// Both items are inserted at position 1, so the item inserted later ends up ahead of
 			// the earlier one.
 			m_Inst.InsertControl(1, m_Addin.Controls[m_Addin.Controls.Add(new AddinControl(
-				AddinControlPlace.File, AddinControlStyle.CheckButton, StatLogChk))]);
+				AddinControlPlace.MenuView, AddinControlStyle.Checkbox, StatLogChk))]);
 				
 
 			RAnswersChk						= new CommandBarItem("Right Answers");
@@ -182,10 +182,11 @@ namespace RennoTra.Mosaic
 			else
 			{
 				RAnswersChk.Checked			= false;
+				gbRAnswers.Visible			= false;
 				spltH.Visible				= false;
 			}
 			m_Inst.InsertControl(1, m_Addin.Controls[m_Addin.Controls.Add(new AddinControl(
-				AddinControlPlace.File, AddinControlStyle.CheckButton, RAnswersChk))]);
+				AddinControlPlace.MenuView, AddinControlStyle.Checkbox, RAnswersChk))]);
 							
 		}
 
@@ -792,6 +793,8 @@ namespace RennoTra.Mosaic
 			if(m_Portion.GetCards(true).Count == 0 && m_Config.GetSettingValue("PortionCreating", "AutomaticPortionCreate") != "ManualPortionCreate")
 			{
 				ShowPracticeSummary("You have memorized all Cards for " + m_Inst.ActiveLanguage.Name + " language in this Vocabulary!", false);
+				btnCheck.Enabled	= false;
+				btnMemorize.Enabled	= false;
 				return;
 			}
 
@@ -1018,8 +1021,8 @@ namespace RennoTra.Mosaic
 			rtxt.SelectedText				= "\n\t\t";
 			rtxt.SelectedText				= "Cards Processed: " + stLog.ProcessedVariants.ToString();
 			rtxt.SelectedText				= "\n\t\t";
-			// Skipped cards are CurrentVariant minus ProcessedVariants.
-			rtxt.SelectedText				= "Cards Skipped: " + Convert.ToString (stLog.CurrentVariant - stLog.ProcessedVariants);
+			// CurrentVariant starts at 1, so skipped cards are CurrentVariant - 1 - ProcessedVariants.
+			rtxt.SelectedText				= "Cards Skipped: " + Convert.ToString (stLog.CurrentVariant - 1 - stLog.ProcessedVariants);
 			rtxt.SelectedText				= "\n\t\t";
 			rtxt.SelectedText				= "Right Answers: " + stLog.RightAnswers.ToString();
 			rtxt.SelectedText				= "\n\t\t";
@@ -1284,9 +1287,9 @@ namespace RennoTra.Mosaic
 			stLog.TextLogReset();
 			stLog.AddTextLog("Selected Card:", FontStyle.Underline);
 			if(selCard.IsDirect)
-				stLog.AddTextLog(" " + selCard.Word, tFont);
-			else
 				stLog.AddTextLog(" " + selCard.Word, cFont);
+			else
+				stLog.AddTextLog(" " + selCard.Word, tFont);
 			stLog.AddTextLog("\n", null);
 
 			if(Correct)
@@ -1304,14 +1307,14 @@ namespace RennoTra.Mosaic
 					foreach(Translation trl in selCard.Translations)
 						m_Stat.Add(curLang, true, trl.Text).Add(new StatItem(
 							"Testing", true, "Bonus", m_Bonus));
-					strFont			= tFont;
+					strFont			= cFont;
 				}
 				else
 				{
 					foreach(Translation trl in selCard.Translations)
 						m_Stat.Add(curLang, false, trl.Text).Add(new StatItem(
 							"Testing", true, "Bonus", m_Bonus));
-					strFont			= cFont;
+					strFont			= tFont;
 				}
 					
 				Item				= new StatItem("Right Answer");
@@ -1465,8 +1468,6 @@ namespace RennoTra.Mosaic
 				else
 					stLog.AddTextLog("  Card Points: " + points.ToString(), null);
 				stLog.AddTextLog("\n");
-				
-				m_StItemChild.ChildStatItems.Add(Item);
 			}
 			// Send right answer info to "Card manager"
 			m_Inst.RaiseMessage(new AddinMessage("UpdateCardsInfo", rightCards));
@@ -1593,9 +1594,9 @@ namespace RennoTra.Mosaic
 			stLog.TextLogReset();
 			stLog.AddTextLog("Selected Card:", FontStyle.Underline);
 			if(selCard.IsDirect)
-				stLog.AddTextLog(" " + selCard.Word, tFont);
-			else
 				stLog.AddTextLog(" " + selCard.Word, cFont);
+			else
+				stLog.AddTextLog(" " + selCard.Word, tFont);
 			stLog.AddTextLog("\t", null);
 			stLog.AddTextLog("Memorized", FontStyle.Underline);
 			stLog.AddTextLog("\n", null);

@@ -43,8 +43,8 @@ namespace RennoTra.Puzzle
             //Create main control
             AddinInterface.AddinControl aeMainUI =
                 new RennoTra.AddinInterface.AddinControl(
-                RennoTra.AddinInterface.AddinControlPlace.ItemDisplay,
-                RennoTra.AddinInterface.AddinControlStyle.Normal,
+                RennoTra.AddinInterface.AddinControlPlace.MainContainer,
+                RennoTra.AddinInterface.AddinControlStyle.Form,
                 (object)frmMain);
             AddinInterface.AddinManager.MainInstance.AddControl(aeMainUI);
             Controls.Add(aeMainUI);
@@ -52,8 +52,8 @@ namespace RennoTra.Puzzle
             //Create menu item
             meMenu =
                 new AddinInterface.AddinControl(
-                AddinInterface.AddinControlPlace.Menu,
-                AddinInterface.AddinControlStyle.FlatButton,
+                AddinInterface.AddinControlPlace.MenuAddins,
+                AddinInterface.AddinControlStyle.Button,
                 "&" + Name,
                 frmMain.PreProcessMessage(new AddinInterface.AddinMessage("GET_SMALL_ICON")).ObjectRef as System.Drawing.Image,
                 new EventHandler(MainForm_Click));
@@ -66,8 +66,8 @@ namespace RennoTra.Puzzle
             //Create toolbar item
             meToolbar =
                 new AddinInterface.AddinControl(
-                AddinInterface.AddinControlPlace.Toolbar,
-                AddinInterface.AddinControlStyle.FlatButton,
+                AddinInterface.AddinControlPlace.ToolbarAddins,
+                AddinInterface.AddinControlStyle.Button,
                 Name,
                 frmMain.PreProcessMessage(new AddinInterface.AddinMessage("GET_MIDL_ICON")).ObjectRef as System.Drawing.Image,
                 new EventHandler(MainForm_Click));
@@ -77,8 +77,8 @@ namespace RennoTra.Puzzle
 
             //Create tray menu item
             AddinInterface.AddinControl Q2TrayMenu = new AddinInterface.AddinControl(
-            AddinInterface.AddinControlPlace.TrayMenu,
-            AddinInterface.AddinControlStyle.RadioButton,
+            AddinInterface.AddinControlPlace.MenuTray,
+            AddinInterface.AddinControlStyle.Button,
             "&" + Name,
             frmMain.PreProcessMessage(new AddinInterface.AddinMessage("GET_SMALL_ICON")).ObjectRef as System.Drawing.Image,
             new EventHandler(TrayMenu_Click));

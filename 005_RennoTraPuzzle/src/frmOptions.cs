@@ -687,6 +687,9 @@ namespace RennoTra.Puzzle
 				lblTranlsFont.Enabled = true;
 				txtTranlsFont.Enabled = true;
 				btnTranslsFont.Enabled = true;			
+				lblTranscriptionsFont.Enabled = true;
+				txtTranscriptionsFont.Enabled = true;
+				btnTranscriptionsFont.Enabled = true;
 			}
 			// Any failure here leaves the designer font in place: a bad family, size or style.
 			// Missing keys default to the current font's own values.

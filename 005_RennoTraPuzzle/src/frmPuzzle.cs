@@ -118,7 +118,7 @@ namespace RennoTra.Puzzle
 				splt.Visible = false;
 			}
 
-			AddinControl c = new AddinControl(AddinControlPlace.Tools, AddinControlStyle.Button, StatLogChk);
+			AddinControl c = new AddinControl(AddinControlPlace.MenuView, AddinControlStyle.Checkbox, StatLogChk);
 
 			// Controls.Add returns the new item's index, which is used to pass the stored control
 			// to the host at position 1.
@@ -390,6 +390,10 @@ namespace RennoTra.Puzzle
 			if (m_Portion.GetCards(true).Count == 0 && m_Config.GetSettingValue("PortionCreating", "AutomaticPortionCreate") != "ManualPortionCreate")
 			{
 				ShowPracticeSummary("You have memorized all Cards for " + m_Inst.ActiveLanguage.Name + " language in this Vocabulary!", false);
+				btnCheck.Enabled = false;
+				btnShowAnswer.Enabled = false;
+				btnSkip.Enabled = false;
+				btnMemorize.Enabled = false;
 				return;
 			}
 
@@ -559,8 +563,8 @@ namespace RennoTra.Puzzle
 				if (m_Stat[m_Inst.ActiveLanguage, m_CardTest] != null)
 				{
 					// Card points are bonuses minus penalties, summed from the card's Testing
-					// statistics. They are read under the active language for a direct card and
-					// under the native language otherwise. Example with the defaults: two right
+					// statistics, read under the active language, where the answers write them.
+					// Example with the defaults: two right
 					// Puzzle answers and one wrong give 6 + 6 - 4 = 8.
 					CardFineIndex = m_Stat[m_Inst.ActiveLanguage, m_CardTest].Sum("Testing", "Bonus") - m_Stat[m_Inst.ActiveLanguage, m_CardTest].Sum("Testing", "Penalty");
 				}
@@ -568,9 +572,9 @@ namespace RennoTra.Puzzle
 			else
 			{
 				lblWord.Font = cFont;
-				if (m_Stat[m_Inst.ActiveVocabulary.NativeLanguage, m_CardTest] != null)
+				if (m_Stat[m_Inst.ActiveLanguage, m_CardTest] != null)
 				{
-					CardFineIndex = m_Stat[m_Inst.ActiveVocabulary.NativeLanguage, m_CardTest].Sum("Testing", "Bonus") - m_Stat[m_Inst.ActiveVocabulary.NativeLanguage, m_CardTest].Sum("Testing", "Penalty");
+					CardFineIndex = m_Stat[m_Inst.ActiveLanguage, m_CardTest].Sum("Testing", "Bonus") - m_Stat[m_Inst.ActiveLanguage, m_CardTest].Sum("Testing", "Penalty");
 				}
 			}
 
@@ -1287,7 +1291,7 @@ namespace RennoTra.Puzzle
 			rtxtAnswers.SelectedText = "\n\t\t";
 			rtxtAnswers.SelectedText = "Cards Processed: " + this.stLog.ProcessedVariants.ToString();
 			rtxtAnswers.SelectedText = "\n\t\t";
-			rtxtAnswers.SelectedText = "Cards Skipped: " + Convert.ToString(stLog.CurrentVariant - stLog.ProcessedVariants);
+			rtxtAnswers.SelectedText = "Cards Skipped: " + Convert.ToString(stLog.CurrentVariant - 1 - stLog.ProcessedVariants);
 			rtxtAnswers.SelectedText = "\n\t\t";
 			rtxtAnswers.SelectedText = "Right Answers: " + this.stLog.RightAnswers.ToString();
 			rtxtAnswers.SelectedText = "\n\t\t";
@@ -1358,11 +1362,11 @@ namespace RennoTra.Puzzle
 			stLog.AddTextLog("\n", null);
 			
 			m_StItemChild.ChildStatItems.Add( new StatItem("Memorized"));
-			GetTestVariants();
 
 			// отослать информацию о кард. на обновление утилитам
 			Cards deck = new Cards(false);
 			deck.Add(m_CardTest);
+			GetTestVariants();
 			m_Inst.RaiseMessage(new AddinMessage("UpdateCardsInfo", deck));
 		}
 		#endregion ВЫУЧЕНО

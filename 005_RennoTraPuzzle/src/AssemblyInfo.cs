@@ -1,0 +1,1 @@
+[assembly: RennoTra.AddinInterface.RennoTraAddin(typeof(RennoTra.Puzzle.Connect))]
