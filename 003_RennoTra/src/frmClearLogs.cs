@@ -224,7 +224,7 @@ namespace RennoTra
 				}
 				if (_dirInfo != null && _dirInfo.Exists)
 				{
-					FileInfo[] filesInfo = _dirInfo.GetFiles();
+					FileInfo[] filesInfo = _dirInfo.GetFiles("*.log");
 					try
 					{
 						if (rbDelLogFilesAll.Checked)
