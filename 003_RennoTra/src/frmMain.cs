@@ -112,6 +112,8 @@ namespace RennoTra
 			foreach (IAddin addin in AddinManager.Addins)
 				if (addin.IsAttached && addin.GetType().Namespace == "RennoTra.VocabularyEditor")
 					addin.ProcessMessage(new AddinMessage("ShowMainForm"));
+
+			InitializeTraining();
 		}
 
 		/// <summary>
@@ -318,6 +320,10 @@ namespace RennoTra
 			//** Tools menu
 			toolsMenu = new CommandBarItem("&Tools");
 			menuBar.Items.Add(toolsMenu);
+			toolsMenu.Items.Add(new CommandBarItem("&Options...", new EventHandler(Options_Click)));
+			toolsMenu.Items.Add(new CommandBarItem("Clear &Log...", new EventHandler(ClearLog_Click)));
+			toolsMenu.Items.Add(new CommandBarItem("Clear &Statistics", new EventHandler(ClearStatistics_Click)));
+			toolsMenu.Items.Add(new CommandBarItem("&Register...", new EventHandler(Register_Click)));
 
 			//** Actions toolbar
 			toolbarActions.Items.Add(new CommandBarItem(imgListMidl.Images[0], "New", new EventHandler(New_Click)));
@@ -393,6 +399,169 @@ namespace RennoTra
 		}
 
 		#endregion //Commandbars, Menus definitions
+
+		#region Tools, training, tray and exit
+
+		private System.Windows.Forms.Timer tmrTraining;
+		private CommandBarItem trayPortion;
+		private bool m_MinimizeToTray;
+		/// <summary>
+		/// Index in AddinManager.Addins of the addin that ran the last training ("InOrder" goes on after it)
+		/// </summary>
+		private int m_LastTraining = -1;
+		private Random m_Random = new Random();
+
+		/// <summary>
+		/// Create Portion goes into the tray menu after the addins' entries; then the training timer starts.
+		/// </summary>
+		private void InitializeTraining()
+		{
+			AddinMessage icon = new AddinMessage("GET_PORTION_ICON");
+			BroadcastMessage(icon);
+			trayPortion = new CommandBarItem(icon.ObjectRef as Image, "Create &Portion", new EventHandler(CreatePortion_Click));
+			trayMenu.Items.Insert(trayMenu.Items.Count - 3, trayPortion);
+			trayMenu.Popup += new EventHandler(trayMenu_Popup);
+
+			tmrTraining = new System.Windows.Forms.Timer(this.components);
+			tmrTraining.Tick += new EventHandler(tmrTraining_Tick);
+			LoadHostOptions();
+		}
+
+		/// <summary>
+		/// Reads the host's own settings of the options dialog: MinimizeToTray and the training timer.
+		/// </summary>
+		private void LoadHostOptions()
+		{
+			m_MinimizeToTray = (m_Config.GetSettingValue("MinimizeToTray", "No") == "Yes");
+			tmrTraining.Enabled = false;
+			tmrTraining.Interval = Convert.ToInt32(m_Config.GetSettingValue("TestInterval", "15")) * 60000;
+			tmrTraining.Enabled = (m_Config.GetSettingValue("EnableTestingMode", "No") == "Yes");
+		}
+
+		private void Options_Click(object sender, System.EventArgs e)
+		{
+			new frmOptions().ShowDialog(this);
+			// closing the dialog with the title bar's X saves too, so read them whatever it returned
+			LoadHostOptions();
+		}
+
+		private void ClearLog_Click(object sender, System.EventArgs e)
+		{
+			new frmClearLogs().ShowDialog(this);
+		}
+
+		private void ClearStatistics_Click(object sender, System.EventArgs e)
+		{
+			if (MessageBox.Show("Clear the statistics of all cards?", "Clear Statistics",
+				MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+			{
+				m_Stat.Clear();
+				BroadcastMessage(new AddinMessage("STATISTICS_CLEARED"));
+			}
+		}
+
+		private void Register_Click(object sender, System.EventArgs e)
+		{
+			new frmRegistration().ShowDialog(this);
+		}
+
+		private void CreatePortion_Click(object sender, System.EventArgs e)
+		{
+			BroadcastMessage(new AddinMessage("SHOW_PORTION_FORM"));
+		}
+
+		private void trayMenu_Popup(object sender, System.EventArgs e)
+		{
+			trayPortion.Enabled = (m_Lang != null);
+		}
+
+		private void tmrTraining_Tick(object sender, System.EventArgs e)
+		{
+			tmrTraining.Enabled = false;
+			if (m_Config.GetSettingValue("BeginTestingMode", "ShowMessage") == "ShowMessage")
+				new frmTrainingMessage(Convert.ToInt32(m_Config.GetSettingValue("MessageCloseDelay", "20"))).ShowDialog();
+			RunTraining();
+			tmrTraining.Enabled = true;
+		}
+
+		/// <summary>
+		/// Passes one RUN_TEST_MODE through the attached addins, in order after the last one or
+		/// shuffled, until one of them takes it (Body "OK") and opens its exercise.
+		/// </summary>
+		private void RunTraining()
+		{
+			Addins addins = AddinManager.Addins;
+			int[] order = new int[addins.Count];
+			for (int i=0; i<order.Length; i++)
+				order[i] = (m_LastTraining + 1 + i) % order.Length;
+			if (m_Config.GetSettingValue("SequenceLoadingTests", "Random") != "InOrder")
+				for (int i=order.Length-1; i>0; i--)
+				{
+					int j = m_Random.Next(i + 1), k = order[i];
+					order[i] = order[j];
+					order[j] = k;
+				}
+			AddinMessage message = new AddinMessage("RUN_TEST_MODE", (string)null);
+			foreach (int i in order)
+			{
+				if (!addins[i].IsAttached)
+					continue;
+				addins[i].ProcessMessage(message);
+				if (message.Body == "OK")
+				{
+					m_LastTraining = i;
+					break;
+				}
+			}
+		}
+
+		protected override void OnResize(EventArgs e)
+		{
+			base.OnResize(e);
+			if (m_MinimizeToTray && this.WindowState == FormWindowState.Minimized)
+				this.Hide();
+		}
+
+		/// <summary>
+		/// The session log goes where SaveLogFiles says, and old logs are deleted there; statistics and
+		/// portions are saved only by a registered copy.
+		/// </summary>
+		private void SaveOnExit()
+		{
+			string log = m_Config.GetSettingValue("SaveLogFiles", "UserProfile");
+			if (log != "NotSave")
+			{
+				m_Stat.SaveLog(log == "ProgramProfile" ? FilePlace.Application : FilePlace.Profile);
+				if (m_Config.GetSettingValue("DeleteLogFiles", "Yes") == "Yes")
+				{
+					// the folder of 009 SaveLog (and of frmClearLogs); log names start with yyyyMMdd
+					DirectoryInfo dir = new DirectoryInfo(log == "ProgramProfile" ?
+						Environment.CurrentDirectory + "\\Profiles\\\\" + Environment.UserDomainName + "." + Environment.UserName :
+						Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "\\RennoTra");
+					string older = DateTime.Now.AddDays(-Convert.ToInt32(m_Config.GetSettingValue("LogFilesDaysCount", "15"))).ToString("yyyyMMdd");
+					try
+					{
+						if (dir.Exists)
+							foreach (FileInfo file in dir.GetFiles("*.log"))
+								if (string.CompareOrdinal(file.Name, older) < 0)
+									file.Delete();
+					}
+					catch (Exception e1)
+					{
+						Console.Error.WriteLine("Can't delete old log files: " + e1.Message);
+					}
+				}
+			}
+			string serialNo = m_Config.GetSettingValue("SerialNo", string.Empty);
+			string code = m_Config.GetSettingValue("Code", string.Empty);
+			if (serialNo.Length > 0 && code.Length > 0 && AddinManager.IsRegistered(serialNo, code).Length > 0)
+			{
+				m_Stat.SaveStatistics(this.FilePlace);
+				m_Voc.SavePortion(this.FilePlace);
+			}
+		}
+
+		#endregion //Tools, training, tray and exit
 
 		#region Vocabulary
 
@@ -664,6 +833,7 @@ namespace RennoTra
 					Console.Error.WriteLine("Can't detach addin " + AddinManager.Addins[i].GetType().FullName + ": " + e1.Message);
 				}
 			}
+			SaveOnExit();
 			m_Config.SaveSettings(ConfigPlace.Registry);
 			m_Voc.Dispose();
 		}
@@ -740,6 +910,9 @@ namespace RennoTra
 					if (this.WindowState == FormWindowState.Minimized)
 						this.WindowState = FormWindowState.Normal;
 					this.Activate();
+					break;
+				case "SHOW_REGISTRATION_DIALOG":
+					Register_Click(this, EventArgs.Empty);
 					break;
 				default:
 					// HideMainForm, UpdateCardsInfo, LOG_CLEAR and the rest
