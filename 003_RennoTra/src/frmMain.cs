@@ -405,6 +405,7 @@ namespace RennoTra
 		private System.Windows.Forms.Timer tmrTraining;
 		private CommandBarItem trayPortion;
 		private bool m_MinimizeToTray;
+		private FormWindowState m_WindowState;
 		/// <summary>
 		/// Index in AddinManager.Addins of the addin that ran the last training ("InOrder" goes on after it)
 		/// </summary>
@@ -518,8 +519,10 @@ namespace RennoTra
 		protected override void OnResize(EventArgs e)
 		{
 			base.OnResize(e);
-			if (m_MinimizeToTray && this.WindowState == FormWindowState.Minimized)
+			// only as it becomes minimized: Show raises Resize again while it is still minimized
+			if (m_MinimizeToTray && this.WindowState == FormWindowState.Minimized && m_WindowState != FormWindowState.Minimized)
 				this.Hide();
+			m_WindowState = this.WindowState;
 		}
 
 		/// <summary>
