@@ -78,42 +78,42 @@ namespace RennoTra.QuickTranslate
 
 			#region Addin menu control
 			AddinControl ae=new AddinControl(
-				AddinControlPlace.ccMM_Tool,
-				AddinControlStyle.ccSeparator,
+				AddinControlPlace.MenuAddins,
+				AddinControlStyle.Separator,
 				null);
 			AddinManager.MainInstance.AddControl(ae);
 			Controls.Add(ae);
 
 			// Add a menu.
 			meMenu=new AddinControl(
-				AddinControlPlace.ccMM_Tool,
-				AddinControlStyle.ccButton,
+				AddinControlPlace.MenuAddins,
+				AddinControlStyle.Button,
 				"Quick &Translate",
 				(Image)frmMain.PreProcessMessage(new AddinMessage("GET_SMALL_ICON")).ObjectRef,
 				new System.EventHandler(MainForm_Click));
 			// The menu and toolbar entries use the same Ctrl+T shortcut and the same click
 			// handler.
-			meMenu.ShortCut=Shortcut.CtrlT;
+			meMenu.ShortCut=(int)Shortcut.CtrlT;
 			AddinManager.MainInstance.AddControl(meMenu);
 			Controls.Add(meMenu);
 			#endregion
 
 			#region Addin toolbar control
 			AddinControl te=new AddinControl(
-				AddinControlPlace.ccMT_Tool,
-				AddinControlStyle.ccSeparator,
+				AddinControlPlace.ToolbarAddins,
+				AddinControlStyle.Separator,
 				null);
 			AddinManager.MainInstance.AddControl(te);
 			Controls.Add(te);
 
 			// Add a toolbar button.
 			meToolbar=new AddinControl(
-				AddinControlPlace.ccMT_Tool,
-				AddinControlStyle.ccButton,
+				AddinControlPlace.ToolbarAddins,
+				AddinControlStyle.Button,
 				this.Name,
 				(Image)frmMain.PreProcessMessage(new AddinMessage("GET_MIDL_ICON")).ObjectRef,
 				new System.EventHandler(MainForm_Click));
-			meToolbar.ShortCut=Shortcut.CtrlT;
+			meToolbar.ShortCut=(int)Shortcut.CtrlT;
 			AddinManager.MainInstance.AddControl(meToolbar);
 			Controls.Add(meToolbar);
 			#endregion
@@ -126,8 +126,8 @@ namespace RennoTra.QuickTranslate
 			int ixInsert=(int)tMessage.ObjectRef-3;	// insert before first separator
 
 			AddinControl te2=new AddinControl(
-				AddinControlPlace.ccTray,
-				AddinControlStyle.ccButton,
+				AddinControlPlace.MenuTray,
+				AddinControlStyle.Button,
 				"Quick &Translate",
 				(Image)frmMain.PreProcessMessage(new AddinMessage("GET_SMALL_ICON")).ObjectRef,
 				new System.EventHandler(TrayMenu_Click));
@@ -312,7 +312,7 @@ namespace RennoTra.QuickTranslate
 						case "Left Button":
 							hKeys.Add(System.Windows.Forms.Keys.LButton,false);
 							break;
-						case "Righ Button":
+						case "Right Button":
 							hKeys.Add(System.Windows.Forms.Keys.RButton,false);
 							break;
 						case "Middle Button":

@@ -706,15 +706,15 @@ namespace RennoTra.QuickTranslate
 				return;
 			}
 			RennoTra.VocabularyData.Card testCard = lang.Cards[idx];
-			// A hit that does not contain the typed text is retried as an inverse lookup.
-			if(testCard.Word.ToLower().LastIndexOf(cmbSearch.Text.ToLower()) < 0){
+			// A hit that does not start with the typed text is retried as an inverse lookup.
+			if(!testCard.Word.ToLower().StartsWith(cmbSearch.Text.ToLower())){
 				idx = lang.Cards.GetCard(cmbSearch.Text, false, false);
 			}
 			if(idx < 0){
 				return;
 			}
 			testCard = lang.Cards[idx];
-			if(testCard.Word.ToLower().LastIndexOf(cmbSearch.Text.ToLower()) < 0){
+			if(!testCard.Word.ToLower().StartsWith(cmbSearch.Text.ToLower())){
 				return;
 			}
 			// The typed text is kept and only the rest of the card word is appended; with "ap"
