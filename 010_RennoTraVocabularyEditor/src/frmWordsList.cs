@@ -233,9 +233,9 @@ namespace RennoTra.VocabularyEditor
 				// Both inserts use position 4, so the separator added second lands before the
 				// Properties item.
 				m_Inst.InsertControl(4, m_Addin.Controls[
-					m_Addin.Controls.Add(new AddinControl(AddinControlPlace.PropMenu, AddinControlStyle.Item, propsMenu))]);
+					m_Addin.Controls.Add(new AddinControl(AddinControlPlace.MenuFile, AddinControlStyle.Button, propsMenu))]);
 				m_Inst.InsertControl(4, m_Addin.Controls[
-					m_Addin.Controls.Add(new AddinControl(AddinControlPlace.PropMenu, AddinControlStyle.Separator,
+					m_Addin.Controls.Add(new AddinControl(AddinControlPlace.MenuFile, AddinControlStyle.Separator,
 					new CommandBarItem(CommandBarItemStyle.Separator)))]);
 			}
 
@@ -283,36 +283,36 @@ namespace RennoTra.VocabularyEditor
 			}
 			else{
 				m_Inst.InsertControl(0, m_Addin.Controls[
-					m_Addin.Controls.Add(new AddinControl(AddinControlPlace.VoctoolBar, AddinControlStyle.Item, addButton))]);
+					m_Addin.Controls.Add(new AddinControl(AddinControlPlace.ToolbarEdit, AddinControlStyle.Button, addButton))]);
 				m_Inst.InsertControl(1, m_Addin.Controls[
-					m_Addin.Controls.Add(new AddinControl(AddinControlPlace.VoctoolBar, AddinControlStyle.Item, updateButton))]);
+					m_Addin.Controls.Add(new AddinControl(AddinControlPlace.ToolbarEdit, AddinControlStyle.Button, updateButton))]);
 				m_Inst.InsertControl(2, m_Addin.Controls[
-					m_Addin.Controls.Add(new AddinControl(AddinControlPlace.VoctoolBar, AddinControlStyle.Item, deleteButton))]);
+					m_Addin.Controls.Add(new AddinControl(AddinControlPlace.ToolbarEdit, AddinControlStyle.Button, deleteButton))]);
 				m_Inst.InsertControl(3, m_Addin.Controls[
-					m_Addin.Controls.Add(new AddinControl(AddinControlPlace.VoctoolBar, AddinControlStyle.Separator,
+					m_Addin.Controls.Add(new AddinControl(AddinControlPlace.ToolbarEdit, AddinControlStyle.Separator,
 						(System.EventHandler)null))]);
 				m_Inst.InsertControl(4, m_Addin.Controls[
-					m_Addin.Controls.Add(new AddinControl(AddinControlPlace.VoctoolBar, AddinControlStyle.Item, portionButton))]);
+					m_Addin.Controls.Add(new AddinControl(AddinControlPlace.ToolbarEdit, AddinControlStyle.Button, portionButton))]);
 
 				m_Inst.InsertControl(0, m_Addin.Controls[
-					m_Addin.Controls.Add(new AddinControl(AddinControlPlace.EditMenu, AddinControlStyle.Item, portionMenu))]);
+					m_Addin.Controls.Add(new AddinControl(AddinControlPlace.MenuEdit, AddinControlStyle.Button, portionMenu))]);
 				// Each item here is inserted at position 0, so they end up in reverse order of the
 				// calls: Add, Edit, Delete, separator, Clear Statistics, separator, Create
 				// Portion.
 				m_Inst.InsertControl(0, m_Addin.Controls[
-					m_Addin.Controls.Add(new AddinControl(AddinControlPlace.EditMenu, AddinControlStyle.Separator,
+					m_Addin.Controls.Add(new AddinControl(AddinControlPlace.MenuEdit, AddinControlStyle.Separator,
 						new CommandBarItem(CommandBarItemStyle.Separator)))]);
 				m_Inst.InsertControl(0, m_Addin.Controls[
-					m_Addin.Controls.Add(new AddinControl(AddinControlPlace.EditMenu, AddinControlStyle.Item, clearstatMenu))]);
+					m_Addin.Controls.Add(new AddinControl(AddinControlPlace.MenuEdit, AddinControlStyle.Button, clearstatMenu))]);
 				m_Inst.InsertControl(0, m_Addin.Controls[
-					m_Addin.Controls.Add(new AddinControl(AddinControlPlace.EditMenu, AddinControlStyle.Separator,
+					m_Addin.Controls.Add(new AddinControl(AddinControlPlace.MenuEdit, AddinControlStyle.Separator,
 						new CommandBarItem(CommandBarItemStyle.Separator)))]);
 				m_Inst.InsertControl(0, m_Addin.Controls[
-					m_Addin.Controls.Add(new AddinControl(AddinControlPlace.EditMenu, AddinControlStyle.Item, deleteMenu))]);
+					m_Addin.Controls.Add(new AddinControl(AddinControlPlace.MenuEdit, AddinControlStyle.Button, deleteMenu))]);
 				m_Inst.InsertControl(0, m_Addin.Controls[
-					m_Addin.Controls.Add(new AddinControl(AddinControlPlace.EditMenu, AddinControlStyle.Item, updateMenu))]);
+					m_Addin.Controls.Add(new AddinControl(AddinControlPlace.MenuEdit, AddinControlStyle.Button, updateMenu))]);
 				m_Inst.InsertControl(0, m_Addin.Controls[
-					m_Addin.Controls.Add(new AddinControl(AddinControlPlace.EditMenu, AddinControlStyle.Item, addMenu))]);
+					m_Addin.Controls.Add(new AddinControl(AddinControlPlace.MenuEdit, AddinControlStyle.Button, addMenu))]);
 				}
 
 			// Context menu
@@ -400,7 +400,7 @@ namespace RennoTra.VocabularyEditor
 			}
 			else{
 				m_Inst.InsertControl(1, m_Addin.Controls[
-					m_Addin.Controls.Add(new AddinControl(AddinControlPlace.ViewMenu, AddinControlStyle.Check, fastgoCheckbox))]);			
+					m_Addin.Controls.Add(new AddinControl(AddinControlPlace.MenuView, AddinControlStyle.Checkbox, fastgoCheckbox))]);			
 			}
 		}
 
