@@ -983,6 +983,7 @@ namespace RennoTra.VocabularyEditor
 				cMenu.DependentMenuBarItem(btnDelete).Enabled = true;
 				// Selecting the first row fills the phrases pane on open.
 				lsvTranses.Items[0].Selected = true;
+				lsvTranses.Items[0].Focused = true;
 			}
 			else
 			{

@@ -111,7 +111,7 @@ namespace RennoTra.VocabularyEditor
 			lsvPortion.ItemDrag += new System.Windows.Forms.ItemDragEventHandler(ListView_ItemDrag);
 			lsvPortion.QueryContinueDrag += new System.Windows.Forms.QueryContinueDragEventHandler(ListView_QueryContinueDrag);
 			lsvPortion.GiveFeedback += new System.Windows.Forms.GiveFeedbackEventHandler(lsvCards_GiveFeedback);
-			lsvPortion.SelectedIndexChanged += new System.EventHandler(this.lsvCards_SelectedIndexChanged);
+			lsvPortion.SelectedIndexChanged += new System.EventHandler(this.lsvPortion_SelectedIndexChanged);
 			lsvPortion.ItemParse += new ItemParseEventHandler(lsvCards_ItemParse);
 			lsvPortion.CellDraw += new CellDrawEventHandler(lsvCards_CellDraw);
 			lsvPortion.CreateColumn("Word", 90, HorizontalAlignment.Left);
@@ -247,27 +247,13 @@ namespace RennoTra.VocabularyEditor
 
 		private void LoadCards()
 		{
-			Hashtable logHashtable = m_Inst.LogStatistics[m_Inst.ActiveLanguage, true];
-
-			if (logHashtable != null)
+			// Passed cards are left out. Score looks the card up under its lower-cased word, as
+			// the statistics store it.
+			for (int index = m_Cards.Count - 1; index >= 0; index--)
 			{
-				foreach (DictionaryEntry entry in logHashtable)
+				if (m_Inst.LogStatistics.Score(m_Inst.ActiveLanguage, m_Cards[index]) >= m_PassPoints)
 				{
-					int index = m_Cards.GetCard(entry.Key.ToString(), true);
-
-					// The lookup is approximate, so the exact word check keeps a statistics entry
-					// from removing a different card that merely matched the search.
-					if (index >= 0 && entry.Key.ToString() == m_Cards[index].Word)
-					{
-						StatItems items = (StatItems)entry.Value;
-
-						int totalWords = items.Sum("Testing", "Bonus") - items.Sum("Testing", "Penalty");
-
-						if (totalWords >= m_PassPoints)
-						{
-							m_Cards.RemoveAt(index);
-						}
-					}
+					m_Cards.RemoveAt(index);
 				}
 			}
 
@@ -280,11 +266,11 @@ namespace RennoTra.VocabularyEditor
 			}
 
 			this.lsvCards.DataSource = m_Cards;
-			// With an empty list the position is not set and the count label keeps its last text.
+			this.lblFCardsCount.Text = this.lsvCards.ListManager.Count.ToString();
+			// With an empty list the position is not set.
 			if (this.lsvCards.ListManager.Count > 0)
 			{
 				this.lsvCards.ListManager.Position = 0;
-				this.lblFCardsCount.Text = this.lsvCards.ListManager.Count.ToString();
 				this.btnAddCard.Enabled = true;
 				this.btnAddCards.Enabled = true;
 			}
@@ -298,9 +284,9 @@ namespace RennoTra.VocabularyEditor
 		private void LoadPortion()
 		{
 			lsvPortion.DataSource = m_Portion;
+			this.lblFPortionCount.Text = this.lsvPortion.ListManager.Count.ToString();
 			if (lsvPortion.ListManager.Count > 0)
 			{
-				this.lblFPortionCount.Text = this.lsvPortion.ListManager.Count.ToString();
 				this.btnDelCard.Enabled = true;
 				this.btnDelCards.Enabled = true;
 			}
@@ -322,13 +308,9 @@ namespace RennoTra.VocabularyEditor
 			if (card.Translations.Count > 0)
 				strs[1] = strs[1].Remove(strs[1].Length - 2, 2);
 
-			StatItems log;
-			// Reverse cards take their statistics from the native language and swap the word and
-			// translation fonts.
-			if (card.IsDirect)
-				log = m_Inst.LogStatistics[m_Inst.ActiveLanguage, card];
-			else
-				log = m_Inst.LogStatistics[m_Inst.ActiveVocabulary.NativeLanguage, card];
+			// Statistics of both directions are kept under the active language. Reverse cards
+			// swap the word and translation fonts.
+			StatItems log = m_Inst.LogStatistics[m_Inst.ActiveLanguage, card];
 			if (log != null)
 				strs[2] = System.Convert.ToString(log.Sum("Testing", "Bonus") - log.Sum("Testing", "Penalty"));
 

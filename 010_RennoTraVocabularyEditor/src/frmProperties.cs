@@ -249,6 +249,7 @@ namespace RennoTra.VocabularyEditor
 			if (lsvLangs.Items.Count > 0)
 			{
 				lsvLangs.Items[0].Selected = true;
+				lsvLangs.Items[0].Focused = true;
 			}
 			else
 			{
@@ -271,6 +272,7 @@ namespace RennoTra.VocabularyEditor
 			if (lsvArticles.Items.Count > 0)
 			{
 				lsvArticles.Items[0].Selected = true;
+				lsvArticles.Items[0].Focused = true;
 			}
 
 			// Grammatical terms
@@ -286,6 +288,7 @@ namespace RennoTra.VocabularyEditor
 			if (lsvGrammar.Items.Count > 0)
 			{
 				lsvGrammar.Items[0].Selected = true;
+				lsvGrammar.Items[0].Focused = true;
 			}
 
 			// Grammatical forms
@@ -301,6 +304,7 @@ namespace RennoTra.VocabularyEditor
 			if (lsvForms.Items.Count > 0)
 			{
 				lsvForms.Items[0].Selected = true;
+				lsvForms.Items[0].Focused = true;
 			}
 			
 			// Vocabulary
@@ -378,10 +382,9 @@ namespace RennoTra.VocabularyEditor
 						{
 							foreach(RennoTra.VocabularyData.Translation transItem in cardItem.Translations)
 							{
-								// Articles are matched by reference, so only the instance removed
-								// in btnDelete_Click is cleared. Terms and forms below are matched
-								// with CompareTo instead.
-								if (transItem.Article != null && transItem.Article == arItem)
+								// The deleted article is a clone, so it is matched with CompareTo,
+								// as terms and forms below are.
+								if (transItem.Article != null && transItem.Article.CompareTo(arItem) == 0)
 								{
 									transItem.Article = null;
 								}

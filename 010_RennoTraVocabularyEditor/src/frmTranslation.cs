@@ -840,6 +840,7 @@ namespace RennoTra.VocabularyEditor
 				if (lsvWordforms.Items.Count > 0)
 				{
 					lsvWordforms.Items[0].Selected	= true;
+					lsvWordforms.Items[0].Focused	= true;
 					btnEditWordform.Enabled			= true;
 					btnDeleteWordform.Enabled		= true;
 					cMenuWordforms.DependentMenuBarItem(btnEditWordform).Enabled = true;
@@ -1054,9 +1055,8 @@ namespace RennoTra.VocabularyEditor
 
 					if (lstPhrases.Items.Count == 0)
 					{
-						// An empty collection is stored as null, which is how loading and adding
-						// treat "no phrases".
-						m_Transl.Phrases = null;
+						// The emptied collection is kept: the card's Synchronize merges only into
+						// the collection it came from, so a new one would lose later additions.
 						btnEditPhrase.Enabled	= false;
 						btnDeletePhrase.Enabled	= false;
 						cMenuPhrases.DependentMenuBarItem(btnEditPhrase).Enabled = false;
@@ -1091,9 +1091,7 @@ namespace RennoTra.VocabularyEditor
 
 					if (lsvWordforms.Items.Count == 0)
 					{
-						// An empty collection is stored as null, which is how loading and adding
-						// treat "no wordforms".
-						m_Transl.Wordforms = null;
+						// The emptied collection is kept, as for phrases.
 						btnEditWordform.Enabled = false;
 						btnDeleteWordform.Enabled = false;
 						cMenuWordforms.DependentMenuBarItem(btnEditWordform).Enabled = false;

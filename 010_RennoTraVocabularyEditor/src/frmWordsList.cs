@@ -510,13 +510,15 @@ namespace RennoTra.VocabularyEditor
 					// mark the vocabulary modified.
 					if (m_Cards[index].Equals(newCard) == false)
 						m_Inst.ActiveVocabulary.Modified = true;
-					// Update returns the card's new position, which can differ from index, and the
-					// selection follows it.
-					int newIndex = m_Cards.Update(index,newCard);
+					// The language's own copy is found before the list's copy is replaced: index
+					// counts rows of the list, not of the language.
+					int langIndex = vCards.GetCard(m_Cards[index]);
+					m_Cards.Update(index,newCard);
 					if (m_Direction != DIRECTION_BOTH)
-						vCards.Update(index,newCard);
+						vCards.Update(langIndex,newCard);
 					lsvCards.ResetUI();
-					lsvCards.ListManager.Position = newIndex;
+					// The selection follows the edited card wherever it now sorts.
+					lsvCards.ListManager.Position = m_Cards.GetCard(newCard);
 					m_Inst.StatusBar.Panels[2].Text = "Cards: " + m_Cards.Count.ToString();
 					m_Inst.StatusBar.Panels[3].Text = "Memorized: " + m_Memorized.ToString();
 				}
@@ -556,25 +558,10 @@ namespace RennoTra.VocabularyEditor
 					Cards vCards = m_Inst.ActiveLanguage.Cards;
 					Card removedCard = m_Cards[lsvCards.ListManager.Position];
 					m_Cards.Remove(removedCard);
-					// The memorized count drops only if the removed card had reached the pass
-					// mark.
-					if (GetCardScores(removedCard) >= m_PassPoints)
-						m_Memorized--;
-
-					if (m_Direction != DIRECTION_BOTH) {
-						foreach(Translation t in removedCard.Translations) {
-							int rc = vCards.GetCard(t.Text, !removedCard.IsDirect);
-							// GetCard's result is checked against the word, so only an exact match
-							// counts. Opposite-direction cards whose word is this translation,
-							// with a single translation and a passing score, are also taken off
-							// the memorized count.
-							if (rc >= 0 && t.Text == vCards[rc].Word && vCards[rc].Translations.Count == 1 &&
-								GetCardScores(vCards[rc]) >= m_PassPoints)
-								m_Memorized--;
-						}
-
+					if (m_Direction != DIRECTION_BOTH)
 						vCards.Remove(removedCard);
-					}
+					// The card and the mirror cards removed with it leave the memorized count.
+					UpdateCardsInfo(m_Cards);
 
 					Cards portion = m_Inst.ActiveLanguage.Portion;
 					// Delete all entries of this cards in the Portion
@@ -783,7 +770,7 @@ namespace RennoTra.VocabularyEditor
 
 				// Edit commands stay disabled while the window is hidden; OnVisibleChanged enables
 				// them when it is shown.
-				if (lang.Cards.Count > 0 && Visible == true) {
+				if (m_Cards.Count > 0 && Visible == true) {
 					updateMenu.Enabled = true;
 					deleteMenu.Enabled = true;
 					clearstatMenu.Enabled = true;
@@ -828,23 +815,16 @@ namespace RennoTra.VocabularyEditor
 		}
 
 		/// <summary>
-		/// Counts statistic entries for one direction whose word is still in m_Cards and whose
-		/// score reaches the pass mark. Entries for words not in the list are ignored.
+		/// Counts the cards of one direction in m_Cards whose score reaches the pass mark. The
+		/// score is looked up as the list marks do, so the statistics' lower-cased words match
+		/// cards written with capitals.
 		/// </summary>
 		private int CalculateMemorizedWords(bool isDirect)
 		{
 			int Memorized = 0;
-			Hashtable logStat = m_Inst.LogStatistics[m_Inst.ActiveLanguage,isDirect];
-			if (logStat == null)
-				return 0;
-			foreach (DictionaryEntry entry in logStat){
-				int rc = m_Cards.GetCard(entry.Key.ToString(), isDirect);
-				if (rc >= 0 && entry.Key.ToString() == m_Cards[rc].Word){
-					StatItems items = (StatItems)entry.Value;
-					if (items.Sum("Testing","Bonus") - items.Sum("Testing","Penalty") >= m_PassPoints)
-						Memorized++;
-				}
-			}
+			foreach (Card card in m_Cards)
+				if (card.IsDirect == isDirect && GetCardScores(card) >= m_PassPoints)
+					Memorized++;
 			return Memorized;
 		}
 
