@@ -267,6 +267,13 @@ namespace RennoTra.VocabularyData
 			{
 				filename = filename.Replace(".index.txt", string.Empty);
 				filename = filename.Replace(".portion", string.Empty);
+				// Every card is read into its placeholder and the open file is released, so the
+				// vocabulary can be written over its own file and stays usable afterwards.
+				foreach (Language la in voc.mLangs)
+				{
+					for (int i = 0; i < la.Cards.Count; i++) { la.Cards[i] = la.Cards[i]; }
+				}
+				voc.Dispose();
 				ww = new XmlTextWriter(filename, System.Text.Encoding.UTF8);
 				ww.Formatting = Formatting.Indented;
 				ww.WriteStartDocument();
@@ -757,8 +764,12 @@ namespace RennoTra.VocabularyData
 						}
 						else
 						{
-							readed = System.Text.Encoding.UTF8.GetString(array);
-							sr.Position -= array.Length - System.Text.Encoding.UTF8.GetByteCount(readed);
+							// A multi-byte character cut at the chunk end is left for the next chunk.
+							int back = 0;
+							while (back < 3 && (array[array.Length - 1 - back] & 0xC0) == 0x80) { ++back; }
+							if (array[array.Length - 1 - back] >= 0xC0) { ++back; }
+							readed = System.Text.Encoding.UTF8.GetString(array, 0, array.Length - back);
+							sr.Position -= back;
 						}
 
 						if (firstIndex < 0)
@@ -925,8 +936,8 @@ namespace RennoTra.VocabularyData
 				for (int j = 0; j < xNCL.Count; j++)
 				{
 					int index = -1;
-					if (xNCL[j].Attributes["Direction"].Value == "Direct") { index = lLocal.Cards.GetCard(xNCL[j].Attributes["Word"].Value, true); }
-					else { index = lLocal.Cards.GetCard(xNCL[j].Attributes["Word"].Value, false); }
+					if (xNCL[j].Attributes["Direction"].Value == "Direct") { index = lLocal.Cards.GetCard(xNCL[j].Attributes["Word"].Value, true, true); }
+					else { index = lLocal.Cards.GetCard(xNCL[j].Attributes["Word"].Value, false, true); }
 					if (index >= 0) { prtLocal.Add(lLocal.Cards[index]); }
 				}
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using RennoTra.VocabularyData;
 using Xunit;
@@ -6,11 +7,11 @@ namespace RennoTra.Tests
 {
 	public class VocabularyDataTests
 	{
-		static void AssertExample(Vocabulary voc)
+		static void AssertExample(Vocabulary voc, int count = 4)
 		{
 			Assert.Equal("Example", voc.Name);
 			Language german = voc.Languages["German"];
-			Assert.Equal(4, german.Cards.Count);
+			Assert.Equal(count, german.Cards.Count);
 			Card haus = german.Cards[german.Cards.GetCard("Haus", true, true)];
 			Assert.Equal("house", haus.Equivalent);
 			Assert.Equal("house", haus.Translations[0].Text);
@@ -35,5 +36,108 @@ namespace RennoTra.Tests
 			AssertExample(again);
 			again.Dispose();
 		}
+
+		static Card NewCard(bool isDirect, string word, string translation)
+		{
+			Card card = new Card(isDirect, word);
+			card.Translations.Add(new Translation(translation));
+			return card;
+		}
+
+		static Vocabulary Generate(string word, string translation, int count)
+		{
+			Vocabulary voc = new Vocabulary();
+			Language language = new Language("Language");
+			voc.Languages.Add(language);
+			for (int i = 0; i < count; i++)
+				language.Cards.Add(NewCard(true, word + i, translation + i));
+			return voc;
+		}
+
+		[Fact]
+		public void SaveXmlToItsOwnFileKeepsEveryCard()
+		{
+			string file = TestData.Copy("example.xml");
+			Vocabulary voc = Vocabulary.LoadXml(file);
+			voc.Languages["German"].Cards.Add(NewCard(true, "Katze", "cat"));
+			Assert.True(Vocabulary.SaveXml(voc));
+			AssertExample(voc, 6);
+			Assert.True(Vocabulary.SaveXml(voc));
+			voc.Dispose();
+
+			Vocabulary again = Vocabulary.LoadXml(file);
+			AssertExample(again, 6);
+			Cards cards = again.Languages["German"].Cards;
+			Assert.Equal("cat", cards[cards.GetCard("Katze", true, true)].Translations[0].Text);
+			again.Dispose();
+		}
+
+		[Fact]
+		public void ScoreIsBonusLessPenalty()
+		{
+			Statistics stat = new Statistics();
+			Language german = new Language("German");
+			Card haus = new Card(true, "Haus");
+			Assert.Equal(int.MinValue, stat.Score(german, haus));
+			stat.Add(german, haus).Add(new StatItem("Testing", true, "Bonus", 5));
+			stat.Add(german, haus).Add(new StatItem("Testing", true, "Penalty", 2));
+			Assert.Equal(3, stat.Score(german, haus));
+		}
+
+		[Fact]
+		public void CreatePortionLeavesOutLearnedCardsAndTheirMirrors()
+		{
+			Vocabulary voc = Vocabulary.LoadXml(TestData.Copy("example.xml"));
+			Language german = voc.Languages["German"];
+			Statistics stat = new Statistics();
+			stat.Add(german, true, "gehen").Add(new StatItem("Testing", true, "Bonus", 18));
+
+			Cards portion = german.CreatePortion(stat, 10, 18);
+			Assert.Equal(2, portion.Count);
+			Assert.Equal("Haus", portion[0].Word);
+			Assert.Equal("house", portion[1].Word);
+			voc.Dispose();
+		}
+
+		[Fact]
+		public void RestorePortionTopsAnEmptyPortionUpToTheCount()
+		{
+			Vocabulary voc = Vocabulary.LoadXml(TestData.Copy("example.xml"));
+			Language german = voc.Languages["German"];
+			german.RestorePortion(new Statistics(), 2, 18);
+			Assert.Equal(2, german.Portion.GetCards(true).Count);
+			Assert.Equal(4, german.Portion.Count);
+			voc.Dispose();
+		}
+
+		[Fact]
+		public void CyrillicVocabularyReopensWithEveryCard()
+		{
+			string file = Path.Combine(TestData.NewFolder(), "russian.xml");
+			Assert.True(Vocabulary.SaveXml(Generate("слово", "перевод", 300), file));
+
+			Vocabulary voc = Vocabulary.LoadXml(file);
+			Cards cards = voc.Languages["Language"].Cards;
+			Assert.Equal(600, cards.Count);
+			foreach (Card card in cards)
+				Assert.StartsWith(card.IsDirect ? "слово" : "перевод", card.Word);
+			voc.Dispose();
+		}
+
+		[Fact]
+		public void ReverseEntryOfOldPortionSurvivesConversion()
+		{
+			string file = Path.Combine(TestData.NewFolder(), "old.xml");
+			File.WriteAllText(file, "<Vocabulary Name='Old' Author='' Company='' Email='' Homepage='' Description=''>" +
+				"<Language Name='German' Keyboard='' RightToLeft='False'><Card Word='Hund' Transcription=''>" +
+				"<Translation Text='dog' Article='' GrammaticalTerm='' /></Card>" +
+				"<Portion Direction='Reverse' Word='dog' /></Language></Vocabulary>");
+
+			Cards portion = Vocabulary.LoadXml(file, "1.2").Languages["German"].Portion;
+			Card card = (Card)Assert.Single(portion);
+			Assert.False(card.IsDirect);
+			Assert.Equal("dog", card.Word);
+		}
+
 	}
 }
