@@ -139,5 +139,54 @@ namespace RennoTra.Tests
 			Assert.Equal("dog", card.Word);
 		}
 
+		[Fact]
+		public void TwoLineDescriptionAndTabInNameSurviveTheIndex()
+		{
+			string file = TestData.Copy("example.xml");
+			Vocabulary voc = Vocabulary.LoadXml(file);
+			voc.Name = "Tab\tName";
+			voc.Description = "line1\r\nline2\\n";
+			string copy = Path.Combine(Path.GetDirectoryName(file), "copy.xml");
+			Assert.True(Vocabulary.SaveXml(voc, copy));
+			voc.Dispose();
+
+			Vocabulary again = Vocabulary.LoadXml(copy);
+			Assert.Equal("Tab\tName", again.Name);
+			Assert.Equal("Someone", again.Author);
+			Assert.Equal("line1\r\nline2\\n", again.Description);
+			again.Dispose();
+		}
+
+		[Fact]
+		public void SavingProgressRisesForFewCards()
+		{
+			List<int> values = new List<int>();
+			ProgressEventHandler handler = delegate(ProgressEventArgs e) { if (e.Title == "Saving file") values.Add(e.Value); };
+			Vocabulary.ProgressChanged += handler;
+			try
+			{
+				Assert.True(Vocabulary.SaveXml(Generate("word", "translation", 5), Path.Combine(TestData.NewFolder(), "ten.xml")));
+			}
+			finally
+			{
+				Vocabulary.ProgressChanged -= handler;
+			}
+			Assert.Equal(new int[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9 }, values);
+		}
+
+		[Fact]
+		public void AddingAnExistingWordInInverseModeLeavesOneCard()
+		{
+			Vocabulary voc = Vocabulary.LoadXml(TestData.Copy("example.xml"));
+			Cards cards = voc.Languages["German"].Cards;
+			cards.Add(NewCard(false, "go", "laufen"));
+
+			Cards reverse = cards.GetCards(false);
+			Assert.Equal(2, reverse.Count);
+			Assert.Equal("go", reverse[0].Word);
+			Assert.Equal(2, reverse[0].Translations.Count);
+			Assert.Equal("house", reverse[1].Word);
+			voc.Dispose();
+		}
 	}
 }
