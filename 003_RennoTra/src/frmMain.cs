@@ -412,7 +412,7 @@ namespace RennoTra
 		private bool m_MinimizeToTray;
 		private FormWindowState m_WindowState;
 		/// <summary>
-		/// Index in AddinManager.Addins of the addin that ran the last training ("InOrder" goes on after it)
+		/// Index in m_Attached of the addin that ran the last training ("InOrder" goes on after it)
 		/// </summary>
 		private int m_LastTraining = -1;
 		private Random m_Random = new Random();
@@ -496,8 +496,7 @@ namespace RennoTra
 		/// </summary>
 		private void RunTraining()
 		{
-			Addins addins = AddinManager.Addins;
-			int[] order = new int[addins.Count];
+			int[] order = new int[m_Attached.Count];
 			for (int i=0; i<order.Length; i++)
 				order[i] = (m_LastTraining + 1 + i) % order.Length;
 			if (m_Config.GetSettingValue("SequenceLoadingTests", "Random") != "InOrder")
@@ -510,9 +509,10 @@ namespace RennoTra
 			AddinMessage message = new AddinMessage("RUN_TEST_MODE", (string)null);
 			foreach (int i in order)
 			{
-				if (!addins[i].IsAttached)
+				IAddin addin = (IAddin)m_Attached[i];
+				if (!addin.IsAttached)
 					continue;
-				addins[i].ProcessMessage(message);
+				addin.ProcessMessage(message);
 				if (message.Body == "OK")
 				{
 					m_LastTraining = i;
