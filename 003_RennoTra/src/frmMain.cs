@@ -672,14 +672,16 @@ namespace RennoTra
 		/// </summary>
 		private void SetVocabulary(Vocabulary voc)
 		{
-			if (m_Voc != voc)
-				m_Voc.Dispose();
+			// the addins redraw from the old vocabulary until LANGUAGE_CHANGED: dispose it after that
+			Vocabulary old = m_Voc;
 			m_Voc = voc;
 			m_Lang = (voc.Languages.Count > 0 ? voc.Languages[0] : null);
 			Vocabulary.LoadPortion(voc, this.FilePlace);
 			UpdateLanguagesMenu();
 			UpdateVocabularyInfo();
 			BroadcastMessage(new AddinMessage("LANGUAGE_CHANGED"));
+			if (old != voc)
+				old.Dispose();
 		}
 
 		/// <summary>

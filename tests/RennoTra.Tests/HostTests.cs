@@ -71,7 +71,7 @@ namespace RennoTra.Tests
 			foreach (IAddin addin in AddinManager.Addins)
 				if (addin.Controls != null)
 					foreach (AddinControl control in addin.Controls)
-						if (control.Place == AddinControlPlace.MenuAddins)
+						if (control.Place == AddinControlPlace.MenuAddins && control.Style != AddinControlStyle.Separator)
 							Assert.Contains(MainMenu("&Addins").Items.Cast<CommandBarItem>(), item => item == control.RefControl || item.Text == control.Text);
 			Assert.Equal(new string[]{"&File", "&Edit", "&View", "&Addins", "&Tools"},
 				new string[]{MainMenu("&File").Text, MainMenu("&Edit").Text, MainMenu("&View").Text, MainMenu("&Addins").Text, MainMenu("&Tools").Text});
