@@ -346,5 +346,33 @@ namespace RennoTra.Tests
 			Answer(spelling, asked.Word);
 			Assert.Equal(bonus + 7, Sum(asked, "Bonus"));
 		}
+
+		[Fact]
+		public void SpellingRunsInTestModeAsItsOwnWindowOnlyWhenTheSettingAllows()
+		{
+			TestHost.Open(WriteVocabulary("Icelandic", "hus=house", "kottur=cat"));
+			Form spelling = Exercise("Spelling", "Direct", "RunExercise", "No");
+			AddinMessage msg = new AddinMessage("RUN_TEST_MODE");
+			Addin("Spelling").ProcessMessage(msg);
+			Assert.Null(msg.Body);
+			Assert.False(spelling.TopLevel);
+
+			TestHost.Host.Config.SetSettingValue(Addin("Spelling"), "RunExercise", "Yes");
+			Addin("Spelling").ProcessMessage(msg);
+			Assert.Equal("OK", msg.Body);
+			Assert.True(spelling.TopLevel);
+			Assert.True(spelling.Visible);
+			Assert.True(Find(spelling, "btnFinish").Visible);
+			// a message another addin already answered opens nothing more
+			Addin("Spelling").ProcessMessage(msg);
+			Assert.Equal("OK", msg.Body);
+
+			Click(spelling, "btnFinish");
+			Application.DoEvents();
+			Assert.False(spelling.TopLevel);
+			Assert.Same(TestHost.Host, spelling.Parent);
+			Assert.False(Find(spelling, "btnFinish").Visible);
+		}
+
 	}
 }
