@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using RennoTra.AddinInterface;
 using RennoTra.Controls;
@@ -11,9 +12,19 @@ namespace RennoTra.Tests
 {
 	public class MosaicPuzzleTests
 	{
-		/// <summary>Takes the first card's word of every UpdateCardsInfo the host passes to the addins.</summary>
+		/// <summary>
+		/// Takes the first card's word of every UpdateCardsInfo the host passes to the addins it
+		/// attached: it is put into that list while a test runs.
+		/// </summary>
 		class CardsInfo : IAddin
 		{
+			static ArrayList Attached
+			{
+				get { return (ArrayList)typeof(frmMain).GetField("m_Attached", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(TestHost.Host); }
+			}
+			public CardsInfo() { Attached.Add(this); }
+			public void Remove() { Attached.Remove(this); }
+
 			public ArrayList Words = new ArrayList();
 			public string Name { get { return "Cards Info"; } }
 			public string Description { get { return ""; } }
@@ -126,7 +137,6 @@ namespace RennoTra.Tests
 		{
 			OpenVocabulary("Apfel", "apple", "Brot", "bread");
 			CardsInfo info = new CardsInfo();
-			AddinManager.Addins.Add(info);
 			try
 			{
 				Entry("&Addins", "&Puzzle").PerformClick();
@@ -152,7 +162,7 @@ namespace RennoTra.Tests
 			}
 			finally
 			{
-				AddinManager.Addins.Remove(info);
+				info.Remove();
 			}
 		}
 
@@ -161,7 +171,6 @@ namespace RennoTra.Tests
 		{
 			OpenVocabulary("Ei", "egg", "Fisch", "fish", "Haus", "house");
 			CardsInfo info = new CardsInfo();
-			AddinManager.Addins.Add(info);
 			try
 			{
 				Entry("&Addins", "&Mosaic").PerformClick();
@@ -194,7 +203,7 @@ namespace RennoTra.Tests
 			}
 			finally
 			{
-				AddinManager.Addins.Remove(info);
+				info.Remove();
 			}
 		}
 			[Fact]
@@ -202,7 +211,6 @@ namespace RennoTra.Tests
 		{
 			OpenVocabulary("Dach", "roof", "Zug", "train");
 			CardsInfo info = new CardsInfo();
-			AddinManager.Addins.Add(info);
 			try
 			{
 				Entry("&Addins", "&Puzzle").PerformClick();
@@ -219,7 +227,7 @@ namespace RennoTra.Tests
 			}
 			finally
 			{
-				AddinManager.Addins.Remove(info);
+				info.Remove();
 			}
 		}
 
