@@ -886,6 +886,10 @@ namespace RennoTra
 				frm.TopLevel = true;
 				frm.Dock = DockStyle.None;
 				frm.FormBorderStyle = (FormBorderStyle)m_Borders[frm];
+				// Mono keeps the child window a form got while it was shown embedded, and the window
+				// manager never shows it: ShowInTaskbar re-creates the handle as a top-level window.
+				frm.ShowInTaskbar = !frm.ShowInTaskbar;
+				frm.ShowInTaskbar = !frm.ShowInTaskbar;
 			}
 			frm.Show();
 			frm.Activate();
