@@ -168,7 +168,7 @@ namespace RennoTra.VocabularyData
 		/// <returns>Returns hash code</returns>
 		public override int GetHashCode()
 		{
-			if (HashCode<0) return base.GetHashCode();
+			if (HashCode<0) return base.GetHashCode() & int.MaxValue;
 			return HashCode;
 		}
 

@@ -170,7 +170,7 @@ namespace RennoTra.VocabularyData
 		/// <returns></returns>
 		public override int GetHashCode()
 		{
-			if (HashCode<0) return base.GetHashCode();
+			if (HashCode<0) return base.GetHashCode() & int.MaxValue;
 			return HashCode;
 		}
 

@@ -193,7 +193,7 @@ namespace RennoTra.VocabularyData
             // -1 means no hash has been assigned. Only Clone assigns one, copying the source's
             // hash so a clone hashes like its original.
             if ( HashCode < 0 )
-                return base.GetHashCode();
+                return base.GetHashCode() & int.MaxValue;
             return HashCode;
         }
 

@@ -76,7 +76,7 @@ namespace RennoTra.VocabularyData {
 
 		public override int GetHashCode() {
 			// A negative stored code falls back to the object's own hash code.
-			if(HashCode < 0) { return base.GetHashCode(); }
+			if(HashCode < 0) { return base.GetHashCode() & int.MaxValue; }
 			else { return HashCode; }
 		}
 

@@ -81,7 +81,7 @@ namespace RennoTra.VocabularyData
             // HashCode stays -1 until Clone copies the source's code in, so a clone and its source
             // hash alike and collections can pair them up.
             if (HashCode < 0)
-                return base.GetHashCode();
+                return base.GetHashCode() & int.MaxValue;
             else
                 return HashCode;
 		}

@@ -127,7 +127,7 @@ namespace RennoTra.VocabularyData
         public override int GetHashCode()
         {
             if (HashCode < 0)
-                return base.GetHashCode();
+                return base.GetHashCode() & int.MaxValue;
             else
                 return HashCode;
         }

@@ -128,7 +128,7 @@ namespace RennoTra {
             /// </summary>
             public override int GetHashCode() {
                 if (HashCode < 0)
-                    return base.GetHashCode();
+                    return base.GetHashCode() & int.MaxValue;
                 else
                     return HashCode;
             }
@@ -285,7 +285,7 @@ namespace RennoTra {
 
             public override int GetHashCode() {
                 if (HashCode < 0)
-                    return base.GetHashCode();
+                    return base.GetHashCode() & int.MaxValue;
                 else
                     return HashCode;
             }
@@ -374,7 +374,7 @@ namespace RennoTra {
             // Перегрузка методов
             public override int GetHashCode() {
                 if (HashCode < 0)
-                    return base.GetHashCode();
+                    return base.GetHashCode() & int.MaxValue;
                 else
                     return HashCode;
             }
@@ -476,7 +476,7 @@ namespace RennoTra {
             // Перегрузка методов
             public override int GetHashCode() {
                 if (HashCode < 0)
-                    return base.GetHashCode();
+                    return base.GetHashCode() & int.MaxValue;
                 else
                     return HashCode;
             }
@@ -638,7 +638,7 @@ namespace RennoTra {
             // Перегрузка методов
             public override int GetHashCode() {
                 if (HashCode < 0)
-                    return base.GetHashCode();
+                    return base.GetHashCode() & int.MaxValue;
                 else
                     return HashCode;
             }
@@ -990,7 +990,7 @@ namespace RennoTra {
 
             public override int GetHashCode() {
                 if (HashCode < 0)
-                    return base.GetHashCode();
+                    return base.GetHashCode() & int.MaxValue;
                 else
                     return HashCode;
             }
@@ -1079,7 +1079,7 @@ namespace RennoTra {
             // Перегрузка методов
             public override int GetHashCode() {
                 if (HashCode < 0)
-                    return base.GetHashCode();
+                    return base.GetHashCode() & int.MaxValue;
                 else
                     return HashCode;
             }
@@ -1196,7 +1196,7 @@ namespace RennoTra {
 
             public override int GetHashCode() {
                 if (HashCode < 0)
-                    return base.GetHashCode();
+                    return base.GetHashCode() & int.MaxValue;
                 else
                     return HashCode;
             }
