@@ -500,14 +500,16 @@ namespace RennoTra
 		/// </summary>
 		private void SetVocabulary(Vocabulary voc)
 		{
-			if (m_Voc != voc)
-				m_Voc.Dispose();
+			// The old vocabulary is released after the addins have left its cards.
+			Vocabulary old = m_Voc;
 			m_Voc = voc;
 			m_Lang = (voc.Languages.Count > 0 ? voc.Languages[0] : null);
 			Vocabulary.LoadPortion(voc, this.FilePlace);
 			UpdateLanguagesMenu();
 			UpdateVocabularyInfo();
 			BroadcastMessage(new AddinMessage("LANGUAGE_CHANGED"));
+			if (old != voc)
+				old.Dispose();
 		}
 
 		/// <summary>
