@@ -564,9 +564,11 @@ namespace RennoTra.VocabularyEditor
 					UpdateCardsInfo(m_Cards);
 
 					Cards portion = m_Inst.ActiveLanguage.Portion;
-					// Delete all entries of this cards in the Portion
-					if (portion.GetCard(removedCard) >= 0)
-						portion.Remove(removedCard);
+					// Delete all entries of this cards in the Portion. They are found by word and
+					// direction: the portion holds its own copies, which Remove would not match.
+					int pc = portion.GetCard(removedCard);
+					if (pc >= 0)
+						portion.RemoveAt(pc);
 					// Only direct cards have their opposite-direction entries removed from the
 					// portion, looked up by each translation text.
 					if (removedCard.IsDirect == true) {
