@@ -197,15 +197,15 @@ namespace RennoTra.Tests
 		{
 			Open("Direct");
 			Select("Haus", true);
-			Answer("frmCard", card => { Field<TextBox>(card, "txtWord").Text = "Heim"; Ok(card); }, () => Button("Edit Card"));
-			Assert.Equal("D:gehen[go] D:Heim[house] I:go[gehen] I:house[Heim]", Cards());
-			Assert.Equal("Heim", ((Card)List.ListManager.Current).Word);
+			Answer("frmCard", card => { Field<TextBox>(card, "txtWord").Text = "Auto"; Ok(card); }, () => Button("Edit Card"));
+			Assert.Equal("D:Auto[house] D:gehen[go] I:go[gehen] I:house[Auto]", Cards());
+			Assert.Equal("Auto", ((Card)List.ListManager.Current).Word);
 
-			// in Inverse mode the list's rows are not the language's rows
+			// in Inverse mode row 0 is "go", while the language's card 0 is "Auto"
 			Context("Inverse");
 			Select("go", false);
 			Answer("frmCard", card => { Field<TextBox>(card, "txtWord").Text = "walk"; Ok(card); }, () => Context("Edit Card"));
-			Assert.Equal("D:gehen[walk] D:Heim[house] I:house[Heim] I:walk[gehen]", Cards());
+			Assert.Equal("D:Auto[house] D:gehen[walk] I:house[Auto] I:walk[gehen]", Cards());
 			Assert.Equal("walk", ((Card)List.ListManager.Current).Word);
 		}
 
