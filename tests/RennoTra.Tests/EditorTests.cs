@@ -143,7 +143,7 @@ namespace RennoTra.Tests
 			return German.Cards[German.Cards.GetCard(word, isDirect, true)];
 		}
 
-		/// <summary>Opens a fresh copy of the example in the given direction, without statistics.</summary>
+		/// <summary>Opens a fresh copy of the example in the given direction, without statistics and portion.</summary>
 		static string Open(string direction)
 		{
 			string file = TestData.Copy("example.xml");
@@ -152,6 +152,8 @@ namespace RennoTra.Tests
 			if (!Editor.Visible)
 				Menu("Vocabulary Editor");
 			Context(direction);
+			// the exercises fill an empty portion when a vocabulary opens
+			German.Portion.Clear();
 			return file;
 		}
 
@@ -235,7 +237,7 @@ namespace RennoTra.Tests
 			Yes(() => Context("Delete Card"));
 			Assert.Equal("D:gehen[go] I:go[gehen]", Cards());
 			Assert.Equal("Memorized: 0", Panel(3));
-			Assert.Empty(German.Portion);
+			Assert.True(German.Portion.GetCard(new Card(true, "Haus")) < 0 && German.Portion.GetCard(new Card(false, "house")) < 0);
 		}
 
 		[Fact]
