@@ -83,7 +83,6 @@ namespace AxSHDocVw
 			scroller.Dock = DockStyle.Fill;
 			scroller.AutoScroll = true;
 			scroller.BackColor = Color.White;
-			view.AutoSize = true;
 			view.UseMnemonic = false;
 			view.Location = new Point(4, 4);
 			view.LinkClicked += new LinkLabelLinkClickedEventHandler(view_LinkClicked);
@@ -272,13 +271,21 @@ namespace AxSHDocVw
 			view.Text = text.ToString();
 			view.Links.Clear();
 			foreach(object[] l in links) view.Links.Add((int)l[0], (int)l[1], l[2]);
-			view.MaximumSize = new Size(Math.Max(ClientSize.Width - 8, 50), 0);
+			FitView();
+		}
+
+		// The page is as wide as the control and as high as its wrapped text; the panel scrolls it.
+		private void FitView()
+		{
+			int width = Math.Max(ClientSize.Width - 8 - SystemInformation.VerticalScrollBarWidth, 50);
+			Size text = TextRenderer.MeasureText(view.Text, view.Font, new Size(width, int.MaxValue), TextFormatFlags.WordBreak);
+			view.Size = new Size(width, text.Height + view.Font.Height);
 		}
 
 		protected override void OnResize(EventArgs e)
 		{
 			base.OnResize(e);
-			view.MaximumSize = new Size(Math.Max(ClientSize.Width - 8, 50), 0);
+			FitView();
 		}
 	}
 }
