@@ -68,6 +68,7 @@ namespace AxSHDocVw
 			}
 		}
 
+		private Panel scroller = new Panel();
 		private LinkLabel view = new LinkLabel();
 		private Page document;
 		private ArrayList segments = new ArrayList();
@@ -79,13 +80,9 @@ namespace AxSHDocVw
 		public AxWebBrowser()
 		{
 			document = new Page(this);
-			Panel scroller = new Panel();
 			scroller.Dock = DockStyle.Fill;
 			scroller.AutoScroll = true;
 			scroller.BackColor = Color.White;
-			view.UseMnemonic = false;
-			view.Location = new Point(4, 4);
-			view.LinkClicked += new LinkLabelLinkClickedEventHandler(view_LinkClicked);
 			scroller.Controls.Add(view);
 			Controls.Add(scroller);
 		}
@@ -268,10 +265,22 @@ namespace AxSHDocVw
 				if(s.Href != null) links.Add(new object[]{text.Length, t.Length, s});
 				text.Append(t);
 			}
+			// Each page gets a new label: Mono's LinkLabel keeps the index of its clicked piece and
+			// throws on losing focus once its text has fewer pieces.
+			LinkLabel old = view;
+			view = new LinkLabel();
+			view.UseMnemonic = false;
+			view.Location = new Point(4, 4);
 			view.Text = text.ToString();
 			view.Links.Clear();
 			foreach(object[] l in links) view.Links.Add((int)l[0], (int)l[1], l[2]);
+			view.LinkClicked += new LinkLabelLinkClickedEventHandler(view_LinkClicked);
 			FitView();
+			scroller.Controls.Add(view);
+			scroller.Controls.SetChildIndex(view, 0);
+			if(old.ContainsFocus) view.Focus();
+			scroller.Controls.Remove(old);
+			old.Dispose();
 		}
 
 		// The page is as wide as the control and as high as its wrapped text; the panel scrolls it.
