@@ -65,8 +65,10 @@ namespace RennoTra.Tests
 			Assert.NotNull(AddinManager.Addins[typeof(FailingAddin)]);
 			foreach (IAddin addin in AddinManager.Addins)
 				Assert.True(addin.IsAttached, addin.Name);
+			// (Tools > Options of an earlier test asks every addin that says it is attached for a page)
+			int messages = FailingAddin.Messages;
 			host.RaiseMessage(new AddinMessage("LOG_CLEAR"));
-			Assert.Equal(0, FailingAddin.Messages);
+			Assert.Equal(messages, FailingAddin.Messages);
 			// every addin's entry is in the Addins menu
 			foreach (IAddin addin in AddinManager.Addins)
 				if (addin.Controls != null)
