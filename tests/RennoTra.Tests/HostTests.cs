@@ -65,8 +65,10 @@ namespace RennoTra.Tests
 			Assert.NotNull(AddinManager.Addins[typeof(FailingAddin)]);
 			foreach (IAddin addin in AddinManager.Addins)
 				Assert.True(addin.IsAttached, addin.Name);
+			// (frmOptions itself asks every addin whose IsAttached is true for a page: count the host's alone)
+			int messages = FailingAddin.Messages;
 			host.RaiseMessage(new AddinMessage("LOG_CLEAR"));
-			Assert.Equal(0, FailingAddin.Messages);
+			Assert.Equal(messages, FailingAddin.Messages);
 			// every addin's entry is in the Addins menu
 			foreach (IAddin addin in AddinManager.Addins)
 				if (addin.Controls != null)

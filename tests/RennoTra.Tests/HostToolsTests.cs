@@ -211,5 +211,41 @@ namespace RennoTra.Tests
 				Application.DoEvents();
 			}
 		}
+
+		/// <summary>A whole program run in a domain of its own: start, a registration that is refused, exit.</summary>
+		public static void RunAndExit()
+		{
+			frmMain host = new frmMain();
+			host.Show();
+			Application.DoEvents();
+			host.Config.SetSettingValue("SaveLogFiles", "UserProfile");
+			host.Config.SetSettingValue("SaveStatistics", "UserProfile");
+			host.Config.SetSettingValue("SerialNo", "ABCD-1234-EFGH");
+			host.Config.SetSettingValue("Code", "RennoTra");
+			host.Close();
+			Application.DoEvents();
+		}
+
+		[Fact]
+		public void ExitSavesTheLogAndNoStatisticsWhileUnregistered()
+		{
+			Directory.CreateDirectory(LogFolder());
+			string stat = Path.Combine(LogFolder(), "RennoTra.stat");
+			DateTime statTime = File.Exists(stat) ? File.GetLastWriteTimeUtc(stat) : DateTime.MinValue;
+			int logs = Directory.GetFiles(LogFolder(), "*.log").Length;
+			System.Threading.Thread.Sleep(1000);
+
+			AppDomain run = AppDomain.CreateDomain("exit", null, AppDomain.CurrentDomain.SetupInformation);
+			try
+			{
+				run.DoCallBack(new CrossAppDomainDelegate(RunAndExit));
+			}
+			finally
+			{
+				AppDomain.Unload(run);
+			}
+			Assert.Equal(logs + 1, Directory.GetFiles(LogFolder(), "*.log").Length);
+			Assert.Equal(statTime, File.Exists(stat) ? File.GetLastWriteTimeUtc(stat) : DateTime.MinValue);
+		}
 	}
 }
