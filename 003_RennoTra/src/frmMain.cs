@@ -853,6 +853,8 @@ namespace RennoTra
 			SaveOnExit();
 			m_Config.SaveSettings(ConfigPlace.Registry);
 			m_Voc.Dispose();
+			// a tray icon left to the finalizer talks to a display that is gone by then
+			notifyIcon.Dispose();
 		}
 
 		#endregion //Event Handlers
