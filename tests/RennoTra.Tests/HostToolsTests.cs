@@ -78,6 +78,15 @@ namespace RennoTra.Tests
 			return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "RennoTra");
 		}
 
+		/// <summary>Points the user profile (XDG_DATA_HOME) at an empty folder, so no real log is touched.</summary>
+		static string NewProfile()
+		{
+			string old = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+			Environment.SetEnvironmentVariable("XDG_DATA_HOME", TestData.NewFolder());
+			Directory.CreateDirectory(LogFolder());
+			return old;
+		}
+
 		[Fact]
 		public void OptionsSavedFromTheToolsMenuDriveTheTrainingTimer()
 		{
@@ -108,15 +117,13 @@ namespace RennoTra.Tests
 		{
 			frmMain host = TestHost.Host;
 			host.Config.SetSettingValue("SaveLogFiles", "UserProfile");
-			Directory.CreateDirectory(LogFolder());
-			string stat = Path.Combine(LogFolder(), "RennoTra.stat");
-			bool made = !File.Exists(stat);
-			if (made)
-				File.WriteAllText(stat, "<Statistics />");
-			File.WriteAllText(Path.Combine(LogFolder(), "20200101120000.log"), "<log />");
-			File.WriteAllText(Path.Combine(LogFolder(), "a.log"), "<log />");
+			string profile = NewProfile();
 			try
 			{
+				string stat = Path.Combine(LogFolder(), "RennoTra.stat");
+				File.WriteAllText(stat, "<Statistics />");
+				File.WriteAllText(Path.Combine(LogFolder(), "20200101120000.log"), "<log />");
+				File.WriteAllText(Path.Combine(LogFolder(), "a.log"), "<log />");
 				Drive("Clear Log Information", delegate(Form clear)
 				{
 					((CheckBox)Find(clear, "chkDelLogFiles")).Checked = true;
@@ -128,8 +135,7 @@ namespace RennoTra.Tests
 			}
 			finally
 			{
-				if (made)
-					File.Delete(stat);
+				Environment.SetEnvironmentVariable("XDG_DATA_HOME", profile);
 			}
 		}
 
@@ -212,7 +218,7 @@ namespace RennoTra.Tests
 			}
 		}
 
-		/// <summary>A whole program run in a domain of its own: start, a registration that is refused, exit.</summary>
+		/// <summary>A whole program run in a domain of its own: start and exit, unregistered.</summary>
 		public static void RunAndExit()
 		{
 			frmMain host = new frmMain();
@@ -220,8 +226,6 @@ namespace RennoTra.Tests
 			Application.DoEvents();
 			host.Config.SetSettingValue("SaveLogFiles", "UserProfile");
 			host.Config.SetSettingValue("SaveStatistics", "UserProfile");
-			host.Config.SetSettingValue("SerialNo", "ABCD-1234-EFGH");
-			host.Config.SetSettingValue("Code", "RennoTra");
 			host.Close();
 			Application.DoEvents();
 		}
@@ -229,23 +233,19 @@ namespace RennoTra.Tests
 		[Fact]
 		public void ExitSavesTheLogAndNoStatisticsWhileUnregistered()
 		{
-			Directory.CreateDirectory(LogFolder());
-			string stat = Path.Combine(LogFolder(), "RennoTra.stat");
-			DateTime statTime = File.Exists(stat) ? File.GetLastWriteTimeUtc(stat) : DateTime.MinValue;
-			int logs = Directory.GetFiles(LogFolder(), "*.log").Length;
-			System.Threading.Thread.Sleep(1000);
-
+			string profile = NewProfile();
 			AppDomain run = AppDomain.CreateDomain("exit", null, AppDomain.CurrentDomain.SetupInformation);
 			try
 			{
 				run.DoCallBack(new CrossAppDomainDelegate(RunAndExit));
+				Assert.Single(Directory.GetFiles(LogFolder(), "*.log"));
+				Assert.False(File.Exists(Path.Combine(LogFolder(), "RennoTra.stat")));
 			}
 			finally
 			{
 				AppDomain.Unload(run);
+				Environment.SetEnvironmentVariable("XDG_DATA_HOME", profile);
 			}
-			Assert.Equal(logs + 1, Directory.GetFiles(LogFolder(), "*.log").Length);
-			Assert.Equal(statTime, File.Exists(stat) ? File.GetLastWriteTimeUtc(stat) : DateTime.MinValue);
 		}
 	}
 }
