@@ -65,7 +65,7 @@ namespace RennoTra.Tests
 			Assert.NotNull(AddinManager.Addins[typeof(FailingAddin)]);
 			foreach (IAddin addin in AddinManager.Addins)
 				Assert.True(addin.IsAttached, addin.Name);
-			// (frmOptions itself asks every addin whose IsAttached is true for a page: count the host's alone)
+			// (Tools > Options of an earlier test asks every addin that says it is attached for a page)
 			int messages = FailingAddin.Messages;
 			host.RaiseMessage(new AddinMessage("LOG_CLEAR"));
 			Assert.Equal(messages, FailingAddin.Messages);
