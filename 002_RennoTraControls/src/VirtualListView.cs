@@ -18,7 +18,7 @@ namespace RennoTra.Controls
 	public class VirtualListView :
 		ListView
 	{
-		#region Fields (7)
+		#region Fields (8)
 
 		private VirtualListViewColumnCollection _columns;
 		private object _dataSource;
@@ -26,6 +26,7 @@ namespace RennoTra.Controls
 		/// <summary>Set while the view and the position are brought together, to stop the echo.</summary>
 		private bool _syncing;
 		private ListViewItem _dragItem;
+		private ListViewItem _draggedItem;
 		private Rectangle _dragBox = Rectangle.Empty;
 		private bool _raisingItemDrag;
 
@@ -333,19 +334,26 @@ namespace RennoTra.Controls
 		{
 			if (_dragItem != null && (e.Button & MouseButtons.Left) != 0 && !_dragBox.Contains(e.X, e.Y))
 			{
-				ListViewItem item = _dragItem;
+				// Raised once the base control is through with this move: it looks the pressed row up
+				// again after OnMouseMove, and the drop may have shortened the list by then.
+				_draggedItem = _dragItem;
 				_dragItem = null;
-				_raisingItemDrag = true;
-				try
-				{
-					OnItemDrag(new ItemDragEventArgs(MouseButtons.Left, item));
-				}
-				finally
-				{
-					_raisingItemDrag = false;
-				}
+				BeginInvoke(new MethodInvoker(RaiseItemDrag));
 			}
 			base.OnMouseMove(e);
+		}
+
+		private void RaiseItemDrag()
+		{
+			_raisingItemDrag = true;
+			try
+			{
+				OnItemDrag(new ItemDragEventArgs(MouseButtons.Left, _draggedItem));
+			}
+			finally
+			{
+				_raisingItemDrag = false;
+			}
 		}
 
 		protected override void OnMouseUp(MouseEventArgs e)

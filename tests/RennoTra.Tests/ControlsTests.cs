@@ -1,4 +1,6 @@
 using System;
+using System.Diagnostics;
+using System.Threading;
 using System.Drawing;
 using System.Windows.Forms;
 using RennoTra.Controls;
@@ -95,6 +97,54 @@ namespace RennoTra.Tests
 				Assert.Equal(list.ListManager.Position, list.SelectedIndices[0]);
 			}
 			voc.Dispose();
+		}
+
+		[Fact]
+		public void DragOfTheLastRowThatShortensTheListRaisesItemDragOnceAndNoError()
+		{
+			Vocabulary voc = Vocabulary.LoadXml(TestData.Copy("example.xml"));
+			Cards cards = voc.Languages["German"].Cards;
+			Exception error = null;
+			ThreadExceptionEventHandler onError = delegate(object s, ThreadExceptionEventArgs e) { error = e.Exception; };
+			Application.ThreadException += onError;
+			using (Form form = new Form())
+			{
+				VirtualListView list = new VirtualListView();
+				list.Dock = DockStyle.Fill;
+				list.CreateColumn("Word", 150, HorizontalAlignment.Left);
+				list.Columns[0].MappingName = "Word";
+				int drags = 0;
+				// As the portion dialog's drop does: the dragged card leaves the list.
+				list.ItemDrag += delegate(object s, ItemDragEventArgs e) { drags++; cards.RemoveAt(cards.Count - 1); list.ResetUI(); };
+				form.Controls.Add(list);
+				form.Show();
+				list.DataSource = cards;
+				Pump(500);
+
+				Point row = list.PointToScreen(new Point(20, list.GetItemRect(cards.Count - 1).Top + 3));
+				Process xdotool = Process.Start("xdotool", string.Format(
+					"mousemove {0} {1} sleep 0.2 mousedown 1 sleep 0.2 mousemove {2} {1} sleep 0.2 mousemove {3} {1} sleep 0.2 mouseup 1",
+					row.X, row.Y, row.X + 10, row.X + 30));
+				while (!xdotool.HasExited)
+					Pump(50);
+				Pump(300);
+
+				Assert.Null(error);
+				Assert.Equal(1, drags);
+				Assert.Equal(cards.Count, list.VirtualListSize);
+			}
+			Application.ThreadException -= onError;
+			voc.Dispose();
+		}
+
+		static void Pump(int Milliseconds)
+		{
+			DateTime end = DateTime.Now.AddMilliseconds(Milliseconds);
+			while (DateTime.Now < end)
+			{
+				Application.DoEvents();
+				Thread.Sleep(10);
+			}
 		}
 
 		[Fact]
