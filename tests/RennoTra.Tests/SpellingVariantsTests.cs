@@ -300,46 +300,41 @@ namespace RennoTra.Tests
 			Assert.Equal(System.Drawing.Color.Red, count.ForeColor);
 		}
 
-		/// <summary>The addin's options page, placed in a dialog as Tools > Options places it.</summary>
-		static Form OptionsPage(Form dialog, string name)
-		{
-			Button apply = new Button();
-			Panel panel = new Panel();
-			dialog.Controls.Add(apply);
-			dialog.Controls.Add(panel);
-			AddinMessage msg = new AddinMessage("CreateOptionForm", apply);
-			Addin(name).ProcessMessage(msg);
-			Form page = (Form)msg.ObjectRef;
-			page.TopLevel = false;
-			page.FormBorderStyle = FormBorderStyle.None;
-			page.Dock = DockStyle.Fill;
-			panel.Controls.Add(page);
-			dialog.Show();
-			page.Show();
-			return page;
-		}
-
 		[Fact]
-		public void OptionPagesTakeEffectAtTheNextPractice()
+		public void OptionPagesInToolsOptionsTakeEffectAtTheNextPractice()
 		{
 			TestHost.Open(WriteVocabulary("Norwegian", "hus=house", "katt=cat"));
 			foreach (string name in new string[]{"Spelling", "Variants"})
-			{
 				TestHost.Host.Config.SetSettingValue(Addin(name), "UseVocabularyFonts", "No");
-				using (Form dialog = new Form())
-				{
-					Form page = OptionsPage(dialog, name);
-					// own fonts: every font can be chosen
-					Assert.True(Find(page, "btnCardsFont").Enabled);
-					Assert.True(Find(page, "btnTranslsFont").Enabled);
-					Assert.True(Find(page, "btnTranscriptionsFont").Enabled);
-					if (name == "Spelling")
-						((NumericUpDown)Find(page, "numBonus")).Value = 7;
-					// OK: the page saves as its dialog closes
-					dialog.DialogResult = DialogResult.OK;
-					dialog.Close();
-				}
-			}
+			int pages = 0, fontChoices = 0;
+			EventHandler inDialog = null;
+			inDialog = delegate
+			{
+				Form options = null;
+				foreach (Form open in Application.OpenForms)
+					if (open is RennoTra.frmOptions && open.Visible)
+						options = open;
+				if (options == null)
+					return;
+				Application.Idle -= inDialog;
+				foreach (Control page in Find(options, "pnlOptions").Controls)
+					if (page is RennoTra.Spelling.frmOptions || page is RennoTra.Variants.frmOptions)
+					{
+						pages++;
+						foreach (string button in new string[]{"btnCardsFont", "btnTranslsFont", "btnTranscriptionsFont"})
+							if (Find(page, button).Enabled)
+								fontChoices++;
+						if (page is RennoTra.Spelling.frmOptions)
+							((NumericUpDown)Find(page, "numBonus")).Value = 7;
+					}
+				Click(options, "btnOk");
+			};
+			Application.Idle += inDialog;
+			MenuEntry("&Tools", "&Options...").PerformClick();
+			Assert.Equal(2, pages);
+			// own fonts: every font can be chosen on both pages
+			Assert.Equal(6, fontChoices);
+
 			Form spelling = Exercise("Spelling", "Direct");
 			Card asked = Asked(spelling);
 			int bonus = Sum(asked, "Bonus");
