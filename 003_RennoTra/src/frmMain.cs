@@ -884,10 +884,6 @@ namespace RennoTra
 				m_Singles[frm] = message.Addin;
 				this.Controls.Remove(frm);
 				frm.TopLevel = true;
-				// Mono shows a form that was a window of its own before only with a new handle,
-				// which setting ShowInTaskbar makes
-				frm.ShowInTaskbar = !frm.ShowInTaskbar;
-				frm.ShowInTaskbar = !frm.ShowInTaskbar;
 				frm.Dock = DockStyle.None;
 				frm.FormBorderStyle = (FormBorderStyle)m_Borders[frm];
 				// Mono keeps the child window a form got while it was shown embedded, and the window
