@@ -24,13 +24,26 @@ namespace RennoTra.VocabularyEditor
     #endregion
 
     private Article m_Article = null;
+    // the kind of item, in the caption and in the message
+    private string m_Kind = null;
 
     private System.ComponentModel.Container components = null;
 
-    public frmArticle( Article article )
+    public frmArticle( Article article ) : this( "Article", article.Name, article.Description )
+    {
+      m_Article = article;
+    }
+
+    /// <summary>
+    /// The same dialog for another item with a name and a description (grammatical terms and forms).
+    /// </summary>
+    protected frmArticle( string kind, string name, string description )
     {
       InitializeComponent();
-      m_Article = article;
+      m_Kind = kind;
+      this.Text = kind;
+      txtName.Text = name;
+      txtDescription.Text = description;
     }
 
     /// <summary>
@@ -150,24 +163,25 @@ namespace RennoTra.VocabularyEditor
       }
     }
 
-    protected override void OnLoad(EventArgs e)
-    {
-      base.OnLoad (e);
-      txtName.Text = m_Article.Name;
-      txtDescription.Text = m_Article.Description;
-    }
-
     private bool SaveArticle()
     {
       if( (txtName.Text.Length == 0) )
       {
-        MessageBox.Show( "Please, enter Article name!", "Incorrect Data",
+        MessageBox.Show( "Please, enter " + m_Kind + " name!", "Incorrect Data",
           MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1 );
         return false;
       }
-      m_Article.Name = txtName.Text;
-      m_Article.Description = txtDescription.Text;
+      Save( txtName.Text, txtDescription.Text );
       return true;
+    }
+
+    /// <summary>
+    /// Writes the fields into the edited item.
+    /// </summary>
+    protected virtual void Save( string name, string description )
+    {
+      m_Article.Name = name;
+      m_Article.Description = description;
     }
   }
 }

@@ -1,8 +1,3 @@
-using System;
-using System.Drawing;
-using System.ComponentModel;
-using System.Windows.Forms;
-using RennoTra.Controls;
 using RennoTra.VocabularyData;
 
 namespace RennoTra.VocabularyEditor
@@ -10,164 +5,19 @@ namespace RennoTra.VocabularyEditor
   /// <summary>
   /// Edits the name and the description of a grammatical term; the term is written only on OK.
   /// </summary>
-  public class frmGrammaticalTerm : RennoTra.Controls.FormBase
+  public class frmGrammaticalTerm : frmArticle
   {
-    #region Dialog Fields
+    private GrammaticalTerm m_GrammaticalTerm = null;
 
-    private System.Windows.Forms.Button btnCancel;
-    private System.Windows.Forms.Button btnOk;
-    private System.Windows.Forms.TextBox txtName;
-    private System.Windows.Forms.Label lblName;
-    private System.Windows.Forms.TextBox txtDescription;
-    private System.Windows.Forms.Label lblDescription;
-
-    #endregion
-
-    private GrammaticalTerm m_Term = null;
-
-    private System.ComponentModel.Container components = null;
-
-    public frmGrammaticalTerm( GrammaticalTerm term )
+    public frmGrammaticalTerm( GrammaticalTerm term ) : base( "Grammatical term", term.Name, term.Description )
     {
-      InitializeComponent();
-      m_Term = term;
+      m_GrammaticalTerm = term;
     }
 
-    /// <summary>
-    /// Clean up any resources being used.
-    /// </summary>
-    protected override void Dispose( bool disposing )
+    protected override void Save( string name, string description )
     {
-      if( disposing )
-      {
-        if(components != null)
-        {
-          components.Dispose();
-        }
-      }
-      base.Dispose( disposing );
-    }
-
-    #region Windows Form Designer generated code
-    private void InitializeComponent() {
-      this.btnCancel = new System.Windows.Forms.Button();
-      this.btnOk = new System.Windows.Forms.Button();
-      this.txtName = new System.Windows.Forms.TextBox();
-      this.lblName = new System.Windows.Forms.Label();
-      this.txtDescription = new System.Windows.Forms.TextBox();
-      this.lblDescription = new System.Windows.Forms.Label();
-      this.SuspendLayout();
-      // 
-      // btnCancel
-      // 
-      this.btnCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-      this.btnCancel.FlatStyle = System.Windows.Forms.FlatStyle.System;
-      this.btnCancel.Location = new System.Drawing.Point(264, 72);
-      this.btnCancel.Name = "btnCancel";
-      this.btnCancel.Size = new System.Drawing.Size(80, 24);
-      this.btnCancel.TabIndex = 5;
-      this.btnCancel.Text = "&Cancel";
-      // 
-      // btnOk
-      // 
-      this.btnOk.DialogResult = System.Windows.Forms.DialogResult.OK;
-      this.btnOk.FlatStyle = System.Windows.Forms.FlatStyle.System;
-      this.btnOk.Location = new System.Drawing.Point(176, 72);
-      this.btnOk.Name = "btnOk";
-      this.btnOk.Size = new System.Drawing.Size(80, 24);
-      this.btnOk.TabIndex = 4;
-      this.btnOk.Text = "&OK";
-      // 
-      // lblName
-      // 
-      this.lblName.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((System.Byte)(204)));
-      this.lblName.Location = new System.Drawing.Point(8, 8);
-      this.lblName.Name = "lblName";
-      this.lblName.Size = new System.Drawing.Size(96, 20);
-      this.lblName.TabIndex = 0;
-      this.lblName.Text = "Name:";
-      this.lblName.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
-      // 
-      // txtName
-      // 
-      this.txtName.Location = new System.Drawing.Point(112, 8);
-      this.txtName.Name = "txtName";
-      this.txtName.Size = new System.Drawing.Size(232, 20);
-      this.txtName.TabIndex = 1;
-      this.txtName.Text = "";
-      // 
-      // lblDescription
-      // 
-      this.lblDescription.Location = new System.Drawing.Point(8, 40);
-      this.lblDescription.Name = "lblDescription";
-      this.lblDescription.Size = new System.Drawing.Size(96, 20);
-      this.lblDescription.TabIndex = 2;
-      this.lblDescription.Text = "Description:";
-      this.lblDescription.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
-      // 
-      // txtDescription
-      // 
-      this.txtDescription.Location = new System.Drawing.Point(112, 40);
-      this.txtDescription.Name = "txtDescription";
-      this.txtDescription.Size = new System.Drawing.Size(232, 20);
-      this.txtDescription.TabIndex = 3;
-      this.txtDescription.Text = "";
-      // 
-      // frmGrammaticalTerm
-      // 
-      this.AcceptButton = this.btnOk;
-      this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
-      this.CancelButton = this.btnCancel;
-      this.ClientSize = new System.Drawing.Size(352, 104);
-      this.Controls.Add(this.txtDescription);
-      this.Controls.Add(this.txtName);
-      this.Controls.Add(this.lblDescription);
-      this.Controls.Add(this.lblName);
-      this.Controls.Add(this.btnCancel);
-      this.Controls.Add(this.btnOk);
-      this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
-      this.MaximizeBox = false;
-      this.MinimizeBox = false;
-      this.Name = "frmGrammaticalTerm";
-      this.ShowInTaskbar = false;
-      this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
-      this.Text = "Grammatical term";
-      this.ResumeLayout(false);
-
-    }
-    #endregion
-
-    protected override void OnClosing( System.ComponentModel.CancelEventArgs e ) 
-    {
-      base.OnClosing( e );
-      if( (DialogResult == DialogResult.OK) )
-      {
-        // The dialog stays open until a name is given.
-        if( SaveTerm() == false )
-        {
-          e.Cancel = true;
-        }
-      }
-    }
-
-    protected override void OnLoad(EventArgs e)
-    {
-      base.OnLoad (e);
-      txtName.Text = m_Term.Name;
-      txtDescription.Text = m_Term.Description;
-    }
-
-    private bool SaveTerm()
-    {
-      if( (txtName.Text.Length == 0) )
-      {
-        MessageBox.Show( "Please, enter Grammatical term name!", "Incorrect Data",
-          MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1 );
-        return false;
-      }
-      m_Term.Name = txtName.Text;
-      m_Term.Description = txtDescription.Text;
-      return true;
+      m_GrammaticalTerm.Name = name;
+      m_GrammaticalTerm.Description = description;
     }
   }
 }
