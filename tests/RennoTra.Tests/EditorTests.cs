@@ -14,47 +14,9 @@ namespace RennoTra.Tests
 	{
 		// ---- driving the program as a user does
 
-		/// <summary>Runs trigger; when a form of that type shows up (a modal dialog), answer gets it.</summary>
-		static void Answer(string formType, Action<Form> answer, Action trigger)
-		{
-			bool shown = false;
-			Exception error = null;
-			Timer timer = new Timer();
-			timer.Interval = 50;
-			timer.Tick += delegate
-			{
-				foreach (Form f in Application.OpenForms)
-					if ((f.GetType().Name == formType || f.GetType().FullName == formType) && f.Visible)
-					{
-						timer.Stop();
-						shown = true;
-						try { answer(f); }
-						catch (Exception e) { error = e; f.DialogResult = DialogResult.Cancel; }
-						return;
-					}
-			};
-			timer.Start();
-			trigger();
-			timer.Stop();
-			timer.Dispose();
-			if (error != null)
-				throw new Exception("in " + formType, error);
-			Assert.True(shown, formType + " was not shown");
-		}
-
-		static void Yes(Action trigger)
-		{
-			Answer("MessageBoxForm", f => f.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == "Yes").PerformClick(), trigger);
-		}
-
-		static T Field<T>(Control root, string name) where T : Control
-		{
-			return (T)root.Controls.Find(name, true)[0];
-		}
-
 		static void Ok(Form f)
 		{
-			Field<Button>(f, "btnOk").PerformClick();
+			TestHost.Find<Button>(f, "btnOk").PerformClick();
 		}
 
 		/// <summary>Clicks the menu entry or bar button with that text among the bars under root.</summary>
@@ -119,7 +81,7 @@ namespace RennoTra.Tests
 
 		static VirtualListView List
 		{
-			get { return Field<VirtualListView>(Editor, "lsvCards"); }
+			get { return TestHost.Find<VirtualListView>(Editor, "lsvCards"); }
 		}
 
 		static Language German
@@ -176,10 +138,10 @@ namespace RennoTra.Tests
 		public void AddCardFromTheEditMenuAddsItsMirrorAndIsSavedWithTheVocabulary()
 		{
 			string file = Open("Both");
-			Answer("frmCard", card =>
+			TestHost.Answer("frmCard", card =>
 			{
-				Field<TextBox>(card, "txtWord").Text = "Katze";
-				Answer("frmTranslation", tr => { Field<TextBox>(tr, "txtTranslation").Text = "cat"; Ok(tr); },
+				TestHost.Find<TextBox>(card, "txtWord").Text = "Katze";
+				TestHost.Answer("frmTranslation", tr => { TestHost.Find<TextBox>(tr, "txtTranslation").Text = "cat"; Ok(tr); },
 					() => Click(card, "Add Translation", false));
 				Ok(card);
 			}, () => Menu("Add Card"));
@@ -199,14 +161,14 @@ namespace RennoTra.Tests
 		{
 			Open("Direct");
 			Select("Haus", true);
-			Answer("frmCard", card => { Field<TextBox>(card, "txtWord").Text = "Auto"; Ok(card); }, () => Button("Edit Card"));
+			TestHost.Answer("frmCard", card => { TestHost.Find<TextBox>(card, "txtWord").Text = "Auto"; Ok(card); }, () => Button("Edit Card"));
 			Assert.Equal("D:Auto[house] D:gehen[go] I:go[gehen] I:house[Auto]", Cards());
 			Assert.Equal("Auto", ((Card)List.ListManager.Current).Word);
 
 			// in Inverse mode row 0 is "go", while the language's card 0 is "Auto"
 			Context("Inverse");
 			Select("go", false);
-			Answer("frmCard", card => { Field<TextBox>(card, "txtWord").Text = "walk"; Ok(card); }, () => Context("Edit Card"));
+			TestHost.Answer("frmCard", card => { TestHost.Find<TextBox>(card, "txtWord").Text = "walk"; Ok(card); }, () => Context("Edit Card"));
 			Assert.Equal("D:Auto[house] D:gehen[walk] I:house[Auto] I:walk[gehen]", Cards());
 			Assert.Equal("walk", ((Card)List.ListManager.Current).Word);
 		}
@@ -216,7 +178,7 @@ namespace RennoTra.Tests
 		{
 			Open("Both");
 			Select("house", false);
-			Answer("frmCard", card => { Field<TextBox>(card, "txtWord").Text = "home"; Ok(card); }, () => Menu("Edit Card"));
+			TestHost.Answer("frmCard", card => { TestHost.Find<TextBox>(card, "txtWord").Text = "home"; Ok(card); }, () => Menu("Edit Card"));
 			Assert.Equal("D:gehen[go] D:Haus[home] I:go[gehen] I:home[Haus]", Cards());
 			Assert.Equal("home", ((Card)List.ListManager.Current).Word);
 		}
@@ -234,7 +196,7 @@ namespace RennoTra.Tests
 			Assert.Equal("Memorized: 2", Panel(3));
 
 			Select("Haus", true);
-			Yes(() => Context("Delete Card"));
+			TestHost.Yes(() => Context("Delete Card"));
 			Assert.Equal("D:gehen[go] I:go[gehen]", Cards());
 			Assert.Equal("Memorized: 0", Panel(3));
 			Assert.True(German.Portion.GetCard(new Card(true, "Haus")) < 0 && German.Portion.GetCard(new Card(false, "house")) < 0);
@@ -244,13 +206,7 @@ namespace RennoTra.Tests
 		public void EditCommandsFollowTheListNotTheLanguage()
 		{
 			// a language with one inverse card: the Direct list is empty
-			string file = System.IO.Path.Combine(TestData.NewFolder(), "inverse.xml");
-			System.IO.File.WriteAllText(file, "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<Vocabulary Version=\"1.3\" Name=\"Inverse\" Author=\"\" Company=\"\" Email=\"\" Homepage=\"\" Description=\"\">\n" +
-				"<FontTranscription Name=\"PhoneticTM\" Size=\"8\" Style=\"0\" />\n" +
-				"<NativeLanguage Name=\"English\" Keyboard=\"\" FontName=\"Microsoft Sans Serif\" FontSize=\"8\" FontStyle=\"0\" RightToLeft=\"False\" />\n" +
-				"<Language Name=\"German\" Keyboard=\"\" FontName=\"Microsoft Sans Serif\" FontSize=\"8\" FontStyle=\"0\" RightToLeft=\"False\">\n" +
-				"<Card Word=\"cat\" IsDirect=\"False\"><Translation Text=\"Katze\" /></Card>\n</Language>\n</Vocabulary>\n");
-			TestHost.Open(file);
+			TestHost.Open(TestHost.WriteVocabulary("Inverse", "German", "<Card Word=\"cat\" IsDirect=\"False\"><Translation Text=\"Katze\" /></Card>\n"));
 			Context("Direct");
 			Assert.Equal(1, German.Cards.Count);
 			Assert.Equal(0, List.ListManager.Count);
@@ -265,7 +221,7 @@ namespace RennoTra.Tests
 			Context("Direct");
 			Assert.Equal("Memorized: 1", Panel(3));
 			Select("gehen", true);
-			Yes(() => Menu("Clear Statistics"));
+			TestHost.Yes(() => Menu("Clear Statistics"));
 			Assert.Null(TestHost.Host.LogStatistics[German, Card("gehen", true)]);
 			Assert.Equal("Memorized: 0", Panel(3));
 		}
@@ -284,13 +240,13 @@ namespace RennoTra.Tests
 		{
 			Open("Both");
 			Pass(Card("Haus", true));
-			Answer("frmPortion", p =>
+			TestHost.Answer("frmPortion", p =>
 			{
 				// the passed card is not available
-				Assert.Equal("1", Field<Label>(p, "lblFCardsCount").Text);
-				Field<Button>(p, "btnAddCards").PerformClick();
-				Assert.Equal("0", Field<Label>(p, "lblFCardsCount").Text);
-				Assert.Equal("1", Field<Label>(p, "lblFPortionCount").Text);
+				Assert.Equal("1", TestHost.Find<Label>(p, "lblFCardsCount").Text);
+				TestHost.Find<Button>(p, "btnAddCards").PerformClick();
+				Assert.Equal("0", TestHost.Find<Label>(p, "lblFCardsCount").Text);
+				Assert.Equal("1", TestHost.Find<Label>(p, "lblFPortionCount").Text);
 				Ok(p);
 			}, () => Button("Create Portion"));
 			Assert.Equal("D:gehen I:go", string.Join(" ", German.Portion.Cast<Card>().Select(c => (c.IsDirect ? "D:" : "I:") + c.Word)));
@@ -301,13 +257,13 @@ namespace RennoTra.Tests
 		{
 			Open("Both");
 			German.Portion.Add(Card("Haus", true));
-			Answer("frmPortion", p =>
+			TestHost.Answer("frmPortion", p =>
 			{
-				Assert.Equal("1", Field<Label>(p, "lblFCardsCount").Text);
-				Field<Button>(p, "btnAutoCreate").PerformClick();
-				Assert.Equal("2", Field<Label>(p, "lblFPortionCount").Text);
-				Assert.Equal("0", Field<Label>(p, "lblFCardsCount").Text);
-				Field<Button>(p, "btnCancel").PerformClick();
+				Assert.Equal("1", TestHost.Find<Label>(p, "lblFCardsCount").Text);
+				TestHost.Find<Button>(p, "btnAutoCreate").PerformClick();
+				Assert.Equal("2", TestHost.Find<Label>(p, "lblFPortionCount").Text);
+				Assert.Equal("0", TestHost.Find<Label>(p, "lblFCardsCount").Text);
+				TestHost.Find<Button>(p, "btnCancel").PerformClick();
 			}, () => Menu("Create Portion"));
 		}
 
@@ -315,20 +271,20 @@ namespace RennoTra.Tests
 		public void PropertiesAddALanguageArticleTermAndFormAndDeleteAnArticleFromTheTranslations()
 		{
 			Open("Both");
-			Answer("frmProperties", pr =>
+			TestHost.Answer("frmProperties", pr =>
 			{
-				TabControl tabs = Field<TabControl>(pr, "tbMain");
-				Answer("frmLanguage", d => { Field<TextBox>(d, "txtName").Text = "French"; Ok(d); }, () => Click(pr, "Add Language", false));
+				TabControl tabs = TestHost.Find<TabControl>(pr, "tbMain");
+				TestHost.Answer("frmLanguage", d => { TestHost.Find<TextBox>(d, "txtName").Text = "French"; Ok(d); }, () => Click(pr, "Add Language", false));
 				tabs.SelectedIndex = 1;
 				// the first row, "das", is the one Delete acts on right after opening
-				Yes(() => Click(pr, "Delete Article", false));
-				Answer("frmArticle", d => { Field<TextBox>(d, "txtName").Text = "der"; Field<TextBox>(d, "txtDescription").Text = "masculine"; Ok(d); },
+				TestHost.Yes(() => Click(pr, "Delete Article", false));
+				TestHost.Answer("frmArticle", d => { TestHost.Find<TextBox>(d, "txtName").Text = "der"; TestHost.Find<TextBox>(d, "txtDescription").Text = "masculine"; Ok(d); },
 					() => Click(pr, "Add Article", false));
 				tabs.SelectedIndex = 2;
-				Answer("frmGrammaticalTerm", d => { Field<TextBox>(d, "txtName").Text = "adjective"; Field<TextBox>(d, "txtDescription").Text = "Adjektiv"; Ok(d); },
+				TestHost.Answer("frmGrammaticalTerm", d => { TestHost.Find<TextBox>(d, "txtName").Text = "adjective"; TestHost.Find<TextBox>(d, "txtDescription").Text = "Adjektiv"; Ok(d); },
 					() => Click(pr, "Add Grammatical term", false));
 				tabs.SelectedIndex = 3;
-				Answer("frmGrammaticalForm", d => { Field<TextBox>(d, "txtName").Text = "genitive"; Field<TextBox>(d, "txtDescription").Text = "Genitiv"; Ok(d); },
+				TestHost.Answer("frmGrammaticalForm", d => { TestHost.Find<TextBox>(d, "txtName").Text = "genitive"; TestHost.Find<TextBox>(d, "txtDescription").Text = "Genitiv"; Ok(d); },
 					() => Click(pr, "Add Grammatical form", false));
 				Ok(pr);
 			}, () => Menu("Vocabulary Properties..."));
@@ -361,14 +317,14 @@ namespace RennoTra.Tests
 		public void DialogsKeepTheObjectUnchangedWithoutTheRequiredName()
 		{
 			Open("Both");
-			Answer("frmProperties", pr =>
+			TestHost.Answer("frmProperties", pr =>
 			{
-				Answer("frmLanguage", d =>
+				TestHost.Answer("frmLanguage", d =>
 				{
-					Field<TextBox>(d, "txtName").Text = "";
-					Answer("MessageBoxForm", m => m.Controls.OfType<Button>().First().PerformClick(), () => Ok(d));
+					TestHost.Find<TextBox>(d, "txtName").Text = "";
+					TestHost.Answer("MessageBoxForm", m => m.Controls.OfType<Button>().First().PerformClick(), () => Ok(d));
 					Assert.True(d.Visible);
-					Field<Button>(d, "btnCancel").PerformClick();
+					TestHost.Find<Button>(d, "btnCancel").PerformClick();
 				}, () => Click(pr, "Edit Language", false));
 				Ok(pr);
 			}, () => Menu("Vocabulary Properties..."));
@@ -380,15 +336,15 @@ namespace RennoTra.Tests
 		{
 			Open("Both");
 			Select("Haus", true);
-			Answer("frmCard", card =>
+			TestHost.Answer("frmCard", card =>
 			{
-				Answer("frmTranslation", tr =>
+				TestHost.Answer("frmTranslation", tr =>
 				{
 					// the last phrase goes, then a new one comes
-					Yes(() => Click(tr, "Delete Phrase", false));
-					Answer("frmPhrase", d => { Field<TextBox>(d, "txtPhrase").Text = "daheim"; Field<TextBox>(d, "txtTranslation").Text = "at home"; Ok(d); },
+					TestHost.Yes(() => Click(tr, "Delete Phrase", false));
+					TestHost.Answer("frmPhrase", d => { TestHost.Find<TextBox>(d, "txtPhrase").Text = "daheim"; TestHost.Find<TextBox>(d, "txtTranslation").Text = "at home"; Ok(d); },
 						() => Click(tr, "Add Phrase", false));
-					Answer("frmWordform", d => { Field<TextBox>(d, "txtWordform").Text = "Hauses"; Ok(d); },
+					TestHost.Answer("frmWordform", d => { TestHost.Find<TextBox>(d, "txtWordform").Text = "Hauses"; Ok(d); },
 						() => Click(tr, "Add Wordform", false));
 					Ok(tr);
 				}, () => Click(card, "Edit Translation", false));
@@ -419,10 +375,10 @@ namespace RennoTra.Tests
 					page.TopLevel = false;
 					dialog.Controls.Add(page);
 					page.Show();
-					Answer("System.Windows.Forms.Form", d =>
+					TestHost.Answer("System.Windows.Forms.Form", d =>
 					{
-						Field<CheckBox>(page, "chkAutoKeyboard").Checked = false;
-						Field<RadioButton>(page, "rbUseUFonts").Checked = true;
+						TestHost.Find<CheckBox>(page, "chkAutoKeyboard").Checked = false;
+						TestHost.Find<RadioButton>(page, "rbUseUFonts").Checked = true;
 						Assert.True(apply.Enabled);
 						d.DialogResult = DialogResult.OK;
 					}, () => dialog.ShowDialog());

@@ -30,30 +30,7 @@ namespace RennoTra.Tests
 	{
 		static CommandBarItem MainMenu(string text)
 		{
-			foreach (Control c in TestHost.Host.Controls)
-				if (c is ReBar)
-					foreach (CommandBarItem item in ((CommandBar)((ReBar)c).Bands[0]).Items)
-						if (item.Text == text)
-							return item;
-			return null;
-		}
-
-		static string WriteVocabulary()
-		{
-			string file = Path.Combine(TestData.NewFolder(), "two.xml");
-			File.WriteAllText(file, "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n" +
-				"<Vocabulary Version=\"1.3\" Name=\"Two Languages\" Author=\"\" Company=\"\" Email=\"\" Homepage=\"\" Description=\"\">\n" +
-				"<FontTranscription Name=\"PhoneticTM\" Size=\"8\" Style=\"0\" />\n" +
-				"<NativeLanguage Name=\"English\" Keyboard=\"\" FontName=\"Microsoft Sans Serif\" FontSize=\"8\" FontStyle=\"0\" RightToLeft=\"False\" />\n" +
-				"<Language Name=\"French\" Keyboard=\"\" FontName=\"Microsoft Sans Serif\" FontSize=\"8\" FontStyle=\"0\" RightToLeft=\"False\">\n" +
-				"<Card Word=\"chat\" IsDirect=\"True\"><Translation Text=\"cat\" /></Card>\n" +
-				"<Card Word=\"chien\" IsDirect=\"True\"><Translation Text=\"dog\" /></Card>\n" +
-				"</Language>\n" +
-				"<Language Name=\"Italian\" Keyboard=\"\" FontName=\"Microsoft Sans Serif\" FontSize=\"8\" FontStyle=\"0\" RightToLeft=\"False\">\n" +
-				"<Card Word=\"gatto\" IsDirect=\"True\"><Translation Text=\"cat\" /></Card>\n" +
-				"</Language>\n" +
-				"</Vocabulary>\n");
-			return file;
+			return TestHost.MenuBar.Items.Cast<CommandBarItem>().First(item => item.Text == text);
 		}
 
 		[Fact]
@@ -84,7 +61,9 @@ namespace RennoTra.Tests
 		[Fact]
 		public void OpenedVocabularyIsActiveAndSaveAsWritesAFileThatOpensAgain()
 		{
-			string file = WriteVocabulary();
+			string file = TestHost.WriteVocabulary("Two Languages",
+				"French", "<Card Word=\"chat\" IsDirect=\"True\"><Translation Text=\"cat\" /></Card>\n<Card Word=\"chien\" IsDirect=\"True\"><Translation Text=\"dog\" /></Card>\n",
+				"Italian", "<Card Word=\"gatto\" IsDirect=\"True\"><Translation Text=\"cat\" /></Card>\n");
 			TestHost.Open(file);
 			frmMain host = TestHost.Host;
 			Assert.Equal(file, host.ActiveVocabulary.FileName);

@@ -11,65 +11,9 @@ namespace RennoTra.Tests
 {
 	public class HostToolsTests
 	{
-		/// <summary>Clicks Tools > text in the host's menu bar, as a user picks it.</summary>
-		static void Tools(string text)
-		{
-			foreach (Control c in TestHost.Host.Controls)
-				if (c is ReBar)
-					foreach (ToolStripItem entry in ((ToolStrip)((ReBar)c).Bands[0].Controls[0]).Items)
-						if (entry.Text == "&Tools")
-							foreach (ToolStripItem item in ((ToolStripMenuItem)entry).DropDownItems)
-								if (item.Text == text)
-								{
-									item.PerformClick();
-									return;
-								}
-			throw new InvalidOperationException("no Tools > " + text);
-		}
-
-		/// <summary>Runs open (which shows a modal dialog with the given title) while user drives that dialog.</summary>
-		static void Drive(string title, Action<Form> user, Action open)
-		{
-			Exception error = null;
-			bool seen = false;
-			Timer timer = new Timer();
-			timer.Interval = 100;
-			timer.Tick += delegate
-			{
-				foreach (Form form in Application.OpenForms)
-					if (form.Text == title && form.Visible && !seen)
-					{
-						seen = true;
-						timer.Stop();
-						try { user(form); }
-						catch (Exception e) { error = e; form.Close(); }
-						return;
-					}
-			};
-			timer.Start();
-			open();
-			timer.Dispose();
-			Assert.True(seen, title + " was not shown");
-			if (error != null)
-				throw new Exception("while driving " + title, error);
-		}
-
-		static Control Find(Control form, string name)
-		{
-			return form.Controls.Find(name, true)[0];
-		}
-
 		static Timer TrainingTimer()
 		{
 			return (Timer)typeof(frmMain).GetField("tmrTraining", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(TestHost.Host);
-		}
-
-		static IAddin Addin(string name)
-		{
-			foreach (IAddin addin in AddinManager.Addins)
-				if (addin.Name == name)
-					return addin;
-			throw new InvalidOperationException("no addin " + name);
 		}
 
 		/// <summary>The log folder 009 SaveLog writes for SaveLogFiles "UserProfile".</summary>
@@ -91,23 +35,23 @@ namespace RennoTra.Tests
 		public void OptionsSavedFromTheToolsMenuDriveTheTrainingTimer()
 		{
 			frmMain host = TestHost.Host;
-			Drive("Options", delegate(Form options)
+			TestHost.Answer("frmOptions", delegate(Form options)
 			{
-				((CheckBox)Find(options, "chkTesting")).Checked = true;
-				((NumericUpDown)Find(options, "numMinutes")).Value = 1;
-				((Button)Find(options, "btnOk")).PerformClick();
-			}, delegate { Tools("&Options..."); });
+				TestHost.Find<CheckBox>(options, "chkTesting").Checked = true;
+				TestHost.Find<NumericUpDown>(options, "numMinutes").Value = 1;
+				TestHost.Find<Button>(options, "btnOk").PerformClick();
+			}, delegate { TestHost.MenuEntry("&Tools", "&Options...").PerformClick(); });
 			Assert.Equal("Yes", host.Config.GetSettingValue("EnableTestingMode", ""));
 			Assert.Equal("1", host.Config.GetSettingValue("TestInterval", ""));
 			Assert.True(TrainingTimer().Enabled);
 			Assert.Equal(60000, TrainingTimer().Interval);
 
 			// the title bar's X saves too, and the host follows it
-			Drive("Options", delegate(Form options)
+			TestHost.Answer("frmOptions", delegate(Form options)
 			{
-				((CheckBox)Find(options, "chkTesting")).Checked = false;
+				TestHost.Find<CheckBox>(options, "chkTesting").Checked = false;
 				options.Close();
-			}, delegate { Tools("&Options..."); });
+			}, delegate { TestHost.MenuEntry("&Tools", "&Options...").PerformClick(); });
 			Assert.Equal("No", host.Config.GetSettingValue("EnableTestingMode", ""));
 			Assert.False(TrainingTimer().Enabled);
 		}
@@ -124,12 +68,12 @@ namespace RennoTra.Tests
 				File.WriteAllText(stat, "<Statistics />");
 				File.WriteAllText(Path.Combine(LogFolder(), "20200101120000.log"), "<log />");
 				File.WriteAllText(Path.Combine(LogFolder(), "a.log"), "<log />");
-				Drive("Clear Log Information", delegate(Form clear)
+				TestHost.Answer("frmClearLogs", delegate(Form clear)
 				{
-					((CheckBox)Find(clear, "chkDelLogFiles")).Checked = true;
-					((RadioButton)Find(clear, "rbDelLogFilesAll")).Checked = true;
-					((Button)Find(clear, "btnOk")).PerformClick();
-				}, delegate { Tools("Clear &Log..."); });
+					TestHost.Find<CheckBox>(clear, "chkDelLogFiles").Checked = true;
+					TestHost.Find<RadioButton>(clear, "rbDelLogFilesAll").Checked = true;
+					TestHost.Find<Button>(clear, "btnOk").PerformClick();
+				}, delegate { TestHost.MenuEntry("&Tools", "Clear &Log...").PerformClick(); });
 				Assert.Empty(Directory.GetFiles(LogFolder(), "*.log"));
 				Assert.True(File.Exists(stat));
 			}
@@ -153,12 +97,7 @@ namespace RennoTra.Tests
 			host.RaiseMessage(new AddinMessage("UpdateCardsInfo", changed));
 			Assert.Equal("Memorized: 1", host.StatusBar.Panels[3].Text);
 
-			Drive("Clear Statistics", delegate(Form box)
-			{
-				foreach (Control c in box.Controls)
-					if (c is Button && c.Text.Replace("&", "") == "Yes")
-						((Button)c).PerformClick();
-			}, delegate { Tools("Clear &Statistics"); });
+			TestHost.Yes(delegate { TestHost.MenuEntry("&Tools", "Clear &Statistics").PerformClick(); });
 			Assert.Equal(0, host.LogStatistics.Count);
 			Assert.Equal("Memorized: 0", host.StatusBar.Panels[3].Text);
 		}
@@ -169,11 +108,11 @@ namespace RennoTra.Tests
 			frmMain host = TestHost.Host;
 			try
 			{
-				Drive("Registration", delegate(Form registration)
+				TestHost.Answer("frmRegistration", delegate(Form registration)
 				{
-					Find(registration, "txtSerialNo").Text = "ABCD-1234-EFGH";
-					Find(registration, "txtCode").Text = "RennoTra";
-					((Button)Find(registration, "btnOk")).PerformClick();
+					TestHost.Find<TextBox>(registration, "txtSerialNo").Text = "ABCD-1234-EFGH";
+					TestHost.Find<TextBox>(registration, "txtCode").Text = "RennoTra";
+					TestHost.Find<Button>(registration, "btnOk").PerformClick();
 				}, delegate { host.RaiseMessage(new AddinMessage("SHOW_REGISTRATION_DIALOG")); });
 				Assert.Equal("ABCD-1234-EFGH", host.Config.GetSettingValue("SerialNo", ""));
 				Assert.Equal("RennoTra", host.Config.GetSettingValue("Code", ""));
@@ -193,8 +132,8 @@ namespace RennoTra.Tests
 			TestHost.Open(TestData.Copy("example.xml"));
 			string[] off = new string[]{"Mosaic", "Puzzle", "Spelling"};
 			foreach (string name in off)
-				host.Config.SetSettingValue(Addin(name), "RunExercise", "No");
-			host.Config.SetSettingValue(Addin("Variants"), "RunExercise", "Yes");
+				host.Config.SetSettingValue(TestHost.Addin(name), "RunExercise", "No");
+			host.Config.SetSettingValue(TestHost.Addin("Variants"), "RunExercise", "Yes");
 			host.Config.SetSettingValue("BeginTestingMode", "Immediately");
 			Form variants = (Form)host.Controls["frmVariants"];
 			try
@@ -210,7 +149,7 @@ namespace RennoTra.Tests
 			finally
 			{
 				foreach (string name in off)
-					host.Config.SetSettingValue(Addin(name), "RunExercise", "Yes");
+					host.Config.SetSettingValue(TestHost.Addin(name), "RunExercise", "Yes");
 				host.Config.SetSettingValue("BeginTestingMode", "ShowMessage");
 				// the user closes the training window: it goes back into the main window
 				variants.Close();

@@ -53,50 +53,16 @@ namespace RennoTra.Tests
 				cards += "<Card Word=\"" + wordsAndTranslations[i] + "\" IsDirect=\"True\"><Translation Text=\"" + wordsAndTranslations[i + 1] + "\" /></Card>\n";
 				reverse += "<Card Word=\"" + wordsAndTranslations[i + 1] + "\" IsDirect=\"False\"><Translation Text=\"" + wordsAndTranslations[i] + "\" /></Card>\n";
 			}
-			string file = Path.Combine(TestData.NewFolder(), "exercise.xml");
-			File.WriteAllText(file, "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n" +
-				"<Vocabulary Version=\"1.3\" Name=\"Exercise\" Author=\"\" Company=\"\" Email=\"\" Homepage=\"\" Description=\"\">\n" +
-				"<FontTranscription Name=\"PhoneticTM\" Size=\"8\" Style=\"0\" />\n" +
-				"<NativeLanguage Name=\"English\" Keyboard=\"\" FontName=\"Microsoft Sans Serif\" FontSize=\"8\" FontStyle=\"0\" RightToLeft=\"False\" />\n" +
-				"<Language Name=\"German\" Keyboard=\"\" FontName=\"Microsoft Sans Serif\" FontSize=\"8\" FontStyle=\"0\" RightToLeft=\"False\">\n" + cards + reverse + "</Language>\n" +
-				"<Language Name=\"Latin\" Keyboard=\"\" FontName=\"Microsoft Sans Serif\" FontSize=\"8\" FontStyle=\"0\" RightToLeft=\"False\">\n</Language>\n" +
-				"</Vocabulary>\n");
-			TestHost.Open(file);
-		}
-
-		/// <summary>The entry of a menu of the host's menu bar, as the user clicks it.</summary>
-		static ToolStripMenuItem Entry(string menu, string item)
-		{
-			foreach (Control c in TestHost.Host.Controls)
-				if (c is ReBar)
-					foreach (ToolStripItem top in ((ToolStrip)((ReBar)c).Bands[0].Controls[0]).Items)
-						if (top.Text == menu)
-							foreach (ToolStripItem sub in ((ToolStripMenuItem)top).DropDownItems)
-								if (sub.Text == item)
-									return (ToolStripMenuItem)sub;
-			return null;
-		}
-
-		static IAddin Addin(string name)
-		{
-			foreach (IAddin addin in AddinManager.Addins)
-				if (addin.Name == name)
-					return addin;
-			return null;
+			TestHost.Open(TestHost.WriteVocabulary("Exercise", "German", cards + reverse, "Latin", ""));
 		}
 
 		/// <summary>The exercise form the addin gave the host for its main window.</summary>
 		static Form Exercise(string name)
 		{
-			foreach (AddinControl c in Addin(name).Controls)
+			foreach (AddinControl c in TestHost.Addin(name).Controls)
 				if (c.Place == AddinControlPlace.MainContainer)
 					return (Form)c.RefControl;
 			return null;
-		}
-
-		static T Find<T>(Form form, string name) where T : Control
-		{
-			return (T)form.Controls.Find(name, true)[0];
 		}
 
 		static int Score(Card card)
@@ -107,14 +73,14 @@ namespace RennoTra.Tests
 
 		static int Setting(string addin, string key, string byDefault)
 		{
-			return int.Parse(TestHost.Host.Config.GetSettingValue(Addin(addin), key, byDefault));
+			return int.Parse(TestHost.Host.Config.GetSettingValue(TestHost.Addin(addin), key, byDefault));
 		}
 
 		/// <summary>The direct card Puzzle shows: its translation is the Word label.</summary>
 		static Card PuzzleCard(Form puzzle)
 		{
 			foreach (Card card in TestHost.Host.ActiveLanguage.Cards)
-				if (card.IsDirect && card.Translations[0].Text == Find<Label>(puzzle, "lblWord").Text)
+				if (card.IsDirect && card.Translations[0].Text == TestHost.Find<Label>(puzzle, "lblWord").Text)
 					return card;
 			return null;
 		}
@@ -122,7 +88,7 @@ namespace RennoTra.Tests
 		/// <summary>Clicks the letters of the pool in the order given.</summary>
 		static void Arrange(Form puzzle, string letters)
 		{
-			Panel pool = Find<Panel>(puzzle, "pnlAnswer");
+			Panel pool = TestHost.Find<Panel>(puzzle, "pnlAnswer");
 			foreach (char letter in letters)
 				foreach (Control button in pool.Controls)
 					if (button.Text == letter.ToString())
@@ -139,7 +105,7 @@ namespace RennoTra.Tests
 			CardsInfo info = new CardsInfo();
 			try
 			{
-				Entry("&Addins", "&Puzzle").PerformClick();
+				TestHost.MenuEntry("&Addins", "&Puzzle").PerformClick();
 				Form puzzle = Exercise("Puzzle");
 				Assert.True(puzzle.Visible);
 				Assert.Equal("Puzzle", TestHost.Host.StatusBar.Panels[0].Text);
@@ -147,7 +113,7 @@ namespace RennoTra.Tests
 				Card card = PuzzleCard(puzzle);
 				int before = Score(card);
 				Arrange(puzzle, card.Word);
-				Find<Button>(puzzle, "btnCheck").PerformClick();
+				TestHost.Find<Button>(puzzle, "btnCheck").PerformClick();
 				Assert.Equal(before + Setting("Puzzle", "BonusPuzzle", "6"), Score(card));
 				Assert.Equal(card.Word, info.Words[0]);
 
@@ -156,7 +122,7 @@ namespace RennoTra.Tests
 				char[] reversed = card.Word.ToCharArray();
 				Array.Reverse(reversed);
 				Arrange(puzzle, new string(reversed));
-				Find<Button>(puzzle, "btnCheck").PerformClick();
+				TestHost.Find<Button>(puzzle, "btnCheck").PerformClick();
 				Assert.Equal(before - Setting("Puzzle", "PenaltyPuzzle", "4"), Score(card));
 				Assert.Equal(card.Word, info.Words[1]);
 			}
@@ -173,29 +139,29 @@ namespace RennoTra.Tests
 			CardsInfo info = new CardsInfo();
 			try
 			{
-				Entry("&Addins", "&Mosaic").PerformClick();
+				TestHost.MenuEntry("&Addins", "&Mosaic").PerformClick();
 				Form mosaic = Exercise("Mosaic");
 				Assert.True(mosaic.Visible);
 				Assert.False(Exercise("Puzzle").Visible);
 				Assert.Equal("Mosaic", TestHost.Host.StatusBar.Panels[0].Text);
 
-				ListBox cards = Find<ListBox>(mosaic, "lstCards");
-				ListBox answers = Find<ListBox>(mosaic, "lstAnswers");
+				ListBox cards = TestHost.Find<ListBox>(mosaic, "lstCards");
+				ListBox answers = TestHost.Find<ListBox>(mosaic, "lstAnswers");
 				Card card = (Card)cards.Items[0];
 				int before = Score(card);
 				cards.SelectedIndex = 0;
 				answers.SelectedIndex = answers.Items.IndexOf(card);
-				Find<Button>(mosaic, "btnCheck").PerformClick();
+				TestHost.Find<Button>(mosaic, "btnCheck").PerformClick();
 				Assert.Equal(before + Setting("Mosaic", "BonusByCards", "4"), Score(card));
 				Assert.Equal(card.Word, info.Words[0]);
-				Assert.Same(card, Find<ListBox>(mosaic, "lstRAnswers").Items[0]);
+				Assert.Same(card, TestHost.Find<ListBox>(mosaic, "lstRAnswers").Items[0]);
 
 				// the one card left, paired with the answer already given
 				card = (Card)cards.Items[0];
 				before = Score(card);
 				cards.SelectedIndex = 0;
 				answers.SelectedIndex = answers.Items.IndexOf(card) == 0 ? 1 : 0;
-				Find<Button>(mosaic, "btnCheck").PerformClick();
+				TestHost.Find<Button>(mosaic, "btnCheck").PerformClick();
 				Assert.Equal(before - Setting("Mosaic", "PenaltyByCards", "2"), Score(card));
 				StatItem[] practices = TestHost.Host.LogStatistics.Stats["Begin practice: Mosaic"];
 				StatItem[] shown = practices[practices.Length - 1].ChildStatItems["Show Card"];
@@ -213,17 +179,17 @@ namespace RennoTra.Tests
 			CardsInfo info = new CardsInfo();
 			try
 			{
-				Entry("&Addins", "&Puzzle").PerformClick();
+				TestHost.MenuEntry("&Addins", "&Puzzle").PerformClick();
 				Form puzzle = Exercise("Puzzle");
-				Find<Button>(puzzle, "btnSkip").PerformClick();
+				TestHost.Find<Button>(puzzle, "btnSkip").PerformClick();
 				string first = PuzzleCard(puzzle).Word;
-				Find<Button>(puzzle, "btnMemorize").PerformClick();
+				TestHost.Find<Button>(puzzle, "btnMemorize").PerformClick();
 				string last = PuzzleCard(puzzle).Word;
 				Assert.NotEqual(first, last);
-				Find<Button>(puzzle, "btnMemorize").PerformClick();
+				TestHost.Find<Button>(puzzle, "btnMemorize").PerformClick();
 				Assert.Equal(new string[]{first, last}, info.Words.ToArray(typeof(string)));
-				Assert.Contains("Cards Skipped: 1", Find<RichTextBox>(puzzle, "rtxtAnswers").Text);
-				Assert.False(Find<Button>(puzzle, "btnMemorize").Enabled);
+				Assert.Contains("Cards Skipped: 1", TestHost.Find<RichTextBox>(puzzle, "rtxtAnswers").Text);
+				Assert.False(TestHost.Find<Button>(puzzle, "btnMemorize").Enabled);
 			}
 			finally
 			{
@@ -237,15 +203,15 @@ namespace RennoTra.Tests
 			OpenVocabulary("Kuh", "cow");
 			Form mosaic = Exercise("Mosaic");
 			Form puzzle = Exercise("Puzzle");
-			Assert.True(Find<Button>(mosaic, "btnCheck").Enabled);
-			Assert.True(Find<Button>(puzzle, "btnCheck").Enabled);
+			Assert.True(TestHost.Find<Button>(mosaic, "btnCheck").Enabled);
+			Assert.True(TestHost.Find<Button>(puzzle, "btnCheck").Enabled);
 
-			Entry("&View", "Latin").PerformClick();
+			TestHost.MenuEntry("&View", "Latin").PerformClick();
 			Assert.Equal("Latin", TestHost.Host.ActiveLanguage.Name);
 			foreach (string button in new string[]{"btnCheck", "btnMemorize"})
-				Assert.False(Find<Button>(mosaic, button).Enabled, button);
+				Assert.False(TestHost.Find<Button>(mosaic, button).Enabled, button);
 			foreach (string button in new string[]{"btnCheck", "btnShowAnswer", "btnSkip", "btnMemorize"})
-				Assert.False(Find<Button>(puzzle, button).Enabled, button);
+				Assert.False(TestHost.Find<Button>(puzzle, button).Enabled, button);
 		}
 	}
 }

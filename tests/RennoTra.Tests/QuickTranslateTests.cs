@@ -10,11 +10,6 @@ namespace RennoTra.Tests
 {
 	public class QuickTranslateTests
 	{
-		static IAddin Addin()
-		{
-			return AddinManager.Addins.Cast<IAddin>().First(a => a.Name == "Quick Translate");
-		}
-
 		static ToolStripItem Entry(Control bar, string text)
 		{
 			foreach (Control c in bar.Controls)
@@ -31,20 +26,13 @@ namespace RennoTra.Tests
 			return null;
 		}
 
-		static void Menu(string menu, string text)
-		{
-			foreach (ToolStripItem item in ((ToolStripMenuItem)Entry(TestHost.Host, menu)).DropDownItems)
-				if (item.Text == text)
-					item.PerformClick();
-		}
-
 		/// <summary>Opens the vocabulary (example.xml), then Addins > Quick Translate, as a user does.</summary>
 		static Form Open(string file = null)
 		{
 			TestHost.Open(file ?? TestData.Copy("example.xml"));
 			TestHost.Host.ActiveLanguage.Portion.Clear();	// the host restores a portion kept under the vocabulary's name
 			TestHost.Host.Config.SetSettingValue("Code", "");
-			Menu("&Addins", "Quick &Translate");
+			TestHost.MenuEntry("&Addins", "Quick &Translate").PerformClick();
 			Form form = Application.OpenForms["frmQuickTranslate"];
 			Assert.True(form.Visible);
 			// the window outlives the vocabulary: a suggestion page so that no card of an earlier test is shown
@@ -75,26 +63,10 @@ namespace RennoTra.Tests
 		/// <summary>TRANSLATE_WORD through the Connect; a reminder that comes up is passed with "Register Later".</summary>
 		static string Translate(Form form, string word)
 		{
-			Addin().ProcessMessage(new AddinMessage("TRANSLATE_WORD", word));
+			TestHost.Addin("Quick Translate").ProcessMessage(new AddinMessage("TRANSLATE_WORD", word));
 			if (Reminder(form))
 				Follow(form, "Register Later");
 			return Page(form).Text;
-		}
-
-		/// <summary>Runs act on the named form once it is shown (a modal dialog).</summary>
-		static void WhenShown(string name, Action<Form> act)
-		{
-			Timer timer = new Timer();
-			timer.Interval = 100;
-			timer.Tick += delegate
-			{
-				Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Name == name && f.TopLevel && f.Visible);
-				if (form == null)
-					return;
-				timer.Stop();
-				act(form);
-			};
-			timer.Start();
 		}
 
 		static void Press(Form form, int msg, Keys key)
@@ -155,7 +127,7 @@ namespace RennoTra.Tests
 		public void HotKeyOfTheHookTranslatesTheCopiedWord()
 		{
 			Form form = Open();
-			IAddin addin = Addin();
+			IAddin addin = TestHost.Addin("Quick Translate");
 			TestHost.Host.Config.SetSettingValue(addin, "EnableHotKeys", "Yes");
 			TestHost.Host.Config.SetSettingValue(addin, "HotKeysDevice", "Mouse");
 			TestHost.Host.Config.SetSettingValue(addin, "MouseKeys", "Shift+Left Button");
@@ -187,19 +159,18 @@ namespace RennoTra.Tests
 		public void RightButtonChosenInTheOptionsPageIsTheHotKey()
 		{
 			Form form = Open();
-			WhenShown("frmOptions", delegate(Form options)
+			TestHost.Answer("frmOptions", delegate(Form options)
 			{
 				Control page = options.Controls.Find("frmOptions", true).First(c => c is RennoTra.QuickTranslate.frmOptions);
-				((CheckBox)page.Controls.Find("chkEnableHotKeys", true)[0]).Checked = true;
-				((RadioButton)page.Controls.Find("rbMouse", true)[0]).Checked = true;
-				((ComboBox)page.Controls.Find("cmbMFKeys", true)[0]).SelectedItem = "Ctrl";
-				((ComboBox)page.Controls.Find("cmbMButtons", true)[0]).SelectedItem = "Right Button";
-				((Button)options.Controls.Find("btnOk", true)[0]).PerformClick();
-			});
-			Menu("&Tools", "&Options...");
+				TestHost.Find<CheckBox>(page, "chkEnableHotKeys").Checked = true;
+				TestHost.Find<RadioButton>(page, "rbMouse").Checked = true;
+				TestHost.Find<ComboBox>(page, "cmbMFKeys").SelectedItem = "Ctrl";
+				TestHost.Find<ComboBox>(page, "cmbMButtons").SelectedItem = "Right Button";
+				TestHost.Find<Button>(options, "btnOk").PerformClick();
+			}, delegate { TestHost.MenuEntry("&Tools", "&Options...").PerformClick(); });
 			try
 			{
-				Assert.Equal("Ctrl+Right Button", TestHost.Host.Config.GetSettingValue(Addin(), "MouseKeys", ""));
+				Assert.Equal("Ctrl+Right Button", TestHost.Host.Config.GetSettingValue(TestHost.Addin("Quick Translate"), "MouseKeys", ""));
 				Translate(form, "gehen");
 				Clipboard.SetText("house");
 				Press(form, 0x100, Keys.ControlKey);
@@ -212,8 +183,8 @@ namespace RennoTra.Tests
 			}
 			finally
 			{
-				TestHost.Host.Config.SetSettingValue(Addin(), "EnableHotKeys", "No");
-				Addin().ProcessMessage(new AddinMessage("OPTIONS_CHANGED"));
+				TestHost.Host.Config.SetSettingValue(TestHost.Addin("Quick Translate"), "EnableHotKeys", "No");
+				TestHost.Addin("Quick Translate").ProcessMessage(new AddinMessage("OPTIONS_CHANGED"));
 			}
 		}
 
@@ -224,7 +195,7 @@ namespace RennoTra.Tests
 			System.IO.File.WriteAllText(file, System.IO.File.ReadAllText(TestData.Copy("example.xml"))
 				.Replace("<Card Word=\"gehen\"", "<Card Word=\"eyes\" IsDirect=\"True\"><Translation Text=\"Augen\" /></Card><Card Word=\"gehen\""));
 			Form form = Open(file);
-			ComboBox search = (ComboBox)form.Controls.Find("cmbSearch", true)[0];
+			ComboBox search = TestHost.Find<ComboBox>(form, "cmbSearch");
 			MethodInfo keyUp = typeof(Control).GetMethod("OnKeyUp", BindingFlags.NonPublic | BindingFlags.Instance);
 			Func<string, string> type = delegate(string text)
 			{
@@ -245,17 +216,13 @@ namespace RennoTra.Tests
 			Form form = Open();
 			string[] words = {"gehen", "house"};
 			for (int i = 0; i < 200 && !Reminder(form); i++)
-				Addin().ProcessMessage(new AddinMessage("TRANSLATE_WORD", words[i % 2]));
+				TestHost.Addin("Quick Translate").ProcessMessage(new AddinMessage("TRANSLATE_WORD", words[i % 2]));
 			Assert.True(Reminder(form));
-			string typed = ((ComboBox)form.Controls.Find("cmbSearch", true)[0]).Text;
-			bool shown = false;
-			WhenShown("frmRegistration", delegate(Form dialog)
+			string typed = TestHost.Find<ComboBox>(form, "cmbSearch").Text;
+			TestHost.Answer("frmRegistration", delegate(Form dialog)
 			{
-				shown = true;
-				((Button)dialog.Controls.Find("btnCancel", true)[0]).PerformClick();
-			});
-			Follow(form, "Register Now");
-			Assert.True(shown);
+				TestHost.Find<Button>(dialog, "btnCancel").PerformClick();
+			}, delegate { Follow(form, "Register Now"); });
 			Assert.True(Reminder(form));
 			Follow(form, "Register Later");
 			Assert.StartsWith(typed + "\n", Page(form).Text);

@@ -37,34 +37,7 @@ namespace RennoTra.Tests
 					xml += "<Translation Text=\"" + t + "\" />";
 				xml += "</Card>\n";
 			}
-			string file = Path.Combine(TestData.NewFolder(), language + ".xml");
-			File.WriteAllText(file, "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n" +
-				"<Vocabulary Version=\"1.3\" Name=\"" + language + "\" Author=\"\" Company=\"\" Email=\"\" Homepage=\"\" Description=\"\">\n" +
-				"<FontTranscription Name=\"PhoneticTM\" Size=\"8\" Style=\"0\" />\n" +
-				"<NativeLanguage Name=\"English\" Keyboard=\"\" FontName=\"Microsoft Sans Serif\" FontSize=\"8\" FontStyle=\"0\" RightToLeft=\"False\" />\n" +
-				"<Language Name=\"" + language + "\" Keyboard=\"\" FontName=\"Microsoft Sans Serif\" FontSize=\"8\" FontStyle=\"0\" RightToLeft=\"False\">\n" +
-				xml + "</Language>\n</Vocabulary>\n");
-			return file;
-		}
-
-		static IAddin Addin(string name)
-		{
-			foreach (IAddin addin in AddinManager.Addins)
-				if (addin.Name == name)
-					return addin;
-			return null;
-		}
-
-		static ToolStripMenuItem MenuEntry(string menu, string entry)
-		{
-			foreach (Control c in TestHost.Host.Controls)
-				if (c is ReBar)
-					foreach (ToolStripItem top in ((ToolStrip)((ReBar)c).Bands[0].Controls[0]).Items)
-						if (top.Text == menu)
-							foreach (ToolStripItem item in ((ToolStripMenuItem)top).DropDownItems)
-								if (item.Text == entry)
-									return (ToolStripMenuItem)item;
-			return null;
+			return TestHost.WriteVocabulary(language, language, xml);
 		}
 
 		/// <summary>Sets the addin's settings (pairs of key and value), then Addins > name, as a user picks it.</summary>
@@ -72,9 +45,9 @@ namespace RennoTra.Tests
 		{
 			frmMain host = TestHost.Host;
 			for (int i=0; i<settings.Length; i+=2)
-				host.Config.SetSettingValue(Addin(name), settings[i], settings[i+1]);
+				host.Config.SetSettingValue(TestHost.Addin(name), settings[i], settings[i+1]);
 			host.SetParameter("DIRECTION", direction);
-			MenuEntry("&Addins", "&" + name).PerformClick();
+			TestHost.MenuEntry("&Addins", "&" + name).PerformClick();
 			Form form = (Form)host.Controls["frm" + name];
 			Assert.True(form.Visible);
 			Assert.Equal(name, host.StatusBar.Panels[0].Text);
@@ -83,14 +56,9 @@ namespace RennoTra.Tests
 			return form;
 		}
 
-		static Control Find(Control form, string name)
-		{
-			return form.Controls.Find(name, true)[0];
-		}
-
 		static void Click(Control form, string button)
 		{
-			((Button)Find(form, button)).PerformClick();
+			TestHost.Find<Button>(form, button).PerformClick();
 		}
 
 		static int Sum(Card card, string name)
@@ -102,7 +70,7 @@ namespace RennoTra.Tests
 		/// <summary>The card Spelling asks for: the one whose translations the word label shows.</summary>
 		static Card Asked(Form spelling)
 		{
-			string shown = Find(spelling, "lblWord").Text;
+			string shown = TestHost.Find<Control>(spelling, "lblWord").Text;
 			foreach (Card card in TestHost.Host.ActiveLanguage.Portion)
 			{
 				string text = "";
@@ -118,7 +86,7 @@ namespace RennoTra.Tests
 		static Card Asked(Form variants, bool isDirect)
 		{
 			Cards cards = TestHost.Host.ActiveLanguage.Cards;
-			return cards[cards.GetCard(Find(variants, "lblWord").Text, isDirect, true)];
+			return cards[cards.GetCard(TestHost.Find<Control>(variants, "lblWord").Text, isDirect, true)];
 		}
 
 		static string Translations(Card card)
@@ -131,7 +99,7 @@ namespace RennoTra.Tests
 
 		static void Answer(Form spelling, string text)
 		{
-			Find(spelling, "txtAnswer").Text = text;
+			TestHost.Find<Control>(spelling, "txtAnswer").Text = text;
 			Click(spelling, "btnCheck");
 		}
 
@@ -171,7 +139,7 @@ namespace RennoTra.Tests
 				Card asked = Asked(variants, true);
 				int penalty = Sum(asked, "Penalty"), bonus = Sum(asked, "Bonus");
 				// a wrong choice: another card's translation
-				foreach (Control row in Find(variants, "pnlVariants").Controls)
+				foreach (Control row in TestHost.Find<Control>(variants, "pnlVariants").Controls)
 					if (row is ButtonBase && row.Text != Translations(asked))
 					{
 						if (row is RadioButton) ((RadioButton)row).Checked = true;
@@ -182,7 +150,7 @@ namespace RennoTra.Tests
 				Assert.Equal(penalty + 3, Sum(asked, "Penalty"));
 				Assert.Equal(asked.Word, Asked(variants, true).Word);
 
-				foreach (Control row in Find(variants, "pnlVariants").Controls)
+				foreach (Control row in TestHost.Find<Control>(variants, "pnlVariants").Controls)
 					if (row is ButtonBase && row.Visible)
 					{
 						if (row is RadioButton) ((RadioButton)row).Checked = (row.Text == Translations(asked));
@@ -207,7 +175,7 @@ namespace RennoTra.Tests
 			Click(spelling, "btnMemorize");
 			Assert.Equal(int.Parse(TestHost.Host.Config.GetSettingValue("PassingPoints", "18")), Sum(asked, "Bonus"));
 			Assert.True(TestHost.Host.ActiveLanguage.Portion.GetCard(asked) < 0);
-			Assert.Contains("There are no Cards for testing.", Find(spelling, "rtxtAnswers").Text);
+			Assert.Contains("There are no Cards for testing.", TestHost.Find<Control>(spelling, "rtxtAnswers").Text);
 		}
 
 		[Fact]
@@ -224,7 +192,7 @@ namespace RennoTra.Tests
 				Click(variants, "btnPractice");
 				Card asked = Asked(variants, false);
 				seen |= (asked.Word == penalized.Word);
-				Assert.Equal((Sum(asked, "Bonus") - Sum(asked, "Penalty")).ToString(), Find(variants, "lblFScores").Text);
+				Assert.Equal((Sum(asked, "Bonus") - Sum(asked, "Penalty")).ToString(), TestHost.Find<Control>(variants, "lblFScores").Text);
 			}
 			Assert.True(seen);
 			spelling = Exercise("Spelling", "Inverse");
@@ -234,7 +202,7 @@ namespace RennoTra.Tests
 				Click(spelling, "btnPractice");
 				Card asked = Asked(spelling);
 				seen |= (asked.Word == penalized.Word);
-				Assert.Equal((Sum(asked, "Bonus") - Sum(asked, "Penalty")).ToString(), Find(spelling, "lblFScores").Text);
+				Assert.Equal((Sum(asked, "Bonus") - Sum(asked, "Penalty")).ToString(), TestHost.Find<Control>(spelling, "lblFScores").Text);
 			}
 			Assert.True(seen);
 		}
@@ -246,19 +214,19 @@ namespace RennoTra.Tests
 			Form spelling = Exercise("Spelling", "Direct", "TestingCards", "2");
 			Answer(spelling, Asked(spelling).Word);
 			Answer(spelling, Asked(spelling).Word);
-			Assert.Contains("Cards Skipped: 0", Find(spelling, "rtxtAnswers").Text);
+			Assert.Contains("Cards Skipped: 0", TestHost.Find<Control>(spelling, "rtxtAnswers").Text);
 
 			Form variants = Exercise("Variants", "Direct", "TestingCards", "2", "TestingMode", "AllTranslations");
 			for (int i=0; i<2; i++)
 			{
 				string right = Translations(Asked(variants, true));
-				foreach (Control row in Find(variants, "pnlVariants").Controls)
+				foreach (Control row in TestHost.Find<Control>(variants, "pnlVariants").Controls)
 					if (row is RadioButton)
 						((RadioButton)row).Checked = (row.Text == right);
 				Click(variants, "btnCheck");
 			}
 			string summary = null;
-			foreach (Control c in Find(variants, "pnlVariants").Controls)
+			foreach (Control c in TestHost.Find<Control>(variants, "pnlVariants").Controls)
 				if (c is RichTextBox)
 					summary = c.Text;
 			Assert.Contains("Cards Skipped: 0", summary);
@@ -273,7 +241,7 @@ namespace RennoTra.Tests
 			{
 				Click(variants, "btnPractice");
 				int rows = 0;
-				foreach (Control row in Find(variants, "pnlVariants").Controls)
+				foreach (Control row in TestHost.Find<Control>(variants, "pnlVariants").Controls)
 					if (row is RadioButton)
 					{
 						rows++;
@@ -290,8 +258,8 @@ namespace RennoTra.Tests
 			Form spelling = Exercise("Spelling", "Direct", "ShowTips", "Yes", "ShowLettersCount", "Yes",
 				"ShowFirstLetter", "No", "ShowLettersPercent", "No");
 			Card asked = Asked(spelling);
-			TextBox answer = (TextBox)Find(spelling, "txtAnswer");
-			Label count = (Label)Find(spelling, "pnlTips").Controls[0];
+			TextBox answer = TestHost.Find<TextBox>(spelling, "txtAnswer");
+			Label count = (Label)TestHost.Find<Control>(spelling, "pnlTips").Controls[0];
 			Assert.Equal(asked.Word.Length.ToString(), count.Text);
 			answer.Text = "x";
 			// the key goes up in the answer box
@@ -305,32 +273,22 @@ namespace RennoTra.Tests
 		{
 			TestHost.Open(WriteVocabulary("Norwegian", "hus=house", "katt=cat"));
 			foreach (string name in new string[]{"Spelling", "Variants"})
-				TestHost.Host.Config.SetSettingValue(Addin(name), "UseVocabularyFonts", "No");
+				TestHost.Host.Config.SetSettingValue(TestHost.Addin(name), "UseVocabularyFonts", "No");
 			int pages = 0, fontChoices = 0;
-			EventHandler inDialog = null;
-			inDialog = delegate
+			TestHost.Answer("RennoTra.frmOptions", delegate(Form options)
 			{
-				Form options = null;
-				foreach (Form open in Application.OpenForms)
-					if (open is RennoTra.frmOptions && open.Visible)
-						options = open;
-				if (options == null)
-					return;
-				Application.Idle -= inDialog;
-				foreach (Control page in Find(options, "pnlOptions").Controls)
+				foreach (Control page in TestHost.Find<Control>(options, "pnlOptions").Controls)
 					if (page is RennoTra.Spelling.frmOptions || page is RennoTra.Variants.frmOptions)
 					{
 						pages++;
 						foreach (string button in new string[]{"btnCardsFont", "btnTranslsFont", "btnTranscriptionsFont"})
-							if (Find(page, button).Enabled)
+							if (TestHost.Find<Control>(page, button).Enabled)
 								fontChoices++;
 						if (page is RennoTra.Spelling.frmOptions)
-							((NumericUpDown)Find(page, "numBonus")).Value = 7;
+							TestHost.Find<NumericUpDown>(page, "numBonus").Value = 7;
 					}
 				Click(options, "btnOk");
-			};
-			Application.Idle += inDialog;
-			MenuEntry("&Tools", "&Options...").PerformClick();
+			}, delegate { TestHost.MenuEntry("&Tools", "&Options...").PerformClick(); });
 			Assert.Equal(2, pages);
 			// own fonts: every font can be chosen on both pages
 			Assert.Equal(6, fontChoices);
@@ -348,25 +306,25 @@ namespace RennoTra.Tests
 			TestHost.Open(WriteVocabulary("Icelandic", "hus=house", "kottur=cat"));
 			Form spelling = Exercise("Spelling", "Direct", "RunExercise", "No");
 			AddinMessage msg = new AddinMessage("RUN_TEST_MODE");
-			Addin("Spelling").ProcessMessage(msg);
+			TestHost.Addin("Spelling").ProcessMessage(msg);
 			Assert.Null(msg.Body);
 			Assert.False(spelling.TopLevel);
 
-			TestHost.Host.Config.SetSettingValue(Addin("Spelling"), "RunExercise", "Yes");
-			Addin("Spelling").ProcessMessage(msg);
+			TestHost.Host.Config.SetSettingValue(TestHost.Addin("Spelling"), "RunExercise", "Yes");
+			TestHost.Addin("Spelling").ProcessMessage(msg);
 			Assert.Equal("OK", msg.Body);
 			Assert.True(spelling.TopLevel);
 			Assert.True(spelling.Visible);
-			Assert.True(Find(spelling, "btnFinish").Visible);
+			Assert.True(TestHost.Find<Control>(spelling, "btnFinish").Visible);
 			// a message another addin already answered opens nothing more
-			Addin("Spelling").ProcessMessage(msg);
+			TestHost.Addin("Spelling").ProcessMessage(msg);
 			Assert.Equal("OK", msg.Body);
 
 			Click(spelling, "btnFinish");
 			Application.DoEvents();
 			Assert.False(spelling.TopLevel);
 			Assert.Same(TestHost.Host, spelling.Parent);
-			Assert.False(Find(spelling, "btnFinish").Visible);
+			Assert.False(TestHost.Find<Control>(spelling, "btnFinish").Visible);
 		}
 
 	}
