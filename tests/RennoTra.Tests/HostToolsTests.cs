@@ -3,7 +3,6 @@ using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using RennoTra.AddinInterface;
-using RennoTra.Controls;
 using RennoTra.VocabularyData;
 using Xunit;
 

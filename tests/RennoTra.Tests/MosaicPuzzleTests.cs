@@ -1,10 +1,8 @@
 using System;
 using System.Collections;
-using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using RennoTra.AddinInterface;
-using RennoTra.Controls;
 using RennoTra.VocabularyData;
 using Xunit;
 

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Windows.Forms;
 using RennoTra.AddinInterface;
-using RennoTra.Controls;
 using RennoTra.VocabularyData;
 using Xunit;
 
