@@ -622,7 +622,7 @@ namespace RennoTra.VocabularyData
 			}
 		}
 
-		private static Vocabulary LoadIndexFile(string file)
+		private static Vocabulary LoadIndexFile(string file, bool rebuildStale)
 		{
 			Vocabulary vlocal = new Vocabulary();
 
@@ -732,7 +732,10 @@ namespace RennoTra.VocabularyData
 
 			if (version.Length == 0)
 			{
+				vlocal.mFs.Close();
 				File.Delete(Vocabulary.GetIndexFileName(file));
+				// An index built just now without a version line means the file is no vocabulary.
+				if (!rebuildStale) { throw new SystemException("Invalid Vocabulary file format."); }
 				return Vocabulary.LoadXml(file);
 			}
 
@@ -837,9 +840,9 @@ namespace RennoTra.VocabularyData
 			file = file.Replace(".index.txt", string.Empty);
 			file = file.Replace(".portion", string.Empty);
 
-			if (File.Exists(Vocabulary.GetIndexFileName(file))) { return LoadIndexFile(file); }
+			if (File.Exists(Vocabulary.GetIndexFileName(file))) { return LoadIndexFile(file, true); }
 
-			if (Vocabulary.CreateIndexFile(file)) { return LoadIndexFile(file); }
+			if (Vocabulary.CreateIndexFile(file)) { return LoadIndexFile(file, false); }
 
 			return null;
 		}

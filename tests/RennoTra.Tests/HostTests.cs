@@ -83,6 +83,29 @@ namespace RennoTra.Tests
 		}
 
 		[Fact]
+		public void OpeningAFileThatIsNoVocabularyShowsTheOpenErrorAndKeepsTheOpenOne()
+		{
+			string file = TestData.Copy("example.xml");
+			// a stale index without its version line is built again once
+			File.WriteAllText(Vocabulary.GetIndexFileName(file), "A\tder\tder\n");
+			TestHost.Open(file);
+			Vocabulary open = TestHost.Host.ActiveVocabulary;
+			Assert.Equal("Example", open.Name);
+
+			string text = Path.Combine(TestData.NewFolder(), "notes.txt");
+			File.WriteAllText(text, "no vocabulary here\n");
+			string error = null;
+			TestHost.Answer("MessageBoxForm", delegate(Form box)
+			{
+				error = box.Text;
+				box.Controls.OfType<Button>().First().PerformClick();
+			}, delegate { Assert.False(TestHost.Host.OpenVocabulary(text)); });
+			Assert.Equal("Vocabulary Error", error);
+			Assert.Same(open, TestHost.Host.ActiveVocabulary);
+			Assert.False(File.Exists(Vocabulary.GetIndexFileName(text)));
+		}
+
+		[Fact]
 		public void InsertPastTheEndLandsAtTheEndAndRemoveLeavesTheAddinsControls()
 		{
 			frmMain host = TestHost.Host;
