@@ -339,7 +339,7 @@ namespace RennoTra.QuickTranslate
 			// the clipboard contents.
 			System.Windows.Forms.SendKeys.SendWait("^{INS}");
 			IDataObject ido=Clipboard.GetDataObject();
-			if(ido.GetDataPresent(DataFormats.Text))
+			if(ido!=null && ido.GetDataPresent(DataFormats.Text))
 			{
 				text=(string)ido.GetData(DataFormats.Text);
 			}

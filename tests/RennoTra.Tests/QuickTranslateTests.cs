@@ -156,6 +156,32 @@ namespace RennoTra.Tests
 		}
 
 		[Fact]
+		public void HotKeyWithAnEmptyClipboardLooksNothingUp()
+		{
+			Form form = Open();
+			IAddin addin = TestHost.Addin("Quick Translate");
+			TestHost.Host.Config.SetSettingValue(addin, "EnableHotKeys", "Yes");
+			TestHost.Host.Config.SetSettingValue(addin, "HotKeysDevice", "Mouse");
+			TestHost.Host.Config.SetSettingValue(addin, "MouseKeys", "Shift+Right Button");
+			addin.ProcessMessage(new AddinMessage("OPTIONS_CHANGED"));
+			try
+			{
+				addin.ProcessMessage(new AddinMessage("HideMainForm"));
+				Clipboard.Clear();
+				Press(form, 0x100, Keys.ShiftKey);
+				Press(form, 0x204, Keys.None);
+				Press(form, 0x101, Keys.ShiftKey);
+				Press(form, 0x205, Keys.None);
+				Assert.False(form.Visible);
+			}
+			finally
+			{
+				TestHost.Host.Config.SetSettingValue(addin, "EnableHotKeys", "No");
+				addin.ProcessMessage(new AddinMessage("OPTIONS_CHANGED"));
+			}
+		}
+
+		[Fact]
 		public void RightButtonChosenInTheOptionsPageIsTheHotKey()
 		{
 			Form form = Open();
