@@ -446,14 +446,16 @@ namespace RennoTra
 
 		private void Options_Click(object sender, System.EventArgs e)
 		{
-			new frmOptions().ShowDialog(this);
+			using (frmOptions frm = new frmOptions())
+				frm.ShowDialog(this);
 			// closing the dialog with the title bar's X saves too, so read them whatever it returned
 			LoadHostOptions();
 		}
 
 		private void ClearLog_Click(object sender, System.EventArgs e)
 		{
-			new frmClearLogs().ShowDialog(this);
+			using (frmClearLogs frm = new frmClearLogs())
+				frm.ShowDialog(this);
 		}
 
 		private void ClearStatistics_Click(object sender, System.EventArgs e)
@@ -468,7 +470,8 @@ namespace RennoTra
 
 		private void Register_Click(object sender, System.EventArgs e)
 		{
-			new frmRegistration().ShowDialog(this);
+			using (frmRegistration frm = new frmRegistration())
+				frm.ShowDialog(this);
 		}
 
 		private void CreatePortion_Click(object sender, System.EventArgs e)
@@ -485,7 +488,8 @@ namespace RennoTra
 		{
 			tmrTraining.Enabled = false;
 			if (m_Config.GetSettingValue("BeginTestingMode", "ShowMessage") == "ShowMessage")
-				new frmTrainingMessage(Convert.ToInt32(m_Config.GetSettingValue("MessageCloseDelay", "20"))).ShowDialog();
+				using (frmTrainingMessage frm = new frmTrainingMessage(Convert.ToInt32(m_Config.GetSettingValue("MessageCloseDelay", "20"))))
+					frm.ShowDialog();
 			RunTraining();
 			tmrTraining.Enabled = true;
 		}

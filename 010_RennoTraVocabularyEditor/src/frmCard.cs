@@ -761,6 +761,7 @@ namespace RennoTra.VocabularyEditor
 					cMenu.DependentMenuBarItem(btnDelete).Enabled = true;
 				}
 			}
+			frmtransl.Dispose();
 		}
 
 		private void btnEdit_Click(object sender, EventArgs e)
@@ -813,6 +814,7 @@ namespace RennoTra.VocabularyEditor
 					// itself.
 					lsvTranses_SelectedIndexChanged(null, null);
 				}
+				frmtransl.Dispose();
 			}
 		}
 

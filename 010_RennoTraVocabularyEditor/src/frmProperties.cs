@@ -1273,6 +1273,7 @@ namespace RennoTra.VocabularyEditor
 					}
 					break;
 			}
+			if (dlg != null) dlg.Dispose();
 		}
 
 		/// <summary>
@@ -1351,6 +1352,7 @@ namespace RennoTra.VocabularyEditor
 					}
 					break;
 			}
+			if (dlg != null) dlg.Dispose();
 		}
 
 		/// <summary>

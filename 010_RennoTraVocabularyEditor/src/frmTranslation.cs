@@ -959,6 +959,7 @@ namespace RennoTra.VocabularyEditor
 					cMenuWordforms.DependentMenuBarItem(btnDeleteWordform).Enabled = true;
 				}
 			}
+			frmWordform.Dispose();
 		}
 
 		private void btnAddPhrase_Click(object sender, EventArgs e)
@@ -981,6 +982,7 @@ namespace RennoTra.VocabularyEditor
 					cMenuPhrases.DependentMenuBarItem(btnDeletePhrase).Enabled = true;
 				}
 			}
+			frmPhrase.Dispose();
 		}
 
 		private void btnEditPhrase_Click(object sender, EventArgs e)
@@ -998,6 +1000,7 @@ namespace RennoTra.VocabularyEditor
 				{
 					m_Transl.Phrases[SelIndex].Synchronize(Phrase);
 				}
+				frmPhrase.Dispose();
 			}
 		}
 
@@ -1025,6 +1028,7 @@ namespace RennoTra.VocabularyEditor
 						lsvWordforms.Items[SelIndex].SubItems[2].Text = String.Empty;
 					}
 				}
+				frmWordform.Dispose();
 			}
 		}
 

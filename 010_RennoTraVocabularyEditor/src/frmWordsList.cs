@@ -477,6 +477,7 @@ namespace RennoTra.VocabularyEditor
 				}
 				m_Inst.ActiveVocabulary.Modified = true;
 			}
+			frm.Dispose();
 
 		}
 
@@ -522,6 +523,7 @@ namespace RennoTra.VocabularyEditor
 					m_Inst.StatusBar.Panels[2].Text = "Cards: " + m_Cards.Count.ToString();
 					m_Inst.StatusBar.Panels[3].Text = "Memorized: " + m_Memorized.ToString();
 				}
+				frm.Dispose();
 			}
 		}
 
@@ -978,6 +980,7 @@ namespace RennoTra.VocabularyEditor
 			}
 
 			frm.ShowDialog();
+			frm.Dispose();
 		}
 
 		private void ClearStatistics_Click(object sender, System.EventArgs e)

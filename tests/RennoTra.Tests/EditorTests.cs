@@ -357,6 +357,36 @@ namespace RennoTra.Tests
 		}
 
 		[Fact]
+		public void ClosedCardAndPropertiesDialogsAreDisposedAndACollectionLeavesTheProgramRunning()
+		{
+			Open("Direct");
+			Select("Haus", true);
+			System.Collections.Generic.List<Form> dialogs = new System.Collections.Generic.List<Form>();
+			TestHost.Answer("frmCard", card =>
+			{
+				TestHost.Answer("frmTranslation", tr => { dialogs.Add(tr); Ok(tr); }, () => Click(card, "Edit Translation", false));
+				dialogs.Add(card);
+				TestHost.Find<TextBox>(card, "txtWord").Text = "Heim";
+				Ok(card);
+			}, () => Menu("Edit Card"));
+			TestHost.Answer("frmProperties", pr =>
+			{
+				TestHost.Answer("frmLanguage", d => { dialogs.Add(d); Ok(d); }, () => Click(pr, "Edit Language", false));
+				Ok(pr);
+			}, () => Menu("Vocabulary Properties..."));
+			Assert.All(dialogs, d => Assert.True(d.IsDisposed, d.Name));
+			dialogs.Clear();
+			for (int i = 0; i < 2; i++)
+			{
+				GC.Collect();
+				GC.WaitForPendingFinalizers();
+			}
+			Application.DoEvents();
+			Assert.False(TestHost.Host.IsDisposed);
+			Assert.Equal("house", Card("Heim", true).Translations[0].Text);
+		}
+
+		[Fact]
 		public void OptionsPageSavesItsValuesWhenTheOptionsDialogClosesWithOk()
 		{
 			IAddin editor = AddinManager.Addins[typeof(Connect)];
