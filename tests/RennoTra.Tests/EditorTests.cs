@@ -113,7 +113,9 @@ namespace RennoTra.Tests
 			TestHost.Host.LogStatistics.Remove(German);
 			if (!Editor.Visible)
 				Menu("Vocabulary Editor");
-			Context(direction);
+			// View > Direct, Inverse or Both: the list holds that direction's cards
+			TestHost.MenuEntry("&View", direction).PerformClick();
+			Assert.Equal(German.Cards.Cast<Card>().Count(c => direction == "Both" || c.IsDirect == (direction == "Direct")), List.ListManager.Count);
 			// the exercises fill an empty portion when a vocabulary opens
 			German.Portion.Clear();
 			return file;

@@ -106,6 +106,54 @@ namespace RennoTra.Tests
 		}
 
 		[Fact]
+		public void NewAsksToSaveAModifiedVocabularyThenMakesAnEmptyOneAndOpensItsProperties()
+		{
+			frmMain host = TestHost.Host;
+			TestHost.Open(TestData.Copy("example.xml"));
+			Vocabulary old = host.ActiveVocabulary;
+			old.Modified = true;
+			Func<string, Action<Form>> press = text => box => box.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == text).PerformClick();
+			TestHost.Answer("MessageBoxForm", press("Cancel"), () => TestHost.MenuEntry("&File", "&New").PerformClick());
+			Assert.Same(old, host.ActiveVocabulary);
+
+			TestHost.Answer("frmProperties", pr => TestHost.Find<Button>(pr, "btnCancel").PerformClick(),
+				() => TestHost.Answer("MessageBoxForm", press("No"), () => TestHost.MenuEntry("&File", "&New").PerformClick()));
+			Assert.NotSame(old, host.ActiveVocabulary);
+			Assert.Equal("RennoTra - New Vocabulary", host.Text);
+			Assert.Empty(host.ActiveVocabulary.Languages);
+			Assert.Null(host.ActiveLanguage);
+		}
+
+		[Fact]
+		public void TrayMenuOpensAnExerciseAsItsOwnWindowAndShowBringsBackTheMainWindow()
+		{
+			frmMain host = TestHost.Host;
+			TestHost.Open(TestData.Copy("example.xml"));
+			ContextMenu tray = (ContextMenu)typeof(frmMain).GetField("trayMenu", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(host);
+			string[] entries = tray.MenuItems.Cast<MenuItem>().Select(m => m.Text).ToArray();
+			string[] exercises = AddinManager.Addins.Cast<IAddin>().Where(a => a.Controls != null)
+				.SelectMany(a => a.Controls.Cast<AddinControl>()).Where(c => c.Place == AddinControlPlace.MenuTray).Select(c => c.Text).ToArray();
+			Assert.Equal(exercises.OrderBy(t => t), entries.Take(entries.Length - 4).OrderBy(t => t));
+			Assert.Equal(new string[]{"Create &Portion", "-", "&Show", "E&xit"}, entries.Skip(entries.Length - 4));
+
+			Form variants = (Form)host.Controls["frmVariants"];
+			tray.MenuItems.Cast<MenuItem>().First(m => m.Text == "&Variants").PerformClick();
+			Application.DoEvents();
+			try
+			{
+				Assert.True(variants.TopLevel && variants.Visible);
+			}
+			finally
+			{
+				variants.Close();
+				Application.DoEvents();
+			}
+			host.Hide();
+			tray.MenuItems.Cast<MenuItem>().First(m => m.Text == "&Show").PerformClick();
+			Assert.True(host.Visible);
+		}
+
+		[Fact]
 		public void InsertPastTheEndLandsAtTheEndAndRemoveLeavesTheAddinsControls()
 		{
 			frmMain host = TestHost.Host;

@@ -125,6 +125,29 @@ namespace RennoTra.Tests
 		}
 
 		[Fact]
+		public void OldFormatOpenedWhileUnregisteredAsksToRegisterAndNoKeepsTheOpenVocabulary()
+		{
+			frmMain host = TestHost.Host;
+			TestHost.Open(TestData.Copy("example.xml"));
+			Vocabulary open = host.ActiveVocabulary;
+			string file = Path.Combine(TestData.NewFolder(), "old.xml");
+			string xml = "<Vocabulary Name='Old'><Language Name='German' Keyboard='' RightToLeft='False'>" +
+				"<Card Word='Hund' Transcription=''><Translation Text='dog' Article='' GrammaticalTerm='' /></Card></Language></Vocabulary>";
+			File.WriteAllText(file, xml);
+			string caption = null;
+			TestHost.Answer("MessageBoxForm", delegate(Form box)
+			{
+				caption = box.Text;
+				foreach (Control button in box.Controls)
+					if (button is Button && button.Text.Replace("&", "") == "No")
+						((Button)button).PerformClick();
+			}, delegate { Assert.False(host.OpenVocabulary(file)); });
+			Assert.Equal("Open Vocabulary", caption);
+			Assert.Same(open, host.ActiveVocabulary);
+			Assert.Equal(xml, File.ReadAllText(file));
+		}
+
+		[Fact]
 		public void TrainingTickOpensTheExerciseOfTheAddinThatRunsExercises()
 		{
 			frmMain host = TestHost.Host;

@@ -45,7 +45,7 @@ namespace RennoTra.Tests
 			frmMain host = TestHost.Host;
 			for (int i=0; i<settings.Length; i+=2)
 				host.Config.SetSettingValue(TestHost.Addin(name), settings[i], settings[i+1]);
-			host.SetParameter("DIRECTION", direction);
+			TestHost.MenuEntry("&View", direction).PerformClick();
 			TestHost.MenuEntry("&Addins", "&" + name).PerformClick();
 			Form form = (Form)host.Controls["frm" + name];
 			Assert.True(form.Visible);
