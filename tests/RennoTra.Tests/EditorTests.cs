@@ -324,7 +324,7 @@ namespace RennoTra.Tests
 				TestHost.Answer("frmLanguage", d =>
 				{
 					TestHost.Find<TextBox>(d, "txtName").Text = "";
-					TestHost.Answer("MessageBoxForm", m => m.Controls.OfType<Button>().First().PerformClick(), () => Ok(d));
+					TestHost.Press("OK", () => Ok(d));
 					Assert.True(d.Visible);
 					TestHost.Find<Button>(d, "btnCancel").PerformClick();
 				}, () => Click(pr, "Edit Language", false));

@@ -94,13 +94,7 @@ namespace RennoTra.Tests
 
 			string text = Path.Combine(TestData.NewFolder(), "notes.txt");
 			File.WriteAllText(text, "no vocabulary here\n");
-			string error = null;
-			TestHost.Answer("MessageBoxForm", delegate(Form box)
-			{
-				error = box.Text;
-				box.Controls.OfType<Button>().First().PerformClick();
-			}, delegate { Assert.False(TestHost.Host.OpenVocabulary(text)); });
-			Assert.Equal("Vocabulary Error", error);
+			Assert.Equal("Vocabulary Error", TestHost.Press("OK", delegate { Assert.False(TestHost.Host.OpenVocabulary(text)); }));
 			Assert.Same(open, TestHost.Host.ActiveVocabulary);
 			Assert.False(File.Exists(Vocabulary.GetIndexFileName(text)));
 		}
@@ -112,12 +106,11 @@ namespace RennoTra.Tests
 			TestHost.Open(TestData.Copy("example.xml"));
 			Vocabulary old = host.ActiveVocabulary;
 			old.Modified = true;
-			Func<string, Action<Form>> press = text => box => box.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == text).PerformClick();
-			TestHost.Answer("MessageBoxForm", press("Cancel"), () => TestHost.MenuEntry("&File", "&New").PerformClick());
+			TestHost.Press("Cancel", () => TestHost.MenuEntry("&File", "&New").PerformClick());
 			Assert.Same(old, host.ActiveVocabulary);
 
 			TestHost.Answer("frmProperties", pr => TestHost.Find<Button>(pr, "btnCancel").PerformClick(),
-				() => TestHost.Answer("MessageBoxForm", press("No"), () => TestHost.MenuEntry("&File", "&New").PerformClick()));
+				() => TestHost.Press("No", () => TestHost.MenuEntry("&File", "&New").PerformClick()));
 			Assert.NotSame(old, host.ActiveVocabulary);
 			Assert.Equal("RennoTra - New Vocabulary", host.Text);
 			Assert.Empty(host.ActiveVocabulary.Languages);

@@ -134,15 +134,7 @@ namespace RennoTra.Tests
 			string xml = "<Vocabulary Name='Old'><Language Name='German' Keyboard='' RightToLeft='False'>" +
 				"<Card Word='Hund' Transcription=''><Translation Text='dog' Article='' GrammaticalTerm='' /></Card></Language></Vocabulary>";
 			File.WriteAllText(file, xml);
-			string caption = null;
-			TestHost.Answer("MessageBoxForm", delegate(Form box)
-			{
-				caption = box.Text;
-				foreach (Control button in box.Controls)
-					if (button is Button && button.Text.Replace("&", "") == "No")
-						((Button)button).PerformClick();
-			}, delegate { Assert.False(host.OpenVocabulary(file)); });
-			Assert.Equal("Open Vocabulary", caption);
+			Assert.Equal("Open Vocabulary", TestHost.Press("No", delegate { Assert.False(host.OpenVocabulary(file)); }));
 			Assert.Same(open, host.ActiveVocabulary);
 			Assert.Equal(xml, File.ReadAllText(file));
 		}

@@ -116,7 +116,19 @@ namespace RennoTra.Tests
 		/// <summary>Runs trigger and answers the message box it shows with Yes.</summary>
 		public static void Yes(Action trigger)
 		{
-			Answer("MessageBoxForm", f => f.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == "Yes").PerformClick(), trigger);
+			Press("Yes", trigger);
+		}
+
+		/// <summary>Runs trigger and answers the message box it shows with that button; gives the box's caption.</summary>
+		public static string Press(string button, Action trigger)
+		{
+			string caption = null;
+			Answer("MessageBoxForm", delegate(Form box)
+			{
+				caption = box.Text;
+				box.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == button).PerformClick();
+			}, trigger);
+			return caption;
 		}
 	}
 }
