@@ -703,6 +703,8 @@ namespace RennoTra.AddinInterface
 				{
 					streamFile = aFile.OpenRead();
 					Configuration Data = (Configuration)Serializer.Deserialize(streamFile);
+					mRoot = Data.mRoot;
+					mAddins = Data.mAddins;
 					res = true;
 				}
 			}
