@@ -282,7 +282,7 @@ namespace RennoTra.QuickTranslate
 				{
 					Keys=config.GetSettingValue(this,"MouseKeys","Shift+Left Button").Split(new Char[]{'+'});
 					hHook.Install(HookType.WH_MOUSE_LL);
-					hHook.Install(HookType.WH_JOURNALPLAYBACK);
+					hHook.Install(HookType.WH_KEYBOARD_LL);
 				}
 				else if(config.GetSettingValue(this,"HotKeysDevice","Mouse")=="Keyboard")
 				{
@@ -328,7 +328,7 @@ namespace RennoTra.QuickTranslate
 			{
 				hKeys.Clear();
 				hHook.Uninstall(HookType.WH_MOUSE_LL);
-				hHook.Install(HookType.WH_JOURNALPLAYBACK);
+				hHook.Uninstall(HookType.WH_KEYBOARD_LL);
 			}
 		}
 
