@@ -86,10 +86,10 @@ namespace RennoTra.VocabularyData
 			if (obj is Article) 
 			{
 				Article a = (Article) obj;
-				// Requires Name and Description to be set on this instance. ID and hash code take
+				// Name and Description may be null; two nulls compare equal. ID and hash code take
 				// no part in the comparison.
-				if (m_Name.Equals(a.m_Name) 
-					&& m_Description.Equals(a.m_Description)) 
+				if (string.Equals(m_Name, a.m_Name) 
+					&& string.Equals(m_Description, a.m_Description)) 
 				{
 					return true;
 				}
