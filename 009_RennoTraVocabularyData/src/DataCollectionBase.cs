@@ -210,8 +210,9 @@ namespace RennoTra.VocabularyData
                 return false;
             }
             bool IsChanging = false;
-            foreach (object o in clone)
+            foreach (object o in clone.List)
             {
+                if (this.mList.Contains(o)) continue;
                 this.mList.Add(o);
                 IsChanging = true;
             }
