@@ -380,14 +380,14 @@ namespace RennoTra {
             }
 
             /// <summary>
-            /// Compares Name and Description by value. Either one being null on this side throws.
+            /// Compares Name and Description by value. A null value equals only another null.
             /// Hash codes are identity-based, so equal forms can still have different hash codes.
             /// </summary>
             public override bool Equals (object obj) {
                 if (obj is GrammaticalForm) {
                     GrammaticalForm GrammaticalForm = (GrammaticalForm) obj;
-                    if (m_Name.Equals (GrammaticalForm.m_Name) &&
-                        m_Description.Equals (GrammaticalForm.m_Description))
+                    if (String.Equals (m_Name, GrammaticalForm.m_Name) &&
+                        String.Equals (m_Description, GrammaticalForm.m_Description))
                         return true;
                     return false;
 
@@ -482,14 +482,14 @@ namespace RennoTra {
             }
 
             /// <summary>
-            /// Null Name or Description on this side throws, because neither is initialized in the
-            /// parameterless constructor.
+            /// Null Name or Description is equal only to another null, since neither is
+            /// initialized in the parameterless constructor.
             /// </summary>
             public override bool Equals (object obj) {
                 if (obj is GrammaticalTerm) {
                     GrammaticalTerm GrammaticalTerm = (GrammaticalTerm) obj;
-                    if (m_Name.Equals (GrammaticalTerm.m_Name) &&
-                        m_Description.Equals (GrammaticalTerm.m_Description))
+                    if (String.Equals (m_Name, GrammaticalTerm.m_Name) &&
+                        String.Equals (m_Description, GrammaticalTerm.m_Description))
                         return true;
                     return false;
 
