@@ -243,8 +243,8 @@ namespace RennoTra.VocabularyData
         {
             if ( card == null )
                 return false;
-            // Only the direct direction is checked here, whatever the card's own IsDirect is.
-            return Contains( lang, true, card.Word );
+            // The card's own direction is checked here.
+            return Contains( lang, card.IsDirect, card.Word );
         }
 
         #endregion
