@@ -27,6 +27,7 @@ namespace RennoTra.VocabularyEditor
     private Wordform m_Wordform = null;
     private InputLanguage m_DefLang = null; // Default input language
     private IAddinCommunicate m_Inst = null;
+    private bool m_IsDirect = true;
 
 		/// <summary>
 		/// Required designer variable.
@@ -41,6 +42,7 @@ namespace RennoTra.VocabularyEditor
       InitializeComponent();
       m_Wordform = wordform;
       m_Inst = AddinManager.MainInstance;
+      m_IsDirect = isDirect;
 
       IAddin addin = AddinManager.AddinInstance;
       Configuration config = m_Inst.Config;
@@ -281,14 +283,14 @@ namespace RennoTra.VocabularyEditor
       if( config.GetSettingValue( addin, "AutoSwitchKeyboard", "Yes" ) == "Yes" )
       {
         // Switch keyboard if autoswitch option is activated
-        Language language = AddinManager.MainInstance.ActiveLanguage; // get active language
+        Language language = m_IsDirect ? AddinManager.MainInstance.ActiveLanguage : AddinManager.MainInstance.ActiveVocabulary.NativeLanguage; // get language of the text box
         if( language != null )
         {
           InputLanguage lang = null;
           // Iterate through all available input languages
           foreach ( InputLanguage inlang in InputLanguage.InstalledInputLanguages )
           {
-            // if current language match with active language keyboard layout
+            // if current language match with the keyboard layout of the box's language
             if( inlang.Culture.EnglishName == language.Keyboard )
             {
               lang = inlang; // store for later use
