@@ -15,7 +15,7 @@ namespace RennoTra.Tests
 			return (Timer)typeof(frmMain).GetField("tmrTraining", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(TestHost.Host);
 		}
 
-		/// <summary>The log folder 009 SaveLog writes for SaveLogFiles "UserProfile".</summary>
+		/// <summary>The log folder Statistics.SaveLog writes for SaveLogFiles "UserProfile".</summary>
 		static string LogFolder()
 		{
 			return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "RennoTra");

@@ -546,7 +546,7 @@ namespace RennoTra
 				m_Stat.SaveLog(log == "ProgramProfile" ? FilePlace.Application : FilePlace.Profile);
 				if (m_Config.GetSettingValue("DeleteLogFiles", "Yes") == "Yes")
 				{
-					// the folder of 009 SaveLog (and of frmClearLogs); log names start with yyyyMMdd
+					// the folder of Statistics.SaveLog (and of frmClearLogs); log names start with yyyyMMdd
 					DirectoryInfo dir = new DirectoryInfo(log == "ProgramProfile" ?
 						Environment.CurrentDirectory + "\\Profiles\\\\" + Environment.UserDomainName + "." + Environment.UserName :
 						Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "\\RennoTra");
