@@ -947,8 +947,7 @@ namespace RennoTra.Puzzle
         }
 
         /// <summary>
-        /// Transcription fields are included here, unlike the load path, which enables only the
-        /// card and translation fields.
+        /// Transcription fields are included here, as in the load path.
         /// </summary>
         private void rbUseVFonts_CheckedChanged(object sender, System.EventArgs e)
         {

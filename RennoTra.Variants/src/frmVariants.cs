@@ -291,7 +291,7 @@ namespace RennoTra.Variants
 			//Totals
 			stLog.ClearStatistics();
 			// CurrentVariant counts cards shown, starting from 1; skipped cards in the summary are
-			// CurrentVariant minus ProcessedVariants.
+			// CurrentVariant - 1 - ProcessedVariants.
 			stLog.CurrentVariant = 1;
 			stLog.PlannedVariants = int.Parse(m_Config.GetSettingValue(m_Addin, "TestingCards", "15"));
 			
