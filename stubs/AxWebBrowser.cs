@@ -287,8 +287,8 @@ namespace AxSHDocVw
 		private void FitView()
 		{
 			int width = Math.Max(ClientSize.Width - 8 - SystemInformation.VerticalScrollBarWidth, 50);
-			Size text = TextRenderer.MeasureText(view.Text, view.Font, new Size(width, int.MaxValue), TextFormatFlags.WordBreak);
-			view.Size = new Size(width, text.Height + view.Font.Height);
+			Size textSize = TextRenderer.MeasureText(view.Text, view.Font, new Size(width, int.MaxValue), TextFormatFlags.WordBreak);
+			view.Size = new Size(width, textSize.Height + view.Font.Height);
 		}
 
 		protected override void OnResize(EventArgs e)

@@ -486,25 +486,25 @@ namespace RennoTra.Controls
 			{
 				// Scroll down
                 
-				Win32.SCROLLINFO nPosable = new Win32.SCROLLINFO(); 
-				nPosable.cbSize = Marshal.SizeOf( typeof( Win32.SCROLLINFO ) ); 
-				nPosable.fMask  = Win32.constants.SIF_ALL; 
+				Win32.SCROLLINFO scrollInfo = new Win32.SCROLLINFO(); 
+				scrollInfo.cbSize = Marshal.SizeOf( typeof( Win32.SCROLLINFO ) ); 
+				scrollInfo.fMask  = Win32.constants.SIF_ALL; 
 				// Only the vertical bar is read; SIF_ALL fills range, page and position so nMax is
 				// known before jumping to it.
-				Win32.GetScrollInfo(rtxtLog.Handle, Win32.constants.SB_VERT, ref nPosable); 
-				int oldPos = nPosable.nPos; 
+				Win32.GetScrollInfo(rtxtLog.Handle, Win32.constants.SB_VERT, ref scrollInfo); 
+				int oldPos = scrollInfo.nPos; 
 				// Moving the bar alone does not move the text; the bar position is written first
 				// so the re-read below shows whether any scrolling room exists.
-				nPosable.nPos   = nPosable.nMax; 
-				nPosable.fMask  = Win32.constants.SIF_POS; 
-				Win32.SetScrollInfo(rtxtLog.Handle, Win32.constants.SB_VERT, ref nPosable, true); 
+				scrollInfo.nPos   = scrollInfo.nMax; 
+				scrollInfo.fMask  = Win32.constants.SIF_POS; 
+				Win32.SetScrollInfo(rtxtLog.Handle, Win32.constants.SB_VERT, ref scrollInfo, true); 
                 
 
-				Win32.GetScrollInfo(rtxtLog.Handle, Win32.constants.SB_VERT, ref nPosable); 
+				Win32.GetScrollInfo(rtxtLog.Handle, Win32.constants.SB_VERT, ref scrollInfo); 
 
 				// If setting the position changed nothing, the view is already at the end and no
 				// scroll message is sent.
-				if ( nPosable.nPos != oldPos )
+				if ( scrollInfo.nPos != oldPos )
 				{
 					// SB_BOTTOM makes the control itself scroll its content to the last line.
 					Win32.SendMessage(rtxtLog.Handle, Win32.constants.WM_VSCROLL, Win32.constants.SB_BOTTOM, IntPtr.Zero ); 
