@@ -197,9 +197,7 @@ namespace RennoTra
 			if (chkClearLogInfo.Checked)
 			{
 				amc.LogStatistics.Stats.Clear();
-				AddinMessage amsg;
-				amsg = new AddinMessage("LOG_CLEAR");				
-				amc.RaiseMessage (amsg);
+				amc.RaiseMessage (new AddinMessage("LOG_CLEAR"));
 			}
 
 			if (chkDelLogFiles.Checked)
