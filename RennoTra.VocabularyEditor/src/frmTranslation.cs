@@ -125,7 +125,7 @@ namespace RennoTra.VocabularyEditor
 					// give 10.5. Style is stored as the integer value of FontStyle.
 					cFont = new Font(
 						m_Config.GetSettingValue(m_Addin, "CardsFontFamily", cFont.Name),
-						(float)float.Parse(m_Config.GetSettingValue(m_Addin, "CardsFontSize", cFont.Size.ToString(new CultureInfo("en-US"))).Replace(',','.'), new CultureInfo("en-US")),
+						float.Parse(m_Config.GetSettingValue(m_Addin, "CardsFontSize", cFont.Size.ToString(new CultureInfo("en-US"))).Replace(',','.'), new CultureInfo("en-US")),
 						(FontStyle)Convert.ToInt32(m_Config.GetSettingValue(m_Addin, "CardsFontStyle", ((int) cFont.Style).ToString())));						
 				} 
 				catch {}
@@ -134,7 +134,7 @@ namespace RennoTra.VocabularyEditor
 				{
 					tFont = new Font(
 						m_Config.GetSettingValue(m_Addin, "TranslationsFontFamily", tFont.Name),
-						(float)float.Parse(m_Config.GetSettingValue(m_Addin, "TranslationsFontSize", tFont.Size.ToString(new CultureInfo("en-US"))).Replace(',','.'), new CultureInfo("en-US")),
+						float.Parse(m_Config.GetSettingValue(m_Addin, "TranslationsFontSize", tFont.Size.ToString(new CultureInfo("en-US"))).Replace(',','.'), new CultureInfo("en-US")),
 						(FontStyle)Convert.ToInt32(m_Config.GetSettingValue(m_Addin, "TranslationsFontStyle", ((int) tFont.Style).ToString())));
 				} 
 				catch {}
@@ -143,7 +143,7 @@ namespace RennoTra.VocabularyEditor
 				{
 					trFont = new Font(
 						m_Config.GetSettingValue(m_Addin, "TranscriptionsFontFamily", trFont.Name),
-						(float)float.Parse(m_Config.GetSettingValue(m_Addin, "TranscriptionsFontSize", trFont.Size.ToString(new CultureInfo("en-US"))).Replace(',','.'), new CultureInfo("en-US")),
+						float.Parse(m_Config.GetSettingValue(m_Addin, "TranscriptionsFontSize", trFont.Size.ToString(new CultureInfo("en-US"))).Replace(',','.'), new CultureInfo("en-US")),
 						(FontStyle)Convert.ToInt32(m_Config.GetSettingValue(m_Addin, "TranscriptionsFontStyle", ((int) trFont.Style).ToString())));
 				} 
 				catch {}
@@ -1124,18 +1124,18 @@ namespace RennoTra.VocabularyEditor
 
 			if (Config.GetSettingValue(Addin, "AutoSwitchKeyboard", "Yes") == "Yes")
 			{
-				Language CardLang = null;
+				Language TranslLang = null;
 				
 				if (m_isDirect)
 				{
-					CardLang = AddinManager.MainInstance.ActiveVocabulary.NativeLanguage;
+					TranslLang = AddinManager.MainInstance.ActiveVocabulary.NativeLanguage;
 				}
 				else
 				{
-					CardLang = AddinManager.MainInstance.ActiveLanguage;
+					TranslLang = AddinManager.MainInstance.ActiveLanguage;
 				}
 				
-				if (CardLang != null)
+				if (TranslLang != null)
 				{
 					InputLanguage	Keyboard = null;
 
@@ -1143,7 +1143,7 @@ namespace RennoTra.VocabularyEditor
 					{
 						// A layout matches when its culture's English name equals the language's
 						// Keyboard string. With no match the layout stays as it is.
-						if (Keyb.Culture.EnglishName == CardLang.Keyboard)
+						if (Keyb.Culture.EnglishName == TranslLang.Keyboard)
 						{
 							Keyboard = Keyb;
 							break;

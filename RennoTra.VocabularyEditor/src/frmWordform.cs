@@ -245,8 +245,6 @@ namespace RennoTra.VocabularyEditor
       {
         cmbForms.SelectedIndex = 0;
       }
-
-      Grammar grammar = m_Inst.ActiveVocabulary.Grammar;
     }
 
     private bool SaveWordform()
