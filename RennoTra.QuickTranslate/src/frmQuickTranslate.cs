@@ -839,7 +839,7 @@ namespace RennoTra.QuickTranslate
 			   return false;
 			if(state1 is RennoTra.VocabularyData.Card && ((RennoTra.VocabularyData.Card)state1).CompareTo(state2) == 0)
 			   return true;
-			if(state1 is string && ((string)state1).ToString() == state2.ToString())
+			if(state1 is string && (string)state1 == state2.ToString())
             return true;
 		    return false;
             
@@ -847,7 +847,7 @@ namespace RennoTra.QuickTranslate
 
 		private void axWB_BeforeNavigate2(object sender, AxSHDocVw.DWebBrowserEvents2_BeforeNavigate2Event e)
 		{
-			string uri = ((object)e.uRL).ToString();
+			string uri = e.uRL.ToString();
 			// Only links written into the generated pages are handled here; "about:" and
 			// "javascript:" addresses are left to the browser so the page and its script functions
 			// keep working.
