@@ -1200,29 +1200,29 @@ namespace RennoTra.Spelling
             if (m_Config.GetSettingValue(m_Addin, "ShowLettersCount", "Yes") == "Yes")
             {
                 // Number of lettes
-                Label sender = new Label();
-                sender.AutoSize = true;
-                sender.TextAlign = ContentAlignment.MiddleCenter;
-                sender.Font = new Font(sender.Font, FontStyle.Bold);
+                Label lbl = new Label();
+                lbl.AutoSize = true;
+                lbl.TextAlign = ContentAlignment.MiddleCenter;
+                lbl.Font = new Font(lbl.Font, FontStyle.Bold);
                 // The count is the full word length, including spaces and separators.
                 // txtAnswer_KeyUp compares lengths with those removed.
-                sender.Text = m_CardTest.Word.Length.ToString();
-                sender.Dock = DockStyle.Left;
-                m_LettersCount = sender;
-                pnlTips.Controls.Add(sender);
+                lbl.Text = m_CardTest.Word.Length.ToString();
+                lbl.Dock = DockStyle.Left;
+                m_LettersCount = lbl;
+                pnlTips.Controls.Add(lbl);
                 // Title
-                sender = new Label();
-                sender.AutoSize = true;
-                sender.TextAlign = ContentAlignment.MiddleRight;
-                sender.Text = "Letters Count:";
-                sender.Dock = DockStyle.Left;
-                pnlTips.Controls.Add(sender);
+                lbl = new Label();
+                lbl.AutoSize = true;
+                lbl.TextAlign = ContentAlignment.MiddleRight;
+                lbl.Text = "Letters Count:";
+                lbl.Dock = DockStyle.Left;
+                pnlTips.Controls.Add(lbl);
                 // Space
-                sender = new Label();
+                lbl = new Label();
                 // A fixed 16-pixel gap between the letters and the count.
-                sender.Size = new Size(16, 0);
-                sender.Dock = DockStyle.Left;
-                pnlTips.Controls.Add(sender);
+                lbl.Size = new Size(16, 0);
+                lbl.Dock = DockStyle.Left;
+                pnlTips.Controls.Add(lbl);
             }
             // Show Frist Letter first in array
             if (ShowFirstLetter)
@@ -1232,29 +1232,29 @@ namespace RennoTra.Spelling
                 m_Letters = new Label[word.Length];
                 for (int i = 0; i < word.Length; i ++)
                 {
-                    Label sender = new Label();
-                    sender.AutoSize = true;
-                    sender.Font = ltrFont;
+                    Label lbl = new Label();
+                    lbl.AutoSize = true;
+                    lbl.Font = ltrFont;
                     if (word[i] == ' ')
                     {
-                        sender.Text = " ";
+                        lbl.Text = " ";
                     }
                     else if (word[i] == ',')
                     {
-                        sender.Text = ",";
+                        lbl.Text = ",";
                     }
                     else if (word[i] == ';')
                     {
                         // ';' is displayed as ','.
-                        sender.Text = ",";
+                        lbl.Text = ",";
                     }
                     else
                     {
-                        sender.Font = new Font("Symbol", ltrFont.Size, ltrFont.Style);
-                        sender.Text = "*";
+                        lbl.Font = new Font("Symbol", ltrFont.Size, ltrFont.Style);
+                        lbl.Text = "*";
                     }
-                    sender.Dock = DockStyle.Left;
-                    m_Letters[i] = sender;
+                    lbl.Dock = DockStyle.Left;
+                    m_Letters[i] = lbl;
                 }
                 // This guards an empty word, which gives an empty label array.
                 if(m_Letters.Length > 0)
@@ -1279,18 +1279,18 @@ namespace RennoTra.Spelling
                     m_Letters = new Label[word.Length];
                     for (int i = 0; i < word.Length; i++)
                     {
-                        Label sender = new Label();
-                        sender.AutoSize = true;
-                        sender.Font = new Font("Symbol", ltrFont.Size, ltrFont.Style);
-                        sender.Text = "*";
-                        sender.Dock = DockStyle.Left;
-                        m_Letters[i] = sender;
+                        Label lbl = new Label();
+                        lbl.AutoSize = true;
+                        lbl.Font = new Font("Symbol", ltrFont.Size, ltrFont.Style);
+                        lbl.Text = "*";
+                        lbl.Dock = DockStyle.Left;
+                        m_Letters[i] = lbl;
                     }
                 }
                 // Percents letters
                 Random rnd = new Random(DateTime.Now.Millisecond);
                 // Calculate
-                int Count = (int)(word.Length * PercentsCount / 100);
+                int Count = word.Length * PercentsCount / 100;
                 char[] arr = new string('*', word.Length).ToCharArray();
                 // Remove first letter from random select
                 int range = 0;
@@ -1978,10 +1978,10 @@ namespace RennoTra.Spelling
                 m_Letters = new Label[AnsString.Length];
                 for (int i = 0; i < AnsString.Length; i++)
                 {
-                    Label sender1 = new Label();
-                    sender1.AutoSize = true;
-                    sender1.Dock = DockStyle.Left;
-                    m_Letters[i] = sender1;
+                    Label lbl = new Label();
+                    lbl.AutoSize = true;
+                    lbl.Dock = DockStyle.Left;
+                    m_Letters[i] = lbl;
                 }
                 for (int i = m_Letters.Length - 1; i >= 0; i--)
                 {

@@ -98,10 +98,10 @@ namespace RennoTra.Variants
             frmMain.Hide();
             break;
          case "CreateOptionForm":
-            object aObj = (object)aMessage.ObjectRef;
+            object aObj = aMessage.ObjectRef;
             // The incoming ObjectRef is passed to the options form and then replaced by that form,
             // which is returned to the caller through the same message.
-            aMessage.ObjectRef = (object)(new frmOptions(aObj));
+            aMessage.ObjectRef = new frmOptions(aObj);
             break;
          case "SHOW_AS_EMBEDED_FORM":
             frmMain.PreProcessMessage(aMessage);
