@@ -616,7 +616,7 @@ namespace RennoTra.Variants
 			
 			
 			int fH = 0;
-			int labHeight = 0;
+			int rowCount = 0;
 			Label tmpLabel = new Label();
 			tmpLabel.AutoSize = true;
 
@@ -656,9 +656,9 @@ namespace RennoTra.Variants
 					{
 						Card aCard = m_PTest[i];
 						RadioButton rB = new RadioButton();
-						// labHeight counts only the rows actually added, so dropped duplicates
+						// rowCount counts only the rows actually added, so dropped duplicates
 						// leave no gap. The row at index 2 with fH 24 sits at y = 48.
-						rB.Location = new Point(8, fH * labHeight);
+						rB.Location = new Point(8, fH * rowCount);
 						rB.Anchor= AnchorStyles.Left|AnchorStyles.Right|AnchorStyles.Top;
 
 						foreach(Translation t in aCard.Translations)
@@ -686,7 +686,7 @@ namespace RennoTra.Variants
 							if(rB.Width + 8 > m_MaxAnswerWidth)
 								m_MaxAnswerWidth = rB.Width + 8;
 
-							rB.TabIndex = labHeight;
+							rB.TabIndex = rowCount;
 							// Tag is the card's index in m_PTest. btnCheck_Click compares it with
 							// lblWord.Tag to decide right or wrong.
 							rB.Tag = m_PTest.IndexOf(aCard);
@@ -717,20 +717,20 @@ namespace RennoTra.Variants
 								rB.Size = new Size((pnlVariants.Width-16), fH);
 							}
 										
-							labHeight++;
+							rowCount++;
 						}
 					}
 				
-					// A random row among the labHeight shown is preselected, so the Enter key
+					// A random row among the rowCount shown is preselected, so the Enter key
 					// (AcceptButton is btnCheck) always has an answer to check. Only RadioButtons
 					// are counted, so transcription labels do not shift the index.
-					int rRM = rnd.Next(0, labHeight);
-					int rRL = 0;
+					int preselectRow = rnd.Next(0, rowCount);
+					int radioIndex = 0;
 					foreach(Control ctrl in pnlVariants.Controls)
 					{
 						if(ctrl is RadioButton)
 						{
-							if(rRL == rRM)
+							if(radioIndex == preselectRow)
 							{
 								ctrl.TabStop = true;
 								(ctrl as RadioButton).Checked = true;
@@ -738,7 +738,7 @@ namespace RennoTra.Variants
 								ctrl.Focus();
 								break;
 							}
-							rRL++;
+							radioIndex++;
 						}
 					}
 					
@@ -1947,7 +1947,7 @@ namespace RennoTra.Variants
 							anWLabel.Size = cb.Size;
 							anWLabel.Anchor = cb.Anchor;
 							anWLabel.Text = cb.Text;
-							anWLabel.Location = new Point((cb as CheckBox).Left, (cb as CheckBox).Top);
+							anWLabel.Location = new Point(cb.Left, cb.Top);
 							anWLabel.Font = new Font(cb.Font, FontStyle.Strikeout);
 							anWLabel.ForeColor = Color.Red;
 							pnlVariants.Controls.Add(anWLabel);
