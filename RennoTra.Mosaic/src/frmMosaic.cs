@@ -1275,7 +1275,7 @@ namespace RennoTra.Mosaic
 
 			Font			strFont	= null;
 			int				points	= 0;
-			int				p2;
+			int				pos;
 			StatItem		Item;
 
 			m_StItemChild			= new StatItem("Show Card");
@@ -1344,16 +1344,16 @@ namespace RennoTra.Mosaic
 					if(!selCard.IsDirect)
 						foreach(Translation trl in selCard.Translations)
 						{
-							p2		= curLang.Portion.GetCard(trl.Text, true, true);
-							if(p2 >= 0)
-								curLang.Portion.RemoveAt(p2);
+							pos		= curLang.Portion.GetCard(trl.Text, true, true);
+							if(pos >= 0)
+								curLang.Portion.RemoveAt(pos);
 						}
 					else
 						foreach(Translation trl in selCard.Translations)
 						{
-							p2		= curLang.Portion.GetCard(trl.Text, false, true);
-							if(p2 >= 0)
-								curLang.Portion.RemoveAt(p2);
+							pos		= curLang.Portion.GetCard(trl.Text, false, true);
+							if(pos >= 0)
+								curLang.Portion.RemoveAt(pos);
 						}
 					// The card itself is removed only if it is still in the portion.
 					if(curLang.Portion.GetCard(selCard) >= 0)
@@ -1524,15 +1524,15 @@ namespace RennoTra.Mosaic
 				int index	= -1;
 				for(int i	= 0; i < lstAnswers.Items.Count; i++)
 				{
-					Card trl	= lstAnswers.Items[i] as Card;
-					if(selCard.Translations.Count == trl.Translations.Count)
+					Card answerCard	= lstAnswers.Items[i] as Card;
+					if(selCard.Translations.Count == answerCard.Translations.Count)
 					{
 						foreach(Translation trl1 in selCard.Translations)
 						{
 							// index is reset for each translation and set only when that text is
 							// found, so it ends at or above 0 only when every translation matched.
 							index	= -1;
-							foreach(Translation trl2 in trl.Translations)
+							foreach(Translation trl2 in answerCard.Translations)
 							{
 								if(trl1.Text == trl2.Text)
 								{
