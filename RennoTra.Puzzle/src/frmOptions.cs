@@ -667,7 +667,7 @@ namespace RennoTra.Puzzle
 		{
 			// Setting control values below fires handlers that enable Apply. The prior state is
 			// restored at the end, so loading does not look like an edit.
-			bool BtnApply = m_btnApply.Enabled;
+			bool ButtonState = m_btnApply.Enabled;
 			//Load Last State of The Configuration
 			if (m_Config.GetSettingValue(m_Addin, "UseVocabularyFonts", "Yes") == "Yes")
 			{
@@ -698,30 +698,30 @@ namespace RennoTra.Puzzle
 				// The size is parsed as en-US after commas become dots, so "12,5" written under a
 				// comma culture reads as 12.5. The style is stored as the integer flag value, e.g.
 				// Bold|Italic = 3.
-				txtCardsFont.Font = new Font(m_Config.GetSettingValue(m_Addin, "CardsFontFamily", txtCardsFont.Font.Name), float.Parse(m_Config.GetSettingValue(m_Addin, "CardsFontSize", ((float) txtCardsFont.Font.Size).ToString(new CultureInfo("en-US"))).Replace(',', '.'), new CultureInfo("en-US")), (FontStyle) Convert.ToInt32(m_Config.GetSettingValue(m_Addin, "CardsFontStyle", ((int) txtCardsFont.Font.Style).ToString())));
+				txtCardsFont.Font = new Font(m_Config.GetSettingValue(m_Addin, "CardsFontFamily", txtCardsFont.Font.Name), float.Parse(m_Config.GetSettingValue(m_Addin, "CardsFontSize", txtCardsFont.Font.Size.ToString(new CultureInfo("en-US"))).Replace(',', '.'), new CultureInfo("en-US")), (FontStyle) Convert.ToInt32(m_Config.GetSettingValue(m_Addin, "CardsFontStyle", ((int) txtCardsFont.Font.Style).ToString())));
 			}
 			catch
 			{
 			}
 			// Built after the try, so the text shows whichever font was applied. Current culture
 			// is used because the text is for display only.
-			txtCardsFont.Text = txtCardsFont.Font.Name + "; " + txtCardsFont.Font.Style.ToString() + "; " + ((float) txtCardsFont.Font.Size).ToString() + " " + txtCardsFont.Font.Unit.ToString();
+			txtCardsFont.Text = txtCardsFont.Font.Name + "; " + txtCardsFont.Font.Style.ToString() + "; " + txtCardsFont.Font.Size.ToString() + " " + txtCardsFont.Font.Unit.ToString();
 			try
 			{
-				txtTranlsFont.Font = new Font(m_Config.GetSettingValue(m_Addin, "TranslationsFontFamily", txtTranlsFont.Font.Name), float.Parse(m_Config.GetSettingValue(m_Addin, "TranslationsFontSize", ((float) txtTranlsFont.Font.Size).ToString(new CultureInfo("en-US"))).Replace(',', '.'), new CultureInfo("en-US")), (FontStyle) Convert.ToInt32(m_Config.GetSettingValue(m_Addin, "TranslationsFontStyle", ((int) txtTranlsFont.Font.Style).ToString())));
+				txtTranlsFont.Font = new Font(m_Config.GetSettingValue(m_Addin, "TranslationsFontFamily", txtTranlsFont.Font.Name), float.Parse(m_Config.GetSettingValue(m_Addin, "TranslationsFontSize", txtTranlsFont.Font.Size.ToString(new CultureInfo("en-US"))).Replace(',', '.'), new CultureInfo("en-US")), (FontStyle) Convert.ToInt32(m_Config.GetSettingValue(m_Addin, "TranslationsFontStyle", ((int) txtTranlsFont.Font.Style).ToString())));
 			}
 			catch
 			{
 			}
-			txtTranlsFont.Text = txtTranlsFont.Font.Name + "; " + txtTranlsFont.Font.Style.ToString() + "; " + ((float) txtTranlsFont.Font.Size).ToString() + " " + txtTranlsFont.Font.Unit.ToString();
+			txtTranlsFont.Text = txtTranlsFont.Font.Name + "; " + txtTranlsFont.Font.Style.ToString() + "; " + txtTranlsFont.Font.Size.ToString() + " " + txtTranlsFont.Font.Unit.ToString();
 			try
 			{
-				txtTranscriptionsFont.Font = new Font(m_Config.GetSettingValue(m_Addin, "TranscriptionsFontFamily", txtTranscriptionsFont.Font.Name), float.Parse(m_Config.GetSettingValue(m_Addin, "TranscriptionsFontSize", ((float) txtTranscriptionsFont.Font.Size).ToString(new CultureInfo("en-US"))).Replace(',', '.'), new CultureInfo("en-US")), (FontStyle) Convert.ToInt32(m_Config.GetSettingValue(m_Addin, "TranscriptionsFontStyle", ((int) txtTranscriptionsFont.Font.Style).ToString())));
+				txtTranscriptionsFont.Font = new Font(m_Config.GetSettingValue(m_Addin, "TranscriptionsFontFamily", txtTranscriptionsFont.Font.Name), float.Parse(m_Config.GetSettingValue(m_Addin, "TranscriptionsFontSize", txtTranscriptionsFont.Font.Size.ToString(new CultureInfo("en-US"))).Replace(',', '.'), new CultureInfo("en-US")), (FontStyle) Convert.ToInt32(m_Config.GetSettingValue(m_Addin, "TranscriptionsFontStyle", ((int) txtTranscriptionsFont.Font.Style).ToString())));
 			}
 			catch
 			{
 			}
-			txtTranscriptionsFont.Text = txtTranscriptionsFont.Font.Name + "; " + txtTranscriptionsFont.Font.Style.ToString() + "; " + ((float) txtTranscriptionsFont.Font.Size).ToString() + " " + txtTranscriptionsFont.Font.Unit.ToString();
+			txtTranscriptionsFont.Text = txtTranscriptionsFont.Font.Name + "; " + txtTranscriptionsFont.Font.Style.ToString() + "; " + txtTranscriptionsFont.Font.Size.ToString() + " " + txtTranscriptionsFont.Font.Unit.ToString();
 			// Convert.ToDecimal uses the current culture. No Minimum or Maximum is set, so
 			// NumericUpDown's range is 0 to 100, and a stored value outside it makes the Value
 			// setter throw.
@@ -787,7 +787,7 @@ namespace RennoTra.Puzzle
 			// handler never runs. It must follow the ShowLettersPercent load, since it reads that
 			// box.
 			chkShowTips_CheckedChanged(null, null);
-			m_btnApply.Enabled = BtnApply;
+			m_btnApply.Enabled = ButtonState;
 			isLoaded = true;
 		}
 

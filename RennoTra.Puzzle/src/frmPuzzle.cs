@@ -236,13 +236,13 @@ namespace RennoTra.Puzzle
 			// The parent's minimum height becomes this form's minimum plus the heights of the
 			// parent's other visible controls. Example: 400 plus a 24-pixel bar gives 424. When
 			// hidden, the minimum is reset to 0 by 0.
-			int CtrlWidth = 0;
+			int sizeOtherControls = 0;
 			foreach (Control ctrl in this.ParentForm.Controls)
 				if (ctrl.Visible && ctrl.GetHashCode() != this.GetHashCode())
-					CtrlWidth += ctrl.Height;
+					sizeOtherControls += ctrl.Height;
 
 			if (Visible)
-				this.ParentForm.MinimumSize = new Size(this.MinimumSize.Width, this.MinimumSize.Height + CtrlWidth);
+				this.ParentForm.MinimumSize = new Size(this.MinimumSize.Width, this.MinimumSize.Height + sizeOtherControls);
 			else
 				this.ParentForm.MinimumSize = new Size(0, 0);
 		
@@ -1142,14 +1142,14 @@ namespace RennoTra.Puzzle
 				// card named by its translations, and those reverse cards leave the portion. With
 				// the Hangman defaults, a card at 10 points drops to 8.
 				StatItem stItem = new StatItem();
-				int m_CardFineIndex = 0;
+				int cardFineIndex = 0;
 				// если показывалась не-прямая карточка 
 				if (m_CardTest.IsDirect == false)
 				{
 					// минусуем индекс этой карточки
 					m_Stat.Add(lang, m_CardTest).Add( new StatItem("Testing", true, "Penalty", m_Penalty) );
 					// по этому индексу находим File-овое наказание для данной карточки
-					m_CardFineIndex = m_Stat[lang, m_CardTest].Sum("Testing", "Bonus") - m_Stat[lang, m_CardTest].Sum("Testing", "Penalty");
+					cardFineIndex = m_Stat[lang, m_CardTest].Sum("Testing", "Bonus") - m_Stat[lang, m_CardTest].Sum("Testing", "Penalty");
 					
 					// находим обратные карточки
 					foreach (Translation tr in m_CardTest.Translations)
@@ -1170,7 +1170,7 @@ namespace RennoTra.Puzzle
 					// так-же в этом случае записываем индекс
 					m_Stat.Add(lang, m_CardTest).Add( new StatItem("Testing", true, "Penalty", m_Penalty) );
 					// по этому индексу находим File-злой индекс для данной карточки
-					m_CardFineIndex = m_Stat[lang, m_CardTest].Sum("Testing", "Bonus") - m_Stat[lang, m_CardTest].Sum("Testing", "Penalty");
+					cardFineIndex = m_Stat[lang, m_CardTest].Sum("Testing", "Bonus") - m_Stat[lang, m_CardTest].Sum("Testing", "Penalty");
 					foreach (Translation tr in m_CardTest.Translations)
 					{
 						// записываем индексы для них (только потомок карточки в обратном направлении - список переводов
@@ -1193,14 +1193,14 @@ namespace RennoTra.Puzzle
 				stLog.AddTextLog(letter, f, Color.Red);
 
 				stLog.TextLogReset(); 
-				stLog.AddTextLog("  Card Points: "+m_CardFineIndex.ToString(), null);
+				stLog.AddTextLog("  Card Points: "+cardFineIndex.ToString(), null);
 				stLog.AddTextLog("\n" );
-				lblFScores.Text = m_CardFineIndex.ToString();
+				lblFScores.Text = cardFineIndex.ToString();
 
 				lblFScores.ForeColor = Color.Black;
-				if (m_CardFineIndex > 0)
+				if (cardFineIndex > 0)
 					lblFScores.ForeColor = Color.Green;
-				else if (m_CardFineIndex < 0)
+				else if (cardFineIndex < 0)
 					lblFScores.ForeColor = Color.Red;
 
 				#endregion CALCULATE
@@ -1394,7 +1394,7 @@ namespace RennoTra.Puzzle
 		{
 			StatItem stItem = new StatItem();
 			Language lang = m_Inst.ActiveLanguage;
-			string card = m_CardTest.Word;
+			string word = m_CardTest.Word;
 			string answer = string.Empty;
 			// собираем ответ
 			foreach (Control c in this.pnlWord.Controls)
@@ -1402,7 +1402,7 @@ namespace RennoTra.Puzzle
 				answer += c.Text;
 			}
 
-			int m_CardFineIndex = 0;
+			int cardFineIndex = 0;
 
 			// The list is built before any scoring because GetTestVariants further down replaces
 			// m_CardTest with the next card. The message at the end carries this list.
@@ -1411,7 +1411,7 @@ namespace RennoTra.Puzzle
 
 			// The comparison is exact, case included. ShowWrongAnswer ignores case only when
 			// marking letters.
-			if (card == answer)
+			if (word == answer)
 			{
 				// ПРАВИЛЬНЫЙ ОТВЕТ
 				Font f = null;
@@ -1422,7 +1422,7 @@ namespace RennoTra.Puzzle
 					// плюсуем индекс этой карточки
 					m_Stat.Add(lang, m_CardTest).Add( new StatItem("Testing", true, "Bonus", m_Bonus));
 					// по этому индексу находим File-злой индекс для данной карточки
-					m_CardFineIndex = m_Stat[lang, m_CardTest].Sum("Testing", "Bonus") - m_Stat[lang, m_CardTest].Sum("Testing", "Penalty");
+					cardFineIndex = m_Stat[lang, m_CardTest].Sum("Testing", "Bonus") - m_Stat[lang, m_CardTest].Sum("Testing", "Penalty");
 					
 					// находим обратные карточки
 					foreach (Translation tr in m_CardTest.Translations)
@@ -1438,7 +1438,7 @@ namespace RennoTra.Puzzle
 					// так-же в этом случае записываем индекс
 					m_Stat.Add(lang, m_CardTest).Add( new StatItem("Testing", true, "Bonus", this.m_Bonus));
 					// по этому индексу находим File-злой индекс для данной карточки
-					m_CardFineIndex = m_Stat[lang, m_CardTest].Sum("Testing", "Bonus") - m_Stat[lang, m_CardTest].Sum("Testing", "Penalty");
+					cardFineIndex = m_Stat[lang, m_CardTest].Sum("Testing", "Bonus") - m_Stat[lang, m_CardTest].Sum("Testing", "Penalty");
 					
 					// A right answer also credits each reverse card named by the translations.
 					// Unlike a wrong answer, it leaves them in the portion unless the card becomes
@@ -1460,10 +1460,10 @@ namespace RennoTra.Puzzle
 				stLog.RightAnswers++;
 				stLog.AddTextLog("\tRight Answer: ", null);
 				stLog.AddTextLog(answer, f, Color.Green);
-				stLog.AddTextLog("  Points: "+ m_CardFineIndex.ToString(), null, Color.Empty );
+				stLog.AddTextLog("  Points: "+ cardFineIndex.ToString(), null, Color.Empty );
 
 				// если карта переведена навсегда, то убираем ее из репертуара
-				if (m_CardFineIndex >= m_PassPoints)
+				if (cardFineIndex >= m_PassPoints)
 				{
 					// Card points have reached PassingPoints, so the card counts as memorized.
 					// With the defaults, three right Puzzle answers in a row reach 6 * 3 = 18. Its
@@ -1523,7 +1523,7 @@ namespace RennoTra.Puzzle
 					// минусуем индекс этой карточки
 					m_Stat.Add(lang, m_CardTest).Add( new StatItem("Testing", true, "Penalty", m_Penalty) );
 					// по этому индексу находим File-овое наказание для данной карточки
-					m_CardFineIndex = m_Stat[lang, m_CardTest].Sum("Testing", "Bonus") - m_Stat[lang, m_CardTest].Sum("Testing", "Penalty");
+					cardFineIndex = m_Stat[lang, m_CardTest].Sum("Testing", "Bonus") - m_Stat[lang, m_CardTest].Sum("Testing", "Penalty");
 					
 					// находим обратные карточки
 					foreach (Translation tr in m_CardTest.Translations)
@@ -1545,7 +1545,7 @@ namespace RennoTra.Puzzle
 					// так-же в этом случае записываем индекс
 					m_Stat.Add(lang, m_CardTest).Add( new StatItem("Testing", true, "Penalty", this.m_Penalty) );
 					// по этому индексу находим File-злой индекс для данной карточки
-					m_CardFineIndex = m_Stat[lang, m_CardTest].Sum("Testing", "Bonus") - m_Stat[lang, m_CardTest].Sum("Testing", "Penalty");
+					cardFineIndex = m_Stat[lang, m_CardTest].Sum("Testing", "Bonus") - m_Stat[lang, m_CardTest].Sum("Testing", "Penalty");
 
 					foreach (Translation tr in m_CardTest.Translations)
 					{
@@ -1589,14 +1589,14 @@ namespace RennoTra.Puzzle
 					stLog.AddTextLog(wc.Word, lblWord.Font);
 					stItem.Values.Add("Card", m_CardTest.Word);
 				}
-				stLog.AddTextLog("  Card Points: "+m_CardFineIndex.ToString(), null);
+				stLog.AddTextLog("  Card Points: "+cardFineIndex.ToString(), null);
 				stLog.AddTextLog("\n" );
 
-				lblFScores.Text = m_CardFineIndex.ToString();
+				lblFScores.Text = cardFineIndex.ToString();
 				lblFScores.ForeColor = Color.Black;
-				if (m_CardFineIndex > 0)
+				if (cardFineIndex > 0)
 					lblFScores.ForeColor = Color.Green;
-				else if (m_CardFineIndex < 0)
+				else if (cardFineIndex < 0)
 					lblFScores.ForeColor = Color.Red;
 				
 				// Добавляем информацию в список неправильных ответов
