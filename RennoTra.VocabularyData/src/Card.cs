@@ -155,8 +155,8 @@ namespace RennoTra.VocabularyData
 			}
 			else if (obj is Translation) 
 			{
-				Translation translations = obj as Translation;
-				int i = m_Word.CompareTo(translations.Text);
+				Translation translation = obj as Translation;
+				int i = m_Word.CompareTo(translation.Text);
 				return i;
 			}
 			return -1;

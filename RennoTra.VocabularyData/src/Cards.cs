@@ -359,7 +359,7 @@ namespace RennoTra.VocabularyData
 			// on dog, and since 'd' > 'c', the reverse search finds cat.
 			int index = BinarySearch(new Card(true, Word));
 			if (!(index>=0 && index<List.Count)) return -1;
-			Card crd = (Card) this[index];
+			Card crd = this[index];
 			if (crd.Word.Length>0 && Word.Length>0 && crd.Word[0]>Word[0])
 				index = BinarySearch(new Card(false, Word));
 			else
@@ -430,9 +430,9 @@ namespace RennoTra.VocabularyData
 		/// <returns></returns>
 		public Cards GetCardsApproximate(string word, bool IsDirect, double distance)
 		{
-			Cards wordforms = CreateCardsCollection(false);
+			Cards matches = CreateCardsCollection(false);
 			// Queries shorter than three characters return an empty collection.
-			if (word.Length<3) return wordforms;
+			if (word.Length<3) return matches;
 
 			// The scan starts at the lowercase two-letter prefix in the requested direction and
 			// ends once a candidate's prefix differs.
@@ -467,9 +467,9 @@ namespace RennoTra.VocabularyData
 			foreach (DictionaryEntry entry in list)
 			{
 				// this[] returns loaded cards, not placeholders.
-				wordforms.List.Add(this[(int)entry.Value]);
+				matches.List.Add(this[(int)entry.Value]);
 			}
-			return wordforms;
+			return matches;
 		}
 		
 		/// <summary>
@@ -549,9 +549,9 @@ namespace RennoTra.VocabularyData
 		{
 			// A card with an empty word sorts first within its direction, so the search yields the
 			// start of that direction's block.
-			Card Word = new Card(IsDirect);
+			Card key = new Card(IsDirect);
 			Cards words = CreateCardsCollection(false);
-			int index = BinarySearch(Word);
+			int index = BinarySearch(key);
 			if (index < 0) index = List.Count;
 			for (int i=index; i<List.Count; i++) 
 			{
@@ -736,7 +736,7 @@ namespace RennoTra.VocabularyData
 		}
 		private void SynchronizeOnUpdate(int index, Card card)
 		{
-			Card crd = (Card) this[index];
+			Card crd = this[index];
 			// Old mirrors are removed first and rebuilt after the merge, so back-links the card no
 			// longer has disappear.
 			SynchronizeOnRemove(crd);
@@ -787,7 +787,7 @@ namespace RennoTra.VocabularyData
 				int index = GetCard(translation.Text, !card.IsDirect, true);
 				if (index >= 0) 
 				{
-					Card crd = (Card)this[index];
+					Card crd = this[index];
 					// remove translation
 					if (crd.Translations.Count>1)
 					{

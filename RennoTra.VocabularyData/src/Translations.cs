@@ -59,7 +59,7 @@ namespace RennoTra.VocabularyData {
 		/// present.
 		/// </summary>
 		public bool Contains(Translation value) {
-			foreach(Translation t in(IEnumerable)this){
+			foreach(Translation t in this){
 				if(t.GetHashCode() == value.GetHashCode()){
 					return true;
 				}

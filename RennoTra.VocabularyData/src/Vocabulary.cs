@@ -423,20 +423,20 @@ namespace RennoTra.VocabularyData
 
 		private static void SetIndexState(ref string body, ref DataCollectionBase.DataItem item, long pos, StreamWriter writer)
 		{
-			string crd = string.Empty;
+			string tag = string.Empty;
 			int x = body.IndexOf(' ');
 
 			if (x > 1)
 			{
-				crd = body.Substring(0, x);
-				if (body.IndexOf('/', body.Length - 2) < 0) { crd += ">"; } else { crd += "/>"; }
+				tag = body.Substring(0, x);
+				if (body.IndexOf('/', body.Length - 2) < 0) { tag += ">"; } else { tag += "/>"; }
 			}
 			else
 			{
-				crd = body;
+				tag = body;
 			}
 
-			switch (string.IsInterned(crd))
+			switch (string.IsInterned(tag))
 			{
 				case "<Card>":
 					item = new DataCollectionBase.DataItem(pos, 0);
