@@ -2,7 +2,7 @@
 // which does not exist under Mono. It sees the input of this program's own windows only: while a
 // low-level hook type is installed it watches the message loop through an IMessageFilter and raises
 // KeyDown/KeyUp (modifiers as ControlKey, ShiftKey, Menu) and MouseDown/MouseUp (Left, Right, Middle).
-// WH_JOURNALPLAYBACK does nothing. Input is never swallowed.
+// Input is never swallowed.
 using System;
 using System.Collections;
 using System.Windows.Forms;
@@ -12,8 +12,7 @@ namespace RennoTra.Controls
 	public enum HookType
 	{
 		WH_KEYBOARD_LL,
-		WH_MOUSE_LL,
-		WH_JOURNALPLAYBACK
+		WH_MOUSE_LL
 	}
 
 	public class Hook : Control, IMessageFilter

@@ -287,7 +287,6 @@ namespace RennoTra.QuickTranslate
 				else if(config.GetSettingValue(this,"HotKeysDevice","Mouse")=="Keyboard")
 				{
 					Keys=config.GetSettingValue(this,"KeyboardKeys","Ctrl+Shift+A").Split(new Char[]{'+'});
-					hHook.Uninstall(HookType.WH_JOURNALPLAYBACK);
 					hHook.Install(HookType.WH_KEYBOARD_LL);
 				}
 
