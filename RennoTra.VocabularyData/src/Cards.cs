@@ -249,6 +249,8 @@ namespace RennoTra.VocabularyData
 					if (m_Synchronize) SynchronizeOnAdd(value);
 				}
 			}
+			// Mirror cards inserted in front of the card move it, so its position is found again.
+			if (m_Synchronize) i = GetCard(value);
 			return i;
 		}
 		/// <summary>

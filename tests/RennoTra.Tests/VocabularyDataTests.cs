@@ -179,7 +179,9 @@ namespace RennoTra.Tests
 		{
 			Vocabulary voc = Vocabulary.LoadXml(TestData.Copy("example.xml"));
 			Cards cards = voc.Languages["German"].Cards;
-			cards.Add(NewCard(false, "go", "laufen"));
+			int index = cards.Add(NewCard(false, "go", "laufen"));
+			// The mirror "laufen" sorts in front of "go"; the returned position is still that of go.
+			Assert.Equal("go", cards[index].Word);
 
 			Cards reverse = cards.GetCards(false);
 			Assert.Equal(2, reverse.Count);
