@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Xml;
 using System.Drawing;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Globalization;
 
@@ -184,6 +185,7 @@ namespace RennoTra.VocabularyData
 			{
 				Stream stream = File.Open(file, FileMode.Open, FileAccess.Read);
 				BinaryFormatter bf = new BinaryFormatter();
+				bf.Binder = new VocabularyBinder();
 				Vocabulary v = (Vocabulary)bf.Deserialize(stream);
 				stream.Close();
 				if (v != null) { v.FileName = file; }
@@ -974,5 +976,27 @@ namespace RennoTra.VocabularyData
 		}
 
 		#endregion
+
+		/// <summary>
+		/// A binary file names the types it is built from. Only this library's types and the
+		/// framework types its classes hold (the collections and the font) are built; any other
+		/// type stops the load.
+		/// </summary>
+		private class VocabularyBinder : SerializationBinder
+		{
+			private static readonly Type[] FrameworkTypes = { typeof(System.Collections.ArrayList), typeof(System.Collections.Hashtable), typeof(Font), typeof(FontStyle), typeof(GraphicsUnit) };
+
+			public override Type BindToType(string assemblyName, string typeName)
+			{
+				System.Reflection.Assembly own = typeof(Vocabulary).Assembly;
+				if (new System.Reflection.AssemblyName(assemblyName).Name == own.GetName().Name)
+					return own.GetType(typeName, true);
+				foreach (Type type in FrameworkTypes)
+				{
+					if (type.FullName == typeName) { return type; }
+				}
+				throw new SerializationException("A vocabulary holds no " + typeName);
+			}
+		}
 	}
 }
