@@ -196,5 +196,22 @@ namespace RennoTra.Tests
 				Assert.Equal("Green\nNext small", box.Text.TrimEnd('\n'));
 			}
 		}
+
+		[Fact]
+		public void RtfStylesFollowEachFont()
+		{
+			RTFBuilder rtf = new RTFBuilder();
+			rtf.Font = new Font("Arial", 10, FontStyle.Bold);
+			rtf.Append("bold");
+			rtf.Font = new Font("Arial", 10);
+			rtf.Append("plain");
+			rtf.Font = new Font("Arial", 10, FontStyle.Bold | FontStyle.Italic | FontStyle.Strikeout);
+			rtf.Append("all");
+			Assert.Equal(FontStyle.Bold | FontStyle.Italic | FontStyle.Strikeout, rtf.Font.Style);
+			string text = rtf.GetRTF();
+			Assert.Contains(@"\b bold\b0 }", text);
+			Assert.Contains(@"\cf0 plain}", text);
+			Assert.Contains(@"\b \i \strike all\b0 \i0 \strike0 }", text);
+		}
 	}
 }

@@ -147,37 +147,26 @@ namespace RennoTra.Controls.Text
         }
 
         /// <summary>
-        /// The getter reports only the first set flag, checked in the order bold, italic,
-        /// strikeout, underline. The setter only turns flags on. Combined values such as
-        /// Bold|Italic match no case, and no flag is ever cleared here.
+        /// The getter combines every set flag. The setter sets every flag from the style, so
+        /// Bold|Italic sets both and Regular clears them all.
         /// </summary>
         public FontStyle Style
         {
             get
             {
-                if (this.Bold) { return FontStyle.Bold; }
-                if (this.Italic) { return FontStyle.Italic; }
-                if (this.Strikeout) { return FontStyle.Strikeout; }
-                if (this.Underline) { return FontStyle.Underline; }
-                return FontStyle.Regular;
+                FontStyle style = FontStyle.Regular;
+                if (this.Bold) { style |= FontStyle.Bold; }
+                if (this.Italic) { style |= FontStyle.Italic; }
+                if (this.Strikeout) { style |= FontStyle.Strikeout; }
+                if (this.Underline) { style |= FontStyle.Underline; }
+                return style;
             }
             set
             {
-                switch (value)
-                {
-                    case FontStyle.Bold:
-                        this.Bold = true;
-                        break;
-                    case FontStyle.Italic:
-                        this.Italic = true;
-                        break;
-                    case FontStyle.Strikeout:
-                        this.Strikeout = true;
-                        break;
-                    case FontStyle.Underline:
-                        this.Underline = true;
-                        break;
-                }
+                this.Bold = (value & FontStyle.Bold) != 0;
+                this.Italic = (value & FontStyle.Italic) != 0;
+                this.Strikeout = (value & FontStyle.Strikeout) != 0;
+                this.Underline = (value & FontStyle.Underline) != 0;
             }
         }
 
@@ -374,6 +363,10 @@ namespace RennoTra.Controls.Text
                     {
                         rtf.Append(@"\i ");
                     }
+                    if (w.Strikeout)
+                    {
+                        rtf.Append(@"\strike ");
+                    }
 
                     string str = w.Text;
                     // Backslash must be escaped first, or the backslashes added for braces would
@@ -397,6 +390,10 @@ namespace RennoTra.Controls.Text
                     if (w.Italic)
                     {
                         rtf.Append(@"\i0 ");
+                    }
+                    if (w.Strikeout)
+                    {
+                        rtf.Append(@"\strike0 ");
                     }
 
 
@@ -446,6 +443,10 @@ namespace RennoTra.Controls.Text
                     {
                         rtf.Append(@"\i ");
                     }
+                    if (w.Strikeout)
+                    {
+                        rtf.Append(@"\strike ");
+                    }
 
                     string str = w.Text;
                     // Backslash goes first so the escapes added for the braces are not escaped
@@ -467,6 +468,10 @@ namespace RennoTra.Controls.Text
                     if (w.Italic)
                     {
                         rtf.Append(@"\i0 ");
+                    }
+                    if (w.Strikeout)
+                    {
+                        rtf.Append(@"\strike0 ");
                     }
 
 
