@@ -48,6 +48,54 @@ namespace RennoTra.AddinInterface
 		}
 
 		/// <summary>
+		/// The settings as the XML file stores them: rows of addin name, key name, value name and
+		/// data, where an empty addin name stands for the application and an empty key name for
+		/// values outside a key.
+		/// </summary>
+		public string[][] Settings
+		{
+			get
+			{
+				ArrayList rows = new ArrayList();
+				AddSettingRows(rows, string.Empty, mRoot);
+				foreach(System.Collections.DictionaryEntry aEntry in mAddins)
+					AddSettingRows(rows, (string)aEntry.Key, (ArrayList)aEntry.Value);
+				return (string[][])rows.ToArray(typeof(string[]));
+			}
+			set
+			{
+				foreach (string[] row in value)
+				{
+					ArrayList aRoot = mRoot;
+					if (row[0].Length > 0)
+					{
+						if (!mAddins.ContainsKey(row[0]))
+							mAddins.Add(row[0], new ArrayList(new object[] {new Hashtable(StringComparer.OrdinalIgnoreCase), new Hashtable(StringComparer.OrdinalIgnoreCase)}));
+						aRoot = (ArrayList)mAddins[row[0]];
+					}
+					Hashtable aValue = (Hashtable)aRoot[0];
+					if (row[1].Length > 0)
+					{
+						Hashtable aMainRoot = (Hashtable)aRoot[1];
+						if (!aMainRoot.ContainsKey(row[1]))
+							aMainRoot.Add(row[1], new Hashtable(StringComparer.OrdinalIgnoreCase));
+						aValue = (Hashtable)aMainRoot[row[1]];
+					}
+					aValue[row[2]] = row[3];
+				}
+			}
+		}
+
+		private static void AddSettingRows(ArrayList rows, string addinName, ArrayList aRoot)
+		{
+			foreach(System.Collections.DictionaryEntry aEntry in (Hashtable)aRoot[0])
+				rows.Add(new string[] {addinName, string.Empty, (string)aEntry.Key, Convert.ToString(aEntry.Value)});
+			foreach(System.Collections.DictionaryEntry aKey in (Hashtable)aRoot[1])
+				foreach(System.Collections.DictionaryEntry aEntry in (Hashtable)aKey.Value)
+					rows.Add(new string[] {addinName, (string)aKey.Key, (string)aEntry.Key, Convert.ToString(aEntry.Value)});
+		}
+
+		/// <summary>
 		/// Write a Value to the application configuration
 		/// </summary>
 		public void SetSettingValue(string ValueName, string ValueData)

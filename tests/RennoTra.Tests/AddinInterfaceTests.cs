@@ -32,13 +32,18 @@ namespace RennoTra.Tests
 			Assert.Equal("3", config.GetSettingValue(addin, "AddinValue", ""));
 			Assert.Equal("4", config.GetSettingValue(addin, "Addin Key", "AddinKeyValue", ""));
 
-			Assert.True(config.SaveSettings(ConfigPlace.Registry));
-			Configuration restarted = new Configuration();
-			Assert.True(restarted.LoadSettings(ConfigPlace.Registry));
-			Assert.Equal("1", restarted.GetSettingValue("TopValue", ""));
-			Assert.Equal("2", restarted.GetSettingValue("Test Key", "KeyValue", ""));
-			Assert.Equal("3", restarted.GetSettingValue(addin, "AddinValue", ""));
-			Assert.Equal("4", restarted.GetSettingValue(addin, "Addin Key", "AddinKeyValue", ""));
+			// The host keeps its settings in the registry; the profile's XML file is the other place.
+			foreach (ConfigPlace place in new ConfigPlace[] { ConfigPlace.Registry, ConfigPlace.Profile })
+			{
+				config.Modified = true;
+				Assert.True(config.SaveSettings(place));
+				Configuration restarted = new Configuration();
+				Assert.True(restarted.LoadSettings(place));
+				Assert.Equal("1", restarted.GetSettingValue("TopValue", ""));
+				Assert.Equal("2", restarted.GetSettingValue("Test Key", "KeyValue", ""));
+				Assert.Equal("3", restarted.GetSettingValue(addin, "AddinValue", ""));
+				Assert.Equal("4", restarted.GetSettingValue(addin, "Addin Key", "AddinKeyValue", ""));
+			}
 		}
 
 		[Fact]
