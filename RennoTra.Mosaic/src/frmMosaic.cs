@@ -589,6 +589,8 @@ namespace RennoTra.Mosaic
 					btnFinish.Visible = false;
 					lblFinish.Visible = false;
 					isEmbeded = true;
+					// A form built standalone gets its check items when it is first embedded.
+					if (StatLogChk == null) InitializeCommandbar();
 					break;
 			}
 			return aMessage;

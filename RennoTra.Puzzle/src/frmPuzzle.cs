@@ -91,8 +91,8 @@ namespace RennoTra.Puzzle
 
 		#region InitializeCommandbar Method
 		/// <summary>
-		/// Only an embedded form gets the Statistics Log toggle, so StatLogChk stays null when
-		/// standalone. OnVisibleChanged returns before touching it when not embedded.
+		/// Only an embedded form gets the Statistics Log toggle, so StatLogChk stays null until
+		/// the form is first embedded. OnVisibleChanged returns before touching it when not embedded.
 		/// </summary>
 		private void InitializeCommandbar()
 		{
@@ -195,6 +195,7 @@ namespace RennoTra.Puzzle
 					btnFinish.Visible = false;
 					lblFinish.Visible = false;
 					isEmbeded = true;
+					if (StatLogChk == null) InitializeCommandbar();
 					break;
 
 			}

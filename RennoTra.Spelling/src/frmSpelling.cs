@@ -255,6 +255,8 @@ namespace RennoTra.Spelling
 					btnFinish.Visible = false;
 					lblFinish.Visible = false;
 					isEmbeded = true;
+					// A form built standalone gets its command bar item when it is first embedded.
+					if (StatLogChk == null) InitializeCommandbar();
 					break;
 			}
 			return aMessage;

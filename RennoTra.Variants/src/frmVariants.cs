@@ -101,8 +101,8 @@ namespace RennoTra.Variants
 		}
 
 		/// <summary>
-		/// The menu check item exists only when the form is embedded at construction.
-		/// OnVisibleChanged returns before touching it when isEmbeded is false.
+		/// The menu check item is made when the form is first embedded, at construction or by
+		/// message. OnVisibleChanged returns before touching it when isEmbeded is false.
 		/// </summary>
 		private void InitializeCommandbar()
 		{
@@ -201,6 +201,7 @@ namespace RennoTra.Variants
 					btnFinish.Visible = false;
 					lblFinish.Visible = false;
 					isEmbeded = true;
+					if (this.StatLogChk == null) InitializeCommandbar();
 					break;
 				}
 
