@@ -2019,8 +2019,10 @@ namespace RennoTra.Spelling
         /// <param name="e">Event parameters</param>
         private void txtAnswer_Enter(object sender, System.EventArgs e)
         {
-            // The current layout is kept so txtAnswer_Leave can restore it.
-            m_DefLang = InputLanguage.CurrentInputLanguage;
+            // The layout the box is entered with is kept so txtAnswer_Leave can restore it. A direct
+            // call for the next card (no sender) keeps it, since the layout may already be switched.
+            if (sender != null)
+                m_DefLang = InputLanguage.CurrentInputLanguage;
             if (m_CardTest == null)
                 return;
             // Switch keyboard language
